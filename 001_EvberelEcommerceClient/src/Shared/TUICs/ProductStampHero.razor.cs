@@ -1,0 +1,69 @@
+using Evberel.Components.Client;
+using Evberel.Ecommerce.Client.Services;
+using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.Localization;
+using System.Text.Json;
+using ZenlaNia.Core.Essentials.Shared.Services;
+using ZenlaNia.Core.ContentManagement.Shared.Models;
+using ZenlaNia.Core.ContentManagement.Shared.Services.Render;
+
+namespace Evberel.Ecommerce.Client.Shared.TUICs;
+
+public partial class ProductStampHero : ILayoutComponent
+{
+
+    private string _categoryName;
+
+    [Parameter]
+    public string Model { get; set; }
+
+    [Parameter]
+    public EProductLiteResponse Product { get; set; }
+
+    [Parameter]
+    public bool Preview { get; set; }
+
+    [Parameter]
+    public string Category { get; set; }
+
+    /// <summary>
+    /// Runs on every parameter update. A non-empty Model always replaces any Product passed
+    /// directly, and _categoryName is never cleared, so once set it survives later updates.
+    /// </summary>
+    protected override void OnParametersSet()
+    {
+        if (!string.IsNullOrEmpty(Model))
+        {
+            Product = JsonSerializer.Deserialize<EProductLiteResponse>(Model);
+        }
+
+        if (!string.IsNullOrWhiteSpace(Category))
+        {
+            _categoryName = Category;
+        }
+
+        // Falls back to the first category not named "Hidden" (case-insensitive, current culture).
+        // It stays null if every category is hidden.
+        if (_categoryName is null
+            && Product is not null
+            && Product.ECategoryProductInfos.Any())
+        {
+            _categoryName = Product.ECategoryProductInfos
+                .FirstOrDefault(c => !c.Name.Equals("Hidden", StringComparison.CurrentCultureIgnoreCase))?
+                .Name;
+        }
+    }
+
+    /// <summary>
+    /// Returns an empty list, so the layout editor gets no editable properties.
+    /// </summary>
+    public async Task<List<ComponentProperty>> GetProperties()
+    {
+        return new List<ComponentProperty>();
+    }
+
+    public string Name => "Hero Product Stamp";
+
+    public string Schema => "Product";
+}

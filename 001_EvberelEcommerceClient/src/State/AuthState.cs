@@ -1,0 +1,28 @@
+using Blazored.LocalStorage;
+
+using ZenlaNia.Core.Shared.Client.StateManagement;
+using ZenlaNia.Core.Shared.Serialization;
+using ZenlaNia.Core.UserAuthenticationModule.Shared.Models;
+
+
+namespace Evberel.Ecommerce.Client.State
+{
+    /// <summary>
+    /// State holder for the login token and authentication result, shared through the core
+    /// auth-state interface.
+    /// </summary>
+    public class AuthState : StateContext, ZenlaNia.Core.Shared.Client.StateManagement.IAuthState
+    {
+
+        public State<string> Token { get; set; } = new State<string>();
+        public State<AuthenticationResult> Auth { get; set; } = new State<AuthenticationResult>();
+
+        public AuthState(ISyncLocalStorageService localStorage, ICookieStorage cookieStorage) : base(localStorage, cookieStorage)
+        {
+            // Only the token is persisted, so it survives reloads while the authentication result
+            // does not.
+            Token.Persist(true);
+
+        }
+    }
+}

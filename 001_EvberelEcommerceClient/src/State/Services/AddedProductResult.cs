@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using Evberel.ApplicationModule.Shared.Models;
+
+namespace Evberel.Ecommerce.Client.State.Services;
+
+/// <summary>
+/// Errors stays null when omitted; equality compares the dictionary by reference.
+/// </summary>
+public record AddedProductResult(
+    bool Succeeded,
+    BasketStatus Status = BasketStatus.NoError,
+    string Reason = "",
+    Dictionary<Guid, IEnumerable<string>> Errors = default!);

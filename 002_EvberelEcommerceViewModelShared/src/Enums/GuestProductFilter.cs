@@ -1,0 +1,12 @@
+namespace Evberel.Ecommerce.ViewModel.Shared.Enums;
+
+/// <summary>
+/// Values are implicit and ordered, so Active is 0 and Transferred is 3.
+/// </summary>
+public enum GuestProductFilter
+{
+    Active,
+    InactiveExpired,
+    PartiallyPaid,
+    Transferred
+}

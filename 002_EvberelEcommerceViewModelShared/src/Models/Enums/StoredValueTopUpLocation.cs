@@ -1,0 +1,11 @@
+namespace Evberel.Ecommerce.ViewModel.Shared.Models.Enums;
+
+/// <summary>
+/// AccountPayment is 0, Friends 1 and LinkedProfile 2, by order.
+/// </summary>
+public enum StoredValueTopUpLocation
+{
+    AccountPayment,
+    Friends,
+    LinkedProfile
+}

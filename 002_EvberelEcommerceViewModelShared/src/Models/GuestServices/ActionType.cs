@@ -1,0 +1,35 @@
+namespace Evberel.Ecommerce.ViewModel.Shared.Models.GuestServices
+{
+    /// <summary>
+    /// Most actions have a matching Failed member. Values are implicit, so UnknownAction is 22 and
+    /// the import pair after it is 23 and 24.
+    /// </summary>
+    public enum ActionType
+    {
+        OrderPlaced,
+        OrderPlacementFailed,
+        IntegrationQueued,
+        IntegrationQueuedFailed,
+        ReceiptEmailQueued,
+        ReceiptEmailQueuedFailed,
+        OrderConfirmationEmailQueued,
+        OrderConfirmationEmailQueuedFailed,
+        ReceiptEmailSent,
+        ReceiptEmailFailed,
+        OrderConfirmationEmailSent,
+        OrderConfirmationEmailFailed,
+        OrderIntegrated,
+        OrderIntegrationFailed,
+        ReceiptCreated,
+        ReceiptCreatedFailed,
+        OrderConfirmationCreated,
+        OrderConfirmationCreatedFailed,
+        OrderConfirmed,
+        OrderConfirmationFailed,
+        ReservationRescheduled,
+        ReservationRescheduleFailed,
+        UnknownAction,
+        OrderImported,
+        OrderImportedFailed
+    }
+}

@@ -1,0 +1,12 @@
+using ZenlaNia.Core.Shared.Client.StateManagement;
+using ZenlaNia.Core.UserAuthenticationModule.Shared;
+
+namespace Evberel.Ecommerce.ViewModel.Shared.Services;
+
+public interface ILoginHelperService
+{
+    /// <summary>
+    /// Takes the URL to return to after login completes.
+    /// </summary>
+    Task RedirectToLogin(string redirectUrl);
+}

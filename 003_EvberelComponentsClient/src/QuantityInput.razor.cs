@@ -1,0 +1,38 @@
+using Microsoft.AspNetCore.Components;
+
+namespace Evberel.Components.Client;
+
+public partial class QuantityInput<TValue> : BaseInput<TValue> 
+{
+    [Parameter]
+    public decimal? Min { get; set; }
+
+    [Parameter]
+    public decimal? Max { get; set; }
+
+    [Parameter]
+    public decimal StepAmount { get; set; } = 1M;
+
+    [Parameter]
+    public string? Unit { get; set; }
+
+    /// <summary>
+    /// Converts the bound value to decimal for the editor; TValue must be a type Convert can turn
+    /// into a decimal.
+    /// </summary>
+    private decimal _castValue => (decimal)Convert.ChangeType((object)CurrentValue!, TypeCode.Decimal);
+
+    private void _setValue(decimal value)
+    {
+        CurrentValue = (TValue)Convert.ChangeType((object)value, typeof(TValue));
+    }
+
+    protected override bool TryParseValueFromString(string? value, out TValue result, out string validationErrorMessage)
+    {
+        // Always reports success, so a string that cannot be converted throws here instead of
+        // giving a validation message.
+        result = (TValue)Convert.ChangeType((object)value!, typeof(TValue));
+        validationErrorMessage = null!;
+        return true;
+    }
+}
