@@ -1,4 +1,4 @@
-using ZenlaNia.Core.Permissions;
+using TraderX.Core.Permissions;
 
 namespace Evberel.Ecommerce.ViewModel.Shared;
 

@@ -1,4 +1,4 @@
-using ZenlaNia.Core.Essentials.Shared.Services;
+using TraderX.Core.Essentials.Shared.Services;
 using Microsoft.AspNetCore.Components;
 
 namespace Evberel.Components.Client;

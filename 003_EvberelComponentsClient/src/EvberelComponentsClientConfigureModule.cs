@@ -1,6 +1,6 @@
 using Evberel.Components.Shared;
 using Microsoft.Extensions.DependencyInjection;
-using ZenlaNia.Core.Shared.ClientModuleConfiguration;
+using TraderX.Core.Shared.ClientModuleConfiguration;
 
 namespace Evberel.Components.Client;
 

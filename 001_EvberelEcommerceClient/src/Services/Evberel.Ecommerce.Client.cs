@@ -30,7 +30,7 @@ namespace Evberel.Ecommerce.Client.Services
         private readonly ISessionStorageService   _sessionStorageService;
         private readonly ILocalStorageService     _localStorageService;
         private readonly IStringLocalizer<GuestServicesService> _stringLocalizer;
-        private readonly ZenlaNia.Core.Shared.Client.StateManagement.IAuthState _authState;
+        private readonly TraderX.Core.Shared.Client.StateManagement.IAuthState _authState;
         private readonly IGuestServicesBasketTrackingApi _gsEditBasketApi;
         private readonly Evberel.Components.Client.Services.RealTimeNotificationService _realtimeNotificationService;
         private readonly CartService              _cartService;
@@ -48,7 +48,7 @@ namespace Evberel.Ecommerce.Client.Services
             , ISessionStorageService sessionStorageService
             , ILocalStorageService localStorageService
             , IStringLocalizer<GuestServicesService> stringLocalizer
-            , ZenlaNia.Core.Shared.Client.StateManagement.IAuthState authState
+            , TraderX.Core.Shared.Client.StateManagement.IAuthState authState
             , IGuestServicesBasketTrackingApi gsEditBasketApi
             , Evberel.Components.Client.Services.RealTimeNotificationService realtimeNotificationService
             , CartService cartService

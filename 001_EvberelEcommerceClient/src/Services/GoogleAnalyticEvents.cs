@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Services;
 using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Shared.Client.StateManagement;
 
 
 namespace Evberel.Ecommerce.Client.Services

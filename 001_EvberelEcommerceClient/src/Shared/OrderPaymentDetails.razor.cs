@@ -4,7 +4,7 @@ using Evberel.Ecommerce.ViewModel.Shared.Extensions;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Order;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
-using ZenlaNia.Core.Essentials.Shared.Services;
+using TraderX.Core.Essentials.Shared.Services;
 
 namespace Evberel.Ecommerce.Client.Shared;
 

@@ -1,8 +1,8 @@
 using Blazored.LocalStorage;
 
-using ZenlaNia.Core.Shared.Client.StateManagement;
-using ZenlaNia.Core.Shared.Serialization;
-using ZenlaNia.Core.UserAuthenticationModule.Shared.Models;
+using TraderX.Core.Shared.Client.StateManagement;
+using TraderX.Core.Shared.Serialization;
+using TraderX.Core.UserAuthenticationModule.Shared.Models;
 
 
 namespace Evberel.Ecommerce.Client.State
@@ -11,7 +11,7 @@ namespace Evberel.Ecommerce.Client.State
     /// State holder for the login token and authentication result, shared through the core
     /// auth-state interface.
     /// </summary>
-    public class AuthState : StateContext, ZenlaNia.Core.Shared.Client.StateManagement.IAuthState
+    public class AuthState : StateContext, TraderX.Core.Shared.Client.StateManagement.IAuthState
     {
 
         public State<string> Token { get; set; } = new State<string>();

@@ -3,8 +3,8 @@ using Blazored.LocalStorage;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.State;
 
-using ZenlaNia.Core.Shared.Client.StateManagement;
-using ZenlaNia.Core.Shared.Serialization;
+using TraderX.Core.Shared.Client.StateManagement;
+using TraderX.Core.Shared.Serialization;
 using Microsoft.AspNetCore.Components;
 
 namespace Evberel.Ecommerce.Client.State

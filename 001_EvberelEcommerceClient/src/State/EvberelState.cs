@@ -7,16 +7,16 @@ using Evberel.Ecommerce.ViewModel.Shared.Models.GuestServices;
 using Evberel.Ecommerce.ViewModel.Shared.State;
 using Evberel.Ecommerce.ViewModel.Shared.State.Models;
 
-using ZenlaNia.Core.Shared.Client.RenderMode;
-using ZenlaNia.Core.Shared.Client.StateManagement;
-using ZenlaNia.Core.Shared.Serialization;
+using TraderX.Core.Shared.Client.RenderMode;
+using TraderX.Core.Shared.Client.StateManagement;
+using TraderX.Core.Shared.Serialization;
 
 namespace Evberel.Ecommerce.Client.State
 {
     public class EvberelState : StateContext, IEvberelState, IDisposable
     {
         private readonly IGuestProfileApi        _guestProfileApi;
-        private readonly ZenlaNia.Core.Shared.Client.StateManagement.IAuthState             _authState;
+        private readonly TraderX.Core.Shared.Client.StateManagement.IAuthState             _authState;
         private readonly IBasketApi              _basketApi;
         private readonly IRenderMode             _renderMode;
         private readonly IGuestStoredValueApi    _guestStoredValueApi;
@@ -39,7 +39,7 @@ namespace Evberel.Ecommerce.Client.State
         public State<ProductHandlerStateModel?>           ProductHandlerState           { get; set; } = new State<ProductHandlerStateModel?>();
 
         public EvberelState(IGuestProfileApi guestProfileApi,
-                            ZenlaNia.Core.Shared.Client.StateManagement.IAuthState authState,
+                            TraderX.Core.Shared.Client.StateManagement.IAuthState authState,
                             IBasketApi basketApi,
                             IRenderMode renderMode,
                             IGuestStoredValueApi guestStoredValueApi,

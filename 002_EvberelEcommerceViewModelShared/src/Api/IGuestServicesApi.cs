@@ -1,7 +1,7 @@
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.GuestServices;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Order;
-using ZenlaNia.Core.SearchReaderPattern;
+using TraderX.Core.SearchReaderPattern;
 
 namespace Evberel.Ecommerce.ViewModel.Shared.Api;
 

@@ -1,5 +1,5 @@
-using ZenlaNia.Core.Shared.Client.StateManagement;
-using ZenlaNia.Core.UserAuthenticationModule.Shared;
+using TraderX.Core.Shared.Client.StateManagement;
+using TraderX.Core.UserAuthenticationModule.Shared;
 
 namespace Evberel.Ecommerce.ViewModel.Shared.Services;
 

@@ -1,5 +1,5 @@
 using Evberel.Ecommerce.ViewModel.Shared.Models;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Shared.Client.StateManagement;
 
 namespace Evberel.Ecommerce.ViewModel.Shared.State;
 

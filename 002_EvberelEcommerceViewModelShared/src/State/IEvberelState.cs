@@ -7,7 +7,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Text.Json;
 using System.Threading.Tasks;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Shared.Client.StateManagement;
 
 namespace Evberel.Ecommerce.ViewModel.Shared.State;
 

@@ -12,13 +12,13 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
 using Microsoft.JSInterop;
-using ZenlaNia.Core.BlazorPreRenderPattern.Client.Pattern;
-using ZenlaNia.Core.Essentials.Client;
-using ZenlaNia.Core.Essentials.Client.Components;
-using ZenlaNia.Core.Shared.Client.Data.Structures.Models.Filter;
-using ZenlaNia.Core.Shared.Client.Data.Structures.Models.Sort;
-using ZenlaNia.Core.Shared.Client.StateManagement;
-using ZenlaNia.Core.UserAuthenticationModule.Client;
+using TraderX.Core.BlazorPreRenderPattern.Client.Pattern;
+using TraderX.Core.Essentials.Client;
+using TraderX.Core.Essentials.Client.Components;
+using TraderX.Core.Shared.Client.Data.Structures.Models.Filter;
+using TraderX.Core.Shared.Client.Data.Structures.Models.Sort;
+using TraderX.Core.Shared.Client.StateManagement;
+using TraderX.Core.UserAuthenticationModule.Client;
 
 namespace Evberel.Ecommerce.Client.Pages.Account
 {

@@ -10,11 +10,11 @@ using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.Extensions.Localization;
 using Microsoft.JSInterop;
-using ZenlaNia.Core.Essentials.Shared.Services;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Essentials.Shared.Services;
+using TraderX.Core.Shared.Client.StateManagement;
 using Evberel.Ecommerce.Client.Shared.Layouts;
 
-using ZenlaNia.Core.SearchReaderPattern;
+using TraderX.Core.SearchReaderPattern;
 
 namespace Evberel.Ecommerce.Client.Pages.Account
 {

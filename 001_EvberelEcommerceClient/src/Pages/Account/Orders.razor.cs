@@ -9,11 +9,11 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.Extensions.Localization;
-using ZenlaNia.Core.Essentials.Shared.Services;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Essentials.Shared.Services;
+using TraderX.Core.Shared.Client.StateManagement;
 using Evberel.Ecommerce.Client.Shared.Layouts;
 
-using ZenlaNia.Core.SearchReaderPattern;
+using TraderX.Core.SearchReaderPattern;
 
 namespace Evberel.Ecommerce.Client.Pages.Account
 {
@@ -48,10 +48,10 @@ namespace Evberel.Ecommerce.Client.Pages.Account
             __builder.CloseComponent();
             __builder.CloseElement();
             __builder.AddMarkupContent(15, "\r\n\r\n        ");
-            __builder.OpenComponent<global::ZenlaNia.Core.Essentials.Client.Components.ActivityStatusView>(16);
+            __builder.OpenComponent<global::TraderX.Core.Essentials.Client.Components.ActivityStatusView>(16);
             // The monitor's state chooses which of the Initializing, Loading or Loaded fragments
             // is shown.
-            __builder.AddAttribute(17, "Monitor", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::ZenlaNia.Core.Shared.Client.StateManagement.IStateMonitor>(_pastOrdersMonitor));
+            __builder.AddAttribute(17, "Monitor", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::TraderX.Core.Shared.Client.StateManagement.IStateMonitor>(_pastOrdersMonitor));
             // Initializing and Loading show the same message, so the first load and later page
             // changes look alike.
             __builder.AddAttribute(18, "Initializing", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {

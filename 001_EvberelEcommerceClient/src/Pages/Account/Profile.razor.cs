@@ -35,13 +35,13 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.Localization;
-using ZenlaNia.Core.AuthenticationModule.Client;
-using ZenlaNia.Core.Essentials.Client.Components;
-using ZenlaNia.Core.Essentials.Client.Components.TestHarness;
-using ZenlaNia.Core.BlazorPreRenderPattern.Client.Components;
-using ZenlaNia.Core.SEOModule.Shared.Client;
-using ZenlaNia.Core.SEOModule.Shared.Helpers;
-using StateManagement = ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.AuthenticationModule.Client;
+using TraderX.Core.Essentials.Client.Components;
+using TraderX.Core.Essentials.Client.Components.TestHarness;
+using TraderX.Core.BlazorPreRenderPattern.Client.Components;
+using TraderX.Core.SEOModule.Shared.Client;
+using TraderX.Core.SEOModule.Shared.Helpers;
+using StateManagement = TraderX.Core.Shared.Client.StateManagement;
 
 namespace Evberel.Ecommerce.Client.Pages.Account
 {

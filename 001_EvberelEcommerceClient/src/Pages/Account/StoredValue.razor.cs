@@ -12,10 +12,10 @@ using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Primitives;
-using ZenlaNia.Core.Essentials.Shared.Services;
-using ZenlaNia.Core.SearchReaderPattern;
-using ZenlaNia.Core.Shared.Client.RenderMode;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Essentials.Shared.Services;
+using TraderX.Core.SearchReaderPattern;
+using TraderX.Core.Shared.Client.RenderMode;
+using TraderX.Core.Shared.Client.StateManagement;
 
 namespace Evberel.Ecommerce.Client.Pages.Account
 {

@@ -11,11 +11,11 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.Extensions.Localization;
-using ZenlaNia.Core.Essentials.Client.Components;
-using ZenlaNia.Core.Essentials.Shared.Services;
-using ZenlaNia.Core.SEOModule.Shared.Client;
-using ZenlaNia.Core.SEOModule.Shared.Helpers;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Essentials.Client.Components;
+using TraderX.Core.Essentials.Shared.Services;
+using TraderX.Core.SEOModule.Shared.Client;
+using TraderX.Core.SEOModule.Shared.Helpers;
+using TraderX.Core.Shared.Client.StateManagement;
 
 namespace Evberel.Ecommerce.Client.Pages.Account;
 

@@ -14,8 +14,8 @@ using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Primitives;
 using Microsoft.JSInterop;
-using ZenlaNia.Core.SearchReaderPattern;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.SearchReaderPattern;
+using TraderX.Core.Shared.Client.StateManagement;
 
 namespace Evberel.Ecommerce.Client.Pages.Account;
 

@@ -32,10 +32,10 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
 using Microsoft.JSInterop;
-using ZenlaNia.Core.Essentials.Client.Components;
-using ZenlaNia.Core.SEOModule.Shared.Helpers;
-using ZenlaNia.Core.SEOModule.Shared.Client;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Essentials.Client.Components;
+using TraderX.Core.SEOModule.Shared.Helpers;
+using TraderX.Core.SEOModule.Shared.Client;
+using TraderX.Core.Shared.Client.StateManagement;
 using BootstrapInfo = Evberel.Ecommerce.ViewModel.Shared.Models.BootstrapInfo;
 namespace Evberel.Ecommerce.Client.Pages.Checkout
 {

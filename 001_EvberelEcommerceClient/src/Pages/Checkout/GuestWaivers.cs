@@ -14,17 +14,17 @@ using Evberel.Ecommerce.ViewModel.Shared.Models.Checkout.ValidationModels;
 using Evberel.Ecommerce.ViewModel.Shared.Models.GuestServices;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Waivers;
 using Evberel.Ecommerce.ViewModel.Shared.StateManagement.Services;
-using ZenlaNia.Core.Shared.Client.RenderMode;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Shared.Client.RenderMode;
+using TraderX.Core.Shared.Client.StateManagement;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
 using Microsoft.JSInterop;
-using ZenlaNia.Core.Essentials.Client.Components;
-using ZenlaNia.Core.SEOModule.Shared.Client;
-using ZenlaNia.Core.SEOModule.Shared.Helpers;
-using IAuthState=ZenlaNia.Core.Shared.Client.StateManagement.IAuthState;
+using TraderX.Core.Essentials.Client.Components;
+using TraderX.Core.SEOModule.Shared.Client;
+using TraderX.Core.SEOModule.Shared.Helpers;
+using IAuthState=TraderX.Core.Shared.Client.StateManagement.IAuthState;
 using UserService=Evberel.Ecommerce.ViewModel.Shared.StateManagement.Services.UserService;
 using Evberel.Ecommerce.ViewModel.Shared.StateManagement.Definitions;
 
@@ -299,7 +299,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
         {
             _checkoutWaiverResponse = await _checkoutWaiverApi.GetCheckoutWaivers();
 
-            if (_renderMode.RenderMode is ZenlaNia.Core.Shared.Client.RenderMode.RenderMode.ClientBlazor)
+            if (_renderMode.RenderMode is TraderX.Core.Shared.Client.RenderMode.RenderMode.ClientBlazor)
             {
                 _guestServicesMode = await _gsService.GetGuestServiceModeState();
                 _guestModeEnabled = _guestServicesMode is { Enabled: true };

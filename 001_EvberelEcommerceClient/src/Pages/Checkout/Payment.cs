@@ -15,8 +15,8 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using ZenlaNia.Core.Essentials.Client.Components;
-using ZenlaNia.Core.SEOModule.Shared.Client;
+using TraderX.Core.Essentials.Client.Components;
+using TraderX.Core.SEOModule.Shared.Client;
 
 namespace Evberel.Ecommerce.Client.Pages.Checkout
 {

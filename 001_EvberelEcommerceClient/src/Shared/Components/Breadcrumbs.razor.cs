@@ -3,7 +3,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.Extensions.Localization;
-using ZenlaNia.Core.Shared.Client.RenderMode;
+using TraderX.Core.Shared.Client.RenderMode;
 
 namespace Evberel.Ecommerce.Client.Shared.Components
 {

@@ -2,7 +2,7 @@ using Evberel.Ecommerce.Client.Localization;
 using Evberel.Ecommerce.Client.Shared.Models;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
-using ZenlaNia.Core.Essentials.Shared.Services;
+using TraderX.Core.Essentials.Shared.Services;
 
 namespace Evberel.Ecommerce.Client.Shared.Components;
 /// <summary>

@@ -18,8 +18,8 @@ using Evberel.Ecommerce.ViewModel.Shared.Extensions;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Order;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Product;
 using Microsoft.AspNetCore.Components.Web;
-using ZenlaNia.Core.Essentials.Shared.Extensions;
-using ZenlaNia.Core.Essentials.Shared.Services;
+using TraderX.Core.Essentials.Shared.Extensions;
+using TraderX.Core.Essentials.Shared.Services;
 using Evberel.Components.Shared;
 
 namespace Evberel.Ecommerce.Client.Shared.Components

@@ -2,7 +2,7 @@ using Evberel.Ecommerce.Client.State;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using System;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Shared.Client.StateManagement;
 
 namespace Evberel.Ecommerce.Client.Shared.Helpers
 {
@@ -21,7 +21,7 @@ namespace Evberel.Ecommerce.Client.Shared.Helpers
         /// Loads the new state's current item into the context at once, so the first render has
         /// data before any Changed event.
         /// </summary>
-        [Parameter] public ZenlaNia.Core.Shared.Client.StateManagement.State<T> State { get => _state; set {
+        [Parameter] public TraderX.Core.Shared.Client.StateManagement.State<T> State { get => _state; set {
             _state = value;
             _context.Context = _state.GetItem();
 

@@ -21,9 +21,9 @@ using System.Collections.Concurrent;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Security.Claims;
-using ZenlaNia.Core.Essentials.Client;
-using ZenlaNia.Core.Shared.Client.RenderMode;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Essentials.Client;
+using TraderX.Core.Shared.Client.RenderMode;
+using TraderX.Core.Shared.Client.StateManagement;
 
 namespace Evberel.Ecommerce.Client.Shared.Layouts
 {

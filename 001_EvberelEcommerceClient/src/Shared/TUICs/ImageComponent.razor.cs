@@ -4,8 +4,8 @@ using Microsoft.AspNetCore.Components.Rendering;
 using System.Collections.Generic;
 using System.Text.Json;
 using System.Threading.Tasks;
-using ZenlaNia.Core.ContentManagement.Shared.Models;
-using ZenlaNia.Core.ContentManagement.Shared.Services.Render;
+using TraderX.Core.ContentManagement.Shared.Models;
+using TraderX.Core.ContentManagement.Shared.Services.Render;
 
 namespace Evberel.Ecommerce.Client.Shared.TUICs
 {

@@ -4,9 +4,9 @@ using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
 using System.Text.Json;
-using ZenlaNia.Core.Essentials.Shared.Services;
-using ZenlaNia.Core.ContentManagement.Shared.Models;
-using ZenlaNia.Core.ContentManagement.Shared.Services.Render;
+using TraderX.Core.Essentials.Shared.Services;
+using TraderX.Core.ContentManagement.Shared.Models;
+using TraderX.Core.ContentManagement.Shared.Services.Render;
 
 namespace Evberel.Ecommerce.Client.Shared.TUICs;
 

@@ -1,7 +1,7 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
-using ZenlaNia.Core.Essentials.Shared.Services;
-using ZenlaNia.Core.ContentManagement.Shared.Services.Render;
+using TraderX.Core.Essentials.Shared.Services;
+using TraderX.Core.ContentManagement.Shared.Services.Render;
 
 namespace Evberel.Ecommerce.Client.Shared.TUICs;
 

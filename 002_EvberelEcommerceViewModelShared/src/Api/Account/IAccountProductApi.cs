@@ -1,5 +1,5 @@
 using Evberel.Ecommerce.ViewModel.Shared.Models.Guest;
-using ZenlaNia.Core.SearchReaderPattern;
+using TraderX.Core.SearchReaderPattern;
 
 namespace Evberel.Ecommerce.ViewModel.Shared.Api.Account;
 

@@ -1,7 +1,7 @@
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Checkout;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Waivers;
-using ZenlaNia.Core.SearchReaderPattern;
+using TraderX.Core.SearchReaderPattern;
 
 namespace Evberel.Ecommerce.ViewModel.Shared.Api.Account;
 

@@ -1,7 +1,7 @@
 using System.Net.Http.Json;
 using System.Web;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
-using ZenlaNia.Core.Shared;
+using TraderX.Core.Shared;
 
 namespace Evberel.Ecommerce.ViewModel.Shared.Api.Clients;
 

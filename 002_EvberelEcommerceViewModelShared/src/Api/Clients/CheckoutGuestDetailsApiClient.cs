@@ -3,7 +3,7 @@ using System.Web;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Basket;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Checkout;
 using Evberel.Ecommerce.ViewModel.Shared.Models.EExtra;
-using ZenlaNia.Core.Shared;
+using TraderX.Core.Shared;
 
 namespace Evberel.Ecommerce.ViewModel.Shared.Api.Clients;
 

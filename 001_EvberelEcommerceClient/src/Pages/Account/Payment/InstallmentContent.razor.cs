@@ -5,7 +5,7 @@ using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
 using Evberel.Components.Client;
-using ZenlaNia.Core.Essentials.Shared.Services;
+using TraderX.Core.Essentials.Shared.Services;
 
 namespace Evberel.Ecommerce.Client.Pages.Account.Payment;
 

@@ -5,7 +5,7 @@ using Evberel.Ecommerce.Client.Shared.Components;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Api;
 using Microsoft.AspNetCore.Components;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Shared.Client.StateManagement;
 
 namespace Evberel.Ecommerce.Client.Pages.Checkout.Components;
 

@@ -5,7 +5,7 @@ using Microsoft.AspNetCore.Components;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using ZenlaNia.Core.Essentials.Shared.Services;
+using TraderX.Core.Essentials.Shared.Services;
 using Microsoft.Extensions.Localization;
 namespace Evberel.Ecommerce.Client.Pages.Checkout.Components;
 

@@ -9,8 +9,8 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
-using ZenlaNia.Core.Shared.Client.RenderMode;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Shared.Client.RenderMode;
+using TraderX.Core.Shared.Client.StateManagement;
 using Blazored.SessionStorage;
 
 namespace Evberel.Ecommerce.Client.Pages.Checkout.Components;
@@ -27,9 +27,9 @@ public class CartSelectGuest : ComponentBase
     [Inject]
     private GuestServicesService _gsService { get; set; }
     [Inject]
-    private ZenlaNia.Core.Shared.Client.StateManagement.IAuthState _authState { get; set; }
+    private TraderX.Core.Shared.Client.StateManagement.IAuthState _authState { get; set; }
     [Inject]
-    private ZenlaNia.Core.Shared.Client.RenderMode.IRenderMode _renderMode { get; set; }
+    private TraderX.Core.Shared.Client.RenderMode.IRenderMode _renderMode { get; set; }
     [Inject]
     private ISessionStorageService _sessionStorage { get; set; }
     [Inject]

@@ -12,9 +12,9 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.Extensions.Localization;
 using Microsoft.JSInterop;
-using ZenlaNia.Core.Shared.Client.RenderMode;
+using TraderX.Core.Shared.Client.RenderMode;
 using Variant = Evberel.Components.Client.Variant;
-using RenderMode = ZenlaNia.Core.Shared.Client.RenderMode.RenderMode;
+using RenderMode = TraderX.Core.Shared.Client.RenderMode.RenderMode;
 
 namespace Evberel.Ecommerce.Client.Pages.Checkout.Components;
 

@@ -8,7 +8,7 @@ using Evberel.Components.Client;
 using Microsoft.Extensions.Localization;
 using Evberel.Ecommerce.Client.Pages.Shop.Components;
 using Evberel.Ecommerce.Client.Shared.Components;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Shared.Client.StateManagement;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Basket;
 
 namespace Evberel.Ecommerce.Client.Pages.Checkout.Components

@@ -3,7 +3,7 @@ using Microsoft.Extensions.Localization;
 using Evberel.Ecommerce.ViewModel.Shared.Api;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.StateManagement.Services;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Shared.Client.StateManagement;
 
 namespace Evberel.Ecommerce.Client.Pages.ClaimProfile.Components;
 

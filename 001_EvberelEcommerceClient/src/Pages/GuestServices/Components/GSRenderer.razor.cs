@@ -12,9 +12,9 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
 using Blazored.SessionStorage;
 using Microsoft.JSInterop;
-using ZenlaNia.Core.Shared.Client.StateManagement;
-using ZenlaNia.Core.UserAuthenticationModule.Shared.Models;
-using static ZenlaNia.Core.UserAuthenticationModule.Shared.Models.AuthenticationResult;
+using TraderX.Core.Shared.Client.StateManagement;
+using TraderX.Core.UserAuthenticationModule.Shared.Models;
+using static TraderX.Core.UserAuthenticationModule.Shared.Models.AuthenticationResult;
 using Evberel.ApplicationModule.Shared.Security.GuestServices;
 using GuestServicesPermission = Evberel.ApplicationModule.Shared.Security.GuestServices.GuestServices;
 

@@ -5,7 +5,7 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
 using System.Linq;
 using System.Threading.Tasks;
-using ZenlaNia.Core.Essentials.Shared.Services;
+using TraderX.Core.Essentials.Shared.Services;
 
 namespace Evberel.Ecommerce.Client.Pages.Shop.Components;
 

@@ -9,7 +9,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
-using ZenlaNia.Core.Essentials.Shared.Services;
+using TraderX.Core.Essentials.Shared.Services;
 
 using ProductSelection = Evberel.Ecommerce.Client.Pages.Shop.ProductSelection;
 

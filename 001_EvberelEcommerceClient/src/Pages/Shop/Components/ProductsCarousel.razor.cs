@@ -17,8 +17,8 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
 using Microsoft.JSInterop;
-using ZenlaNia.Core.Essentials.Client.Components;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Essentials.Client.Components;
+using TraderX.Core.Shared.Client.StateManagement;
 
 public partial class ProductsCarousel : ComponentBase, IAsyncDisposable
 {

@@ -5,7 +5,7 @@ using Evberel.Ecommerce.ViewModel.Shared.Models.TieredPricing;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using ZenlaNia.Core.Essentials.Shared.Services;
+using TraderX.Core.Essentials.Shared.Services;
 
 namespace Evberel.Ecommerce.Client.Pages.Shop.Components;
 /// <summary>

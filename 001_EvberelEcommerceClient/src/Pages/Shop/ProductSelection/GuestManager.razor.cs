@@ -14,7 +14,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Shared.Client.StateManagement;
 using Evberel.Components.Client;
 using Evberel.Components.Shared;
 using Evberel.CoreBusinessModule.Services.Shared.Models;

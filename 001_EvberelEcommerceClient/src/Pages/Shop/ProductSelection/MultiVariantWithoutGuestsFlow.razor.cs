@@ -8,7 +8,7 @@ using Evberel.Ecommerce.ViewModel.Shared.Api;
 using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Shared.Client.StateManagement;
 
 namespace Evberel.Ecommerce.Client.Pages.Shop.ProductSelection
 {

@@ -11,7 +11,7 @@ using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Shared.Client.StateManagement;
 using Evberel.Ecommerce.Client.Pages.Shop.Components;
 using Microsoft.AspNetCore.Components.Web;
 

@@ -14,7 +14,7 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.Extensions.Localization;
 using System.Collections.Concurrent;
 using System.Linq;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Shared.Client.StateManagement;
 using static Evberel.Core.EvberelFormatter.FormatStringFor;
 
 #nullable disable

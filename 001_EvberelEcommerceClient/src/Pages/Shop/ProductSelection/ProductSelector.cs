@@ -8,8 +8,8 @@ using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
-using ZenlaNia.Core.Essentials.Shared.Services;
-using ZenlaNia.Core.Shared.Client.StateManagement;
+using TraderX.Core.Essentials.Shared.Services;
+using TraderX.Core.Shared.Client.StateManagement;
 
 namespace Evberel.Ecommerce.Client.Pages.Shop.ProductSelection;
 

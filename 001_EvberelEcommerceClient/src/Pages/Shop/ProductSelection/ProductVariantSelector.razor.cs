@@ -4,7 +4,7 @@ using Microsoft.AspNetCore.Components.Web;
 using Markdig;
 using Microsoft.Extensions.Localization;
 using Evberel.Components.Client;
-using ZenlaNia.Core.Essentials.Shared.Services;
+using TraderX.Core.Essentials.Shared.Services;
 using Evberel.Ecommerce.ViewModel.Shared.Helpers;
 using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
 using Evberel.Ecommerce.ViewModel.Shared.Api;

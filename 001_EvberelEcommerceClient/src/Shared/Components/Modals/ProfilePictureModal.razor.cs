@@ -11,7 +11,7 @@ using Microsoft.Extensions.Localization;
 using Microsoft.JSInterop;
 using SixLabors.ImageSharp;
 using System.Text.RegularExpressions;
-using ZenlaNia.Core.FilesModule.Shared.Models;
+using TraderX.Core.FilesModule.Shared.Models;
 
 namespace Evberel.Ecommerce.Client.Shared.Components.Modals
 {

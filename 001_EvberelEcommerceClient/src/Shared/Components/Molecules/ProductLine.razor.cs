@@ -3,7 +3,7 @@ using Evberel.Components.Shared;
 using Evberel.Ecommerce.Client.Shared.Components.Helpers;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
-using ZenlaNia.Core.Essentials.Shared.Services;
+using TraderX.Core.Essentials.Shared.Services;
 
 namespace Evberel.Ecommerce.Client.Shared.Components.Molecules;
 

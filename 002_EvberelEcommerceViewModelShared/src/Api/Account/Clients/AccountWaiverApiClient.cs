@@ -2,8 +2,8 @@ using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Checkout;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Waivers;
 using System.Web;
-using ZenlaNia.Core.SearchReaderPattern;
-using ZenlaNia.Core.Shared;
+using TraderX.Core.SearchReaderPattern;
+using TraderX.Core.Shared;
 
 namespace Evberel.Ecommerce.ViewModel.Shared.Api.Account.Clients
 {
