@@ -1,0 +1,1 @@
+namespace TraderX.Core; internal static class Placeholder { }
