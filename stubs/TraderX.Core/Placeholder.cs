@@ -1,1 +1,0 @@
-namespace TraderX.Core; internal static class Placeholder { }
