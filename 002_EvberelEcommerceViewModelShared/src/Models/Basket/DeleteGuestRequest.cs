@@ -1,0 +1,6 @@
+namespace Evberel.Ecommerce.ViewModel.Shared.Models.Basket;
+
+public class DeleteGuestRequest
+{
+    public Guid GuestReference { get; set; }
+}

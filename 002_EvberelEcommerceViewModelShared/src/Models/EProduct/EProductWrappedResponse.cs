@@ -1,0 +1,5 @@
+namespace Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
+
+public class EProductWrappedResponse : Response<EProductResponse>
+{
+}

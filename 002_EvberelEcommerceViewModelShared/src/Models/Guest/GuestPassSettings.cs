@@ -1,0 +1,6 @@
+namespace Evberel.Ecommerce.ViewModel.Shared.Models.Guest;
+
+public class GuestPassSettings
+{
+    public bool AllowSelfAssignPass { get; set; }
+}

@@ -1,0 +1,5 @@
+namespace Evberel.Ecommerce.ViewModel.Shared.Models;
+
+public class LocationsResponse : Response<List<LocationInfo>>
+{
+}
