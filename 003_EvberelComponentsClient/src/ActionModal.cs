@@ -15,6 +15,10 @@ public class ActionModal : ComponentBase
     [Parameter] public string? TitleClass { get; set; }
     [Parameter] public string? Content { get; set; }
     [Parameter] public List<string>? ListContent { get; set; }
+    /// <summary>
+    /// A further paragraph under Content, e.g. the warning that a line's add-ons go with it.
+    /// </summary>
+    [Parameter] public string? AddonContent { get; set; }
     [Parameter] public bool HideCancel { get; set; }
     [Parameter] public bool TextCenter { get; set; } = true;
     [Parameter] public string ActionText { get; set; } = "Confirm";
@@ -35,6 +39,13 @@ public class ActionModal : ComponentBase
         {
             builder.OpenComponent<Text>(7);
             builder.AddAttribute(8, "ChildContent", (RenderFragment)(text => text.AddContent(9, Content)));
+            builder.CloseComponent();
+        }
+
+        if (!string.IsNullOrWhiteSpace(AddonContent))
+        {
+            builder.OpenComponent<Text>(29);
+            builder.AddAttribute(30, "ChildContent", (RenderFragment)(text => text.AddContent(31, AddonContent)));
             builder.CloseComponent();
         }
 

@@ -32,6 +32,7 @@ namespace Evberel.Components.Client
                     BadgeVariant.Tertiary => "badge--tertiary",
                     BadgeVariant.Error => "badge--error",
                     BadgeVariant.Success => "badge--success",
+                    BadgeVariant.Info => "badge--info",
                     _ => "badge--primary"
                 };
             }
@@ -68,7 +69,8 @@ namespace Evberel.Components.Client
             Secondary,
             Tertiary,
             Error,
-            Success
+            Success,
+            Info
         }
     }
 }

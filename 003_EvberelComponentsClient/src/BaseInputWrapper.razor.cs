@@ -14,6 +14,15 @@ public partial class BaseInputWrapper<TValue> : ComponentBase
     [Parameter]
     public BaseInput<TValue>? Parent { get; set; }
 
+    /// <summary>
+    /// Other names callers use for Parent; setting either sets Parent.
+    /// </summary>
+    [Parameter]
+    public BaseInput<TValue>? Input { get => Parent; set => Parent = value; }
+
+    [Parameter]
+    public BaseInput<TValue>? BaseInput { get => Parent; set => Parent = value; }
+
     [Parameter]
     public bool HideValidationMessage { get; set; }
 

@@ -1,4 +1,3 @@
-using Evberel.Components.Shared.Attributes;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using Microsoft.AspNetCore.Components;

@@ -1,4 +1,3 @@
-using Evberel.Components.Client.JQuery;
 using Evberel.Components.Shared.JQuery;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -37,7 +37,7 @@ public class Details : ComponentBase
         __builder.AddMarkupContent(7, "\r\n            ");
 
         __builder.OpenComponent<Text>(8);
-        __builder.AddAttribute(9, "Typography", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Evberel.Components.Typography.Label2));
+        __builder.AddAttribute(9, "Typography", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Evberel.Components.Client.Typography.Label2));
         __builder.AddAttribute(10, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
         {
             // Null Summary or Content renders nothing, leaving an empty label or body rather than
@@ -56,7 +56,7 @@ public class Details : ComponentBase
         __builder.OpenComponent<Text>(13);
         __builder.AddAttribute(14, "Class", "pt-1");
         __builder.AddAttribute(15, "DisableMargin", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(true));
-        __builder.AddAttribute(16, "Typography", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Evberel.Components.Typography.Body));
+        __builder.AddAttribute(16, "Typography", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Evberel.Components.Client.Typography.Body));
         __builder.AddAttribute(17, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
         {
             __builder2.AddContent(18, Content);

@@ -40,5 +40,13 @@ namespace Evberel.Components.Client
             int defaultTimeInMilliseconds = _displayTimeService.GetDefaultTimeInMilliseconds();
             this.Open(new BannerRequest(message, bannerVariant, defaultTimeInMilliseconds));
         }
+
+        /// <summary>
+        /// Opens a banner that stays for the given number of milliseconds.
+        /// </summary>
+        public void Open(string message, BannerVariant bannerVariant, int timeout)
+        {
+            this.Open(new BannerRequest(message, bannerVariant, timeout));
+        }
     }
 }

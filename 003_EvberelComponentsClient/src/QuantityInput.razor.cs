@@ -16,6 +16,9 @@ public partial class QuantityInput<TValue> : BaseInput<TValue>
     [Parameter]
     public string? Unit { get; set; }
 
+    [Parameter]
+    public bool ShowQuantityButton { get; set; } = true;
+
     /// <summary>
     /// Converts the bound value to decimal for the editor; TValue must be a type Convert can turn
     /// into a decimal.

@@ -26,6 +26,12 @@ public class BasketLineInfo
     public DateTime? MinimumStartDate { get; set; }
     public DateTime? MaximumStartDate { get; set; }
     public string RentalPackage { get; set; }
+    /// <summary>
+    /// The chosen rental package, with the packages the line may switch to (id to name), for the
+    /// cart's rental-package editor.
+    /// </summary>
+    public int? RentalPackageId { get; set; }
+    public Dictionary<int, string> RentalPackageOptions { get; set; } = new();
     public PaymentPlanResponse PaymentPlan { get; set; }
     public List<ProductComponentInfo> ProductComponents { get; set; } = new();
     public List<ReservationInfo> Reservations { get; set; } = new();

@@ -1,11 +1,11 @@
 namespace Evberel.Ecommerce.ViewModel.Shared.Models
 {
     /// <summary>
-    /// Active is 0 and Past is 1, by declaration order.
+    /// ActiveVouchers is 0 and PastVouchers is 1, by declaration order.
     /// </summary>
     public enum VouchersView
     {
-        Active,
-        Past
+        ActiveVouchers,
+        PastVouchers
     }
 }

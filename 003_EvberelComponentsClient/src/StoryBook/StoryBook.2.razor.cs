@@ -177,6 +177,14 @@ namespace Evberel.Components.Client.StoryBook
         private byte _currentTheme = 0;
 
         /// <summary>
+        /// Demo state read by the page built in Index.razor.cs: the promo code field, the chosen
+        /// radio card option and the selected item id.
+        /// </summary>
+        private string _promoCode;
+        private string _selectedRadioItem;
+        private int _selectedId;
+
+        /// <summary>
         /// Steps the theme 0 -&gt; 1 -&gt; 2 -&gt; 0, so a third click returns to the default
         /// palette. Adding a theme means raising the bound here and adding a case in _class.
         /// </summary>

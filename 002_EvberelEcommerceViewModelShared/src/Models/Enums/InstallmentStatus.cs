@@ -1,7 +1,8 @@
 namespace Evberel.Ecommerce.ViewModel.Shared.Models.Enums
 {
     /// <summary>
-    /// Paid is 0 and Cancelled is 4, following declaration order.
+    /// Paid is 0 and Cancelled is 4, following declaration order; Overdue (5) is an instalment
+    /// past its due date and still unpaid.
     /// </summary>
     public enum InstallmentStatus
     {
@@ -9,6 +10,7 @@ namespace Evberel.Ecommerce.ViewModel.Shared.Models.Enums
         Suspended,
         Pending,
         Failed,
-        Cancelled
+        Cancelled,
+        Overdue
     }
 }

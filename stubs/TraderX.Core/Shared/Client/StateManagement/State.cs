@@ -1,15 +1,17 @@
 // Stand-in for the maker's framework (TraderX.Core): one observable piece of client state.
 using System.Text.Json;
 using Blazored.LocalStorage;
+using TraderX.Core.Shared.Serialization;
 
 namespace TraderX.Core.Shared.Client.StateManagement;
 
-public class State<T>
+public class State<T> : IStateMonitor
 {
     private T _item;
     private bool _persist;
     private string _key;
     private ISyncLocalStorageService _storage;
+    private ICookieStorage _cookies;
 
     public State()
     {
@@ -61,8 +63,9 @@ public class State<T>
     }
 
     /// <summary>
-    /// A persisted state keeps its item in local storage under its owner's key and takes it back
-    /// from there when persistence is switched on.
+    /// A persisted state keeps its item in local storage under its owner's key ("AuthState.Token")
+    /// and takes it back from there when persistence is switched on. A copy goes to a cookie of
+    /// the same name, so that requests to the host carry it too.
     /// </summary>
     public void Persist(bool persist)
     {
@@ -73,6 +76,7 @@ public class State<T>
         {
             _item = _storage.GetItem<T>(_key);
             IsInitialized = true;
+            _cookies?.SetItem(_key, _item);
         }
         catch (JsonException)
         {
@@ -80,9 +84,10 @@ public class State<T>
         }
     }
 
-    internal void Attach(ISyncLocalStorageService storage, string key)
+    internal void Attach(ISyncLocalStorageService storage, ICookieStorage cookies, string key)
     {
         _storage = storage;
+        _cookies = cookies;
         _key = key;
     }
 
@@ -91,8 +96,14 @@ public class State<T>
         if (!_persist || _storage == null)
             return;
         if (_item == null)
+        {
             _storage.RemoveItem(_key);
+            _cookies?.RemoveItem(_key);
+        }
         else
+        {
             _storage.SetItem(_key, _item);
+            _cookies?.SetItem(_key, _item);
+        }
     }
 }

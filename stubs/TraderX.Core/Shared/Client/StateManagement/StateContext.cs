@@ -1,5 +1,6 @@
 // Stand-in for the maker's framework (TraderX.Core): base of the client's state holders; hands
-// local storage to each State<T> property so that the ones switched to Persist are kept there.
+// local storage and cookies to each State<T> property, so that the ones switched to Persist are
+// kept there under "<holder class>.<property>".
 using System.Reflection;
 using Blazored.LocalStorage;
 using TraderX.Core.Shared.Serialization;
@@ -23,8 +24,10 @@ public abstract class StateContext
             if (!property.PropertyType.IsGenericType || property.PropertyType.GetGenericTypeDefinition() != typeof(State<>))
                 continue;
             var state = property.GetValue(this);
+            if (state == null)
+                continue;
             property.PropertyType.GetMethod("Attach", BindingFlags.NonPublic | BindingFlags.Instance)
-                ?.Invoke(state, new object[] { localStorage, GetType().Name + "." + property.Name });
+                .Invoke(state, new object[] { localStorage, cookieStorage, GetType().Name + "." + property.Name });
         }
     }
 }

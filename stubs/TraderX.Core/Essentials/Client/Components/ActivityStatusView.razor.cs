@@ -1,0 +1,60 @@
+// Stand-in for the maker's framework (TraderX.Core): shows Initializing until the monitored work has
+// finished once, Loading while it runs again (unless SuppressReloadingState), and Loaded otherwise.
+using Microsoft.AspNetCore.Components;
+using TraderX.Core.Shared.Client.StateManagement;
+
+namespace TraderX.Core.Essentials.Client.Components;
+
+public partial class ActivityStatusView
+{
+    private IStateMonitor _subscribed;
+
+    [Parameter] public IStateMonitor Monitor { get; set; }
+
+    [Parameter] public RenderFragment Initializing { get; set; }
+
+    [Parameter] public RenderFragment Loading { get; set; }
+
+    [Parameter] public RenderFragment Loaded { get; set; }
+
+    /// <summary>
+    /// Keeps Loaded on screen while work that has finished before runs again.
+    /// </summary>
+    [Parameter] public bool SuppressReloadingState { get; set; }
+
+    /// <summary>
+    /// A missing fragment falls back to the next one: Initializing, then Loading, then Loaded.
+    /// </summary>
+    private RenderFragment CurrentFragment
+    {
+        get
+        {
+            if (Monitor == null)
+                return Loaded;
+            if (!Monitor.IsInitialized)
+                return Initializing ?? Loading ?? Loaded;
+            if (Monitor.IsLoading && !SuppressReloadingState)
+                return Loading ?? Loaded;
+            return Loaded;
+        }
+    }
+
+    protected override void OnParametersSet()
+    {
+        if (ReferenceEquals(_subscribed, Monitor))
+            return;
+        if (_subscribed != null)
+            _subscribed.Changed -= OnMonitorChanged;
+        _subscribed = Monitor;
+        if (_subscribed != null)
+            _subscribed.Changed += OnMonitorChanged;
+    }
+
+    private void OnMonitorChanged() => InvokeAsync(StateHasChanged);
+
+    public void Dispose()
+    {
+        if (_subscribed != null)
+            _subscribed.Changed -= OnMonitorChanged;
+    }
+}
