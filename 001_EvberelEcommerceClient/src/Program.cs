@@ -50,6 +50,7 @@ using TraderX.Core.Shared.Client.StateManagement;
 using Microsoft.Extensions.DependencyInjection.Extensions;
 using Microsoft.Extensions.Http;
 using Microsoft.Extensions.Options;
+using Microsoft.JSInterop;
 
 namespace Evberel.Ecommerce.Client
 {
@@ -58,6 +59,8 @@ namespace Evberel.Ecommerce.Client
         public static async Task Main(string[] args)
         {
             var builder = WebAssemblyHostBuilder.CreateDefault(args);
+            // App renders into index.html's #app element; it holds its own HeadOutlet.
+            builder.RootComponents.Add<App>("#app");
 
             // Modules are collected before AddTraderPublicEssentials, which receives the list, so
             // each one has to be added in RegisterModules first.
@@ -173,8 +176,25 @@ namespace Evberel.Ecommerce.Client
             // from the host, and before RunAsync, so the first render and resource lookups already
             // use it.
             await SetCulture(host);
+            await LoadBootstrap(host);
 
             await host.RunAsync();
+        }
+
+        /// <summary>
+        /// Services such as LoginHelperService and the payment provider clients read the bootstrap
+        /// info when they are created. Without prerendering nothing has persisted it for
+        /// BootstrapState to restore, so it is loaded once here, before the first render. The
+        /// host's services are the app's scope, so the components see the same state.
+        /// </summary>
+        private static async Task LoadBootstrap(WebAssemblyHost host)
+        {
+            var bootstrapState = host.Services.GetRequiredService<Evberel.Ecommerce.ViewModel.Shared.State.IBootstrapState>();
+            if (bootstrapState.Bootstrap.GetItem() == null)
+            {
+                var bootstrapService = host.Services.GetRequiredService<BootstrapService>();
+                await bootstrapState.Bootstrap.SetItemAsync(bootstrapService.BootstrapInfoWrapper.LazyGet());
+            }
         }
 
         private static async Task SetCulture(WebAssemblyHost host)

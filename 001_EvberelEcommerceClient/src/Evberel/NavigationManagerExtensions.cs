@@ -1,4 +1,3 @@
-using Evberel.Ecommerce.ViewModel.Shared.Orders;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.WebUtilities;
 

@@ -114,7 +114,7 @@ public partial class Authentication : ComponentBase
     {
         // Both failed login and successful logout go back to the root here. Any other action is
         // left to RemoteAuthenticatorView.
-        if (_renderMode.RenderMode == RenderMode.Browser)
+        if (_renderMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Client)
         {
             switch (Action)
             {
@@ -124,7 +124,7 @@ public partial class Authentication : ComponentBase
                     _navigationManager.NavigateTo("/", false, false);
                     break;
                 }
-                case RemoteAuthenticationActions.LoginFailed:
+                case RemoteAuthenticationActions.LogInFailed:
                 {
                     //forcing full browser refresh to intialize logonout process
                     _navigationManager.NavigateTo("/", false, false);

@@ -53,7 +53,7 @@ namespace Evberel.Ecommerce.Client.Services
         {
             // Only the interactive render mode opens the real-time connection, so prerendering
             // never connects or joins a group.
-            if (RenderMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Interactive)
+            if (RenderMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Client)
             {
                 await _notificationService.Connect();
 

@@ -14,6 +14,7 @@ namespace Evberel.Ecommerce.Client.Shared;
 /// Generic table that collects its columns from child OrderTableColumn components through a
 /// cascading value. It renders rows on medium screens and up, and optional cards below that.
 /// </summary>
+[CascadingTypeParameter(nameof(TItem))]
 public class OrderTable<TItem> : ComponentBase
 {
     /// <summary>

@@ -6,7 +6,6 @@ using Blazored.SessionStorage;
 using Microsoft.AspNetCore.Components;
 using Evberel.Ecommerce.ViewModel.Shared.Api;
 using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
-using TraderX.Core.Shared.Client.Interfaces;
 using TraderX.Core.Shared.Client.StateManagement;
 using Evberel.Ecommerce.Client.Pages.Shop.ProductSelection;
 using Evberel.Components.Client;

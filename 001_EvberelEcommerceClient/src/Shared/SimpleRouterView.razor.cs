@@ -32,7 +32,7 @@ public class SimpleRouterView : ComponentBase
 
         // The redirect only happens in the browser (ClientSide render mode), never in other render
         // modes.
-        if (RenderingMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.ClientSide &&
+        if (RenderingMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Client &&
             pageRequiresAuthentication &&
             pageAuthorized == false)
         {

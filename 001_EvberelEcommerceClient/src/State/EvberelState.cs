@@ -27,7 +27,7 @@ namespace Evberel.Ecommerce.Client.State
         /// </summary>
         private          string                  _previousAuthToken = "";
 
-        public State<bool>?                               IsGuestValidState             { get; set; }
+        public State<bool>?                               IsGuestValidState             { get; set; } = new State<bool>();
         public State<SimpleGuestProfile?>                 AuthenticatedUserProfile      { get; set; } = new State<SimpleGuestProfile?>();
         public State<decimal>                             StoredValue                   { get; set; } = new State<decimal>();
         public State<BasketInfo?>                         Basket                        { get; set; } = new State<BasketInfo?>();
@@ -57,7 +57,7 @@ namespace Evberel.Ecommerce.Client.State
 
             // The token listener is attached only in WebAssembly mode; Dispose checks the same
             // condition so detaching mirrors attaching.
-            if (_renderMode.RenderMode == RenderMode.Wasm)
+            if (_renderMode.RenderMode == RenderMode.Client)
             {
                 _authState.Token.Changed += OnAuthStateChange;
             }
@@ -173,7 +173,7 @@ namespace Evberel.Ecommerce.Client.State
 
         public void Dispose()
         {
-            if (_renderMode.RenderMode == RenderMode.Wasm)
+            if (_renderMode.RenderMode == RenderMode.Client)
             {
                 _authState.Token.Changed -= OnAuthStateChange;
             }

@@ -67,7 +67,7 @@ public class LeaderboardStatistics : ComponentBase
     /// <summary>
     /// Sort and view start at their enum defaults, while the period starts at season to date.
     /// </summary>
-    private StatisticsPeriod _selectedPeriod = StatisticsPeriod.SeasonToDate;
+    private StatisticsPeriod _selectedPeriod = StatisticsPeriod.CurrentSeason;
 
     private ActivityMonitor _activityMonitor = new();
     private ActivityMonitor _sortingMonitor = new();
@@ -434,10 +434,10 @@ public class LeaderboardStatistics : ComponentBase
     /// </summary>
     private List<LeaderboardItemInfo> GetItemsToRender()
     {
-        if (_selectedView == LeaderboardView.Global)
+        if (_selectedView == LeaderboardView.AllPassholders)
             return _globalLeaderboard?.Items?.OrderBy(r => r.Rank).ToList() ?? new();
 
-        if (_selectedView == LeaderboardView.Associate)
+        if (_selectedView == LeaderboardView.FriendsAndFamily)
             return _associateLeaderboard?.Items?.OrderBy(r => r.Rank).ToList() ?? new();
 
         return new();

@@ -1,24 +1,18 @@
 using System.Threading.Tasks;
-using Evberel.ApplicationModule.Shared.Client;
 using Evberel.Components.Client;
 using Evberel.Ecommerce.Client.Shared;
 using Evberel.Ecommerce.Client.Shared.Components;
 using Evberel.Ecommerce.Client.Shared.Layouts;
 using Evberel.Ecommerce.ViewModel.Shared.Api.Account;
-using Evberel.Ecommerce.ViewModel.Shared.Models.Catalog;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Order;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
 using Microsoft.JSInterop;
-using TraderX.Core.BlazorPreRenderPattern.Client.Pattern;
 using TraderX.Core.Essentials.Client;
 using TraderX.Core.Essentials.Client.Components;
-using TraderX.Core.Shared.Client.Data.Structures.Models.Filter;
-using TraderX.Core.Shared.Client.Data.Structures.Models.Sort;
 using TraderX.Core.Shared.Client.StateManagement;
-using TraderX.Core.UserAuthenticationModule.Client;
 
 namespace Evberel.Ecommerce.Client.Pages.Account
 {

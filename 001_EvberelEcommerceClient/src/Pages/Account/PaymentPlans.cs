@@ -31,7 +31,6 @@ namespace Evberel.Ecommerce.Client.Pages.Account
     using Microsoft.AspNetCore.Authorization;
     using Evberel.Ecommerce.Client.Shared.Components;
     using Evberel.Ecommerce.Client.Shared.Components.EvberelTable;
-    using Evberel.Components.Client.Mvvm;
     using Evberel.Ecommerce.ViewModel.Shared.Extensions;
 
     #endregion

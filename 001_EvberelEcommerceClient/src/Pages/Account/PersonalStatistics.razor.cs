@@ -27,8 +27,8 @@ public partial class PersonalStatistics
     [Inject] IAccountStatisticApi _statisticsApi { get; set; } = null!;
     [Inject] IStringLocalizer<PersonalStatistics> _localizer { get; set; } = null!;
     [Inject] IJSRuntime _jsRuntime { get; set; } = null!;
-    StatisticsPeriod _selectedPeriod = StatisticsPeriod.Season;
-    StatisticsView _selectedView = StatisticsView.Vertical;
+    StatisticsPeriod _selectedPeriod = StatisticsPeriod.CurrentSeason;
+    StatisticsView _selectedView = StatisticsView.Meters;
     List<int> _locationsToExclude = new();
     // LocationId, Label, Color
     Dictionary<int, (string, string)> _locationFilters = new();
@@ -64,7 +64,7 @@ public partial class PersonalStatistics
         await GetLocations();
         var bi = await _bootstrapService.BootstrapInfoWrapper.LazyGet();
         _graphPrimaryColor = bi?.Settings?.DefaultGraphColor ?? "#24B5E9";
-        await GetStatisticsForPeriod(StatisticsPeriod.Season);
+        await GetStatisticsForPeriod(StatisticsPeriod.CurrentSeason);
     }
 
     private async Task GetLocations()
@@ -144,7 +144,7 @@ public partial class PersonalStatistics
         {
             var chartInfo = new ChartInfo();
             // Any other view sends an empty ChartInfo.
-            if (_selectedView == StatisticsView.Vertical)
+            if (_selectedView == StatisticsView.Meters)
             {
                 chartInfo = _statisticsForPeriod.ToChartInfo(i => i.Vertical, _graphPrimaryColor, true, "Meters");
             }

@@ -165,8 +165,8 @@ public class Products : ComponentBase, IDisposable
         // localizer again when the options render.
         _guestProductFilters = new Dictionary<GuestProductFilter, string>
         {
-            [GuestProductFilter.Available] = _localizer["Available products"],
-            [GuestProductFilter.Unavailable] = _localizer["Unavailable products"],
+            [GuestProductFilter.Active] = _localizer["Available products"],
+            [GuestProductFilter.InactiveExpired] = _localizer["Unavailable products"],
             [GuestProductFilter.PartiallyPaid] = _localizer["Partially paid products"],
             [GuestProductFilter.Transferred] = _localizer["Transferred products"]
         };
@@ -174,7 +174,7 @@ public class Products : ComponentBase, IDisposable
         // State loading and the location subscription happen only when running as the client. In
         // the other render mode _productsState stays null, and the null-conditional reads
         // elsewhere cover that.
-        if (_renderingMode.RenderMode == RenderMode.Client)
+        if (_renderingMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Client)
         {
             _productsState = await new GuaranteedValueState<GuestProductsState>().Load(_evberelState.GuestProducts);
             _navigationManager.LocationChanged += _handleLocationChangedEventHandler;
@@ -203,9 +203,9 @@ public class Products : ComponentBase, IDisposable
                     {
                         new SearchFilterItem
                         {
-                            // With no loaded state the request falls back to the Available filter,
+                            // With no loaded state the request falls back to the Active filter,
                             // which is also the first option in the select.
-                            Name = _productsState?.CurrentFilter.ToString() ?? GuestProductFilter.Available.ToString(),
+                            Name = _productsState?.CurrentFilter.ToString() ?? GuestProductFilter.Active.ToString(),
                             Applied = true
                         }
                     }
@@ -235,7 +235,7 @@ public class Products : ComponentBase, IDisposable
         //The client app reuses the same instance on page change, so it will not reload
         //when the location (query params) are changed unless we do it ourselves.
         //This is done here as the same instance of the component in the client app is being re-used for page navigation
-        if (_renderingMode.RenderMode != RenderMode.Client)
+        if (_renderingMode.RenderMode != TraderX.Core.Shared.Client.RenderMode.RenderMode.Client)
             return;
 
         // The status view runs Load again, which re-reads the query string through

@@ -5,8 +5,6 @@ using Evberel.Ecommerce.Client.State.Services;
 using Evberel.Ecommerce.ViewModel.Shared.Api.Account;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Guest;
-using Evberel.Ecommerce.ViewModel.Shared.Models.Homepage;
-using Evberel.Ecommerce.ViewModel.Shared.Models.Homepage.Components;
 using Evberel.Ecommerce.ViewModel.Shared.Services;
 using Evberel.Ecommerce.ViewModel.Shared.State;
 using Microsoft.AspNetCore.Components;
@@ -14,7 +12,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
 using TraderX.Core.Essentials.Client.Components;
-using TraderX.Core.Essentials.Shared.Constants;
 using TraderX.Core.Shared.Client.RenderMode;
 using TraderX.Core.Shared.Client.StateManagement;
 using Microsoft.AspNetCore.Authorization;
@@ -254,7 +251,7 @@ public class FriendsAndFamily : ComponentBase
     /// </summary>
     protected override async Task OnInitializedAsync()
     {
-        if (_renderingMode.RenderMode == RenderMode.Static)
+        if (_renderingMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Server)
         {
             // This is awaited before the bootstrap settings are read, so loading finishes before
             // the top-up flag and stored-value name are set.

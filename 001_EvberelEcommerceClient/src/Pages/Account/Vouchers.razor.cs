@@ -2,6 +2,7 @@ using System.Linq.Expressions;
 using Evberel.Components.Client;
 using Evberel.Ecommerce.Client.Shared.Components;
 using Evberel.Ecommerce.Client.Shared.Components.EvberelTable;
+using Evberel.Ecommerce.Client.Shared.Components.Molecules;
 using Evberel.Ecommerce.ViewModel.Shared.Api.Account;
 using Evberel.Ecommerce.ViewModel.Shared.Helpers;
 using Evberel.Ecommerce.ViewModel.Shared.Models;

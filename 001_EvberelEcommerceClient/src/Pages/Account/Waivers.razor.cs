@@ -53,7 +53,7 @@ public partial class Waivers : IDisposable
     p switch
     {
         WaiverSigningPermission.MustSign => _localizer["You must sign this"],
-        WaiverSigningPermission.CanSign => _localizer["You may sign this"],
+        WaiverSigningPermission.MaySign => _localizer["You may sign this"],
         WaiverSigningPermission.CannotSign => _localizer["You cannot sign this"],
 
         _ => string.Empty
@@ -254,7 +254,7 @@ public partial class Waivers : IDisposable
         {
             WaiverId = waiverSignDetails.Id,
             GuestId = waiverSignDetails.SubjectGuestId,
-            WaiverSendMode = WaiverSendMode.Waiver,
+            WaiverSendMode = WaiverSendMode.CopyOnly,
             WaiverEmail = waiverSignDetails.SendSignedCopyEmail,
         };
 

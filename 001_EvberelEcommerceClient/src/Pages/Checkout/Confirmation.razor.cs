@@ -7,7 +7,6 @@ using Microsoft.Extensions.Localization;
 using Evberel.Ecommerce.Client.Pages.Checkout.Components;
 using Evberel.Ecommerce.Client.Services;
 using Evberel.Ecommerce.Client.Shared.Layouts;
-using Evberel.Ecommerce.Client.Shared.Templates;
 using Evberel.Ecommerce.ViewModel.Shared.Api;
 using Evberel.Ecommerce.ViewModel.Shared.Exceptions;
 using Evberel.Ecommerce.ViewModel.Shared.Extensions;
@@ -21,13 +20,13 @@ using TraderX.Core.SEOModule.Shared.Helpers;
 using TraderX.Core.SEOModule.Shared.Client;
 using TraderX.Core.Essentials.Client.Components;
 using BlazorPro.BlazorSize;
-using Evberel.Ecommerce.Client.Pages.Checkout.Shared;
 using TraderX.Core.Shared.Client.StateManagement;
 using TraderX.Core.Essentials.Shared.Services;
 using Evberel.Ecommerce.Client.Shared.Components;
 using Evberel.Components.Shared;
 using Evberel.Components.Client;
 using Evberel.Ecommerce.Client.Shared.Components.Molecules;
+using Evberel.Ecommerce.ViewModel.Shared.Models.GuestServices;
 
 namespace Evberel.Ecommerce.Client.Pages.Checkout;
 
@@ -649,7 +648,7 @@ public class Confirmation : ComponentBase
 
         // All loading, analytics and basket release run only in Server render mode. In any other
         // mode the fields keep their defaults and _orderMonitor is never run.
-        if (_renderMode.RenderMode == RenderMode.Server)
+        if (_renderMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Server)
         {
             // The monitor drives the ActivityStatusView, so the loaded fragment shows only after
             // this task completes. GetOrderInfo never throws: on failure it sets _error and
@@ -670,11 +669,11 @@ public class Confirmation : ComponentBase
             _guestServicesMode = await _gsService.GetGuestServiceModeState();
 
             // The basket is released only when an order was loaded and guest-services mode is on.
-            // The shared basket is kept (releaseSharedBasket: false), and the order reference
+            // The operator stays on this page (navigateToBasketSearch: false), and the order reference
             // identifies which basket to free.
             if (_orderInfo is not null && _guestServicesMode is not null && _guestServicesMode.Enabled)
             {
-                await _gsService.ReleaseBasket(releaseSharedBasket: false, _orderInfo.OrderReference);
+                await _gsService.ReleaseBasket(navigateToBasketSearch: false, _orderInfo.OrderReference);
             }
 
             // The continue-shopping button is hidden while guest-services mode is enabled. A null
@@ -695,7 +694,7 @@ public class Confirmation : ComponentBase
         // Skips the first render, so the stored-value balance is refreshed on later renders only,
         // and only for an authenticated user in Server mode. This runs on every render after the
         // first, not once.
-        if (!firstRender && _renderMode.RenderMode == RenderMode.Server && (await ExistingCascadedAuthenticationState)?.User?.Identity?.IsAuthenticated == true)
+        if (!firstRender && _renderMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Server && (await ExistingCascadedAuthenticationState)?.User?.Identity?.IsAuthenticated == true)
         {
             await _evberelState.StoredValue.SetItemAsync(_guestStoredValueApi.GetStoredValueBalance());
         }

@@ -1,6 +1,5 @@
 using Evberel.Components.Client;
 using Evberel.Components.Shared;
-using Evberel.Ecommerce.Client.Handlers;
 using Evberel.Ecommerce.Client.Pages.Checkout.Components;
 using Evberel.Ecommerce.Client.Services;
 using Evberel.Ecommerce.Client.Shared.Components;
@@ -26,7 +25,6 @@ using TraderX.Core.SEOModule.Shared.Client;
 using TraderX.Core.SEOModule.Shared.Helpers;
 using IAuthState=TraderX.Core.Shared.Client.StateManagement.IAuthState;
 using UserService=Evberel.Ecommerce.ViewModel.Shared.StateManagement.Services.UserService;
-using Evberel.Ecommerce.ViewModel.Shared.StateManagement.Definitions;
 
 namespace Evberel.Ecommerce.Client.Pages.Checkout
 {
@@ -299,7 +297,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
         {
             _checkoutWaiverResponse = await _checkoutWaiverApi.GetCheckoutWaivers();
 
-            if (_renderMode.RenderMode is TraderX.Core.Shared.Client.RenderMode.RenderMode.ClientBlazor)
+            if (_renderMode.RenderMode is TraderX.Core.Shared.Client.RenderMode.RenderMode.Client)
             {
                 _guestServicesMode = await _gsService.GetGuestServiceModeState();
                 _guestModeEnabled = _guestServicesMode is { Enabled: true };

@@ -6,7 +6,6 @@ using Blazored.SessionStorage;
 using Evberel.Components.Client;
 using Evberel.Components.Shared;
 using Evberel.Core.Constants;
-using Evberel.Core.Essentials;
 using Evberel.Ecommerce.Client.Pages.Checkout.Components;
 using Evberel.Ecommerce.Client.PaymentProviders;
 using Evberel.Ecommerce.Client.Services;
@@ -74,6 +73,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
 
         private GuestServicesMode _guestServicesMode { get; set; }
 
+#if PAYMENT_OTHER_VERSION
         protected override async Task OnInitializedAsync()
         {
             _anonymousGuestOrderDetailsContext = new EditContext(_anonymousGuestOrderDetails);
@@ -82,12 +82,14 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
             persistingSubscription = _persistingState.RegisterOnPersisting(Persist);
             await base.OnInitializedAsync();
         }
+#endif
 
         private string GetPaymentProviderOptionTestID(IPaymentProviderClient paymentProviderClient)
         {
             return $"payment-option-${paymentProviderClient.PaymentProviderType}-${paymentProviderClient.PaymentType}".ToLower();
         }
 
+#if PAYMENT_OTHER_VERSION
         private async Task InitializePage()
         {
             _basketInfo = await _cartService.GetBasketInfo();
@@ -100,7 +102,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
             var checkoutResponse = await _cartService.GetCheckoutInfo(true);
             // SingleOrDefault throws if more than one client has the CreditCard payment type.
             var creditCardPaymentProvider = _paymentProviderClients
-            .SingleOrDefault(p => p.PaymentType == Constants.PaymentType.CreditCard) as CreditCardPaymentProviderClient;
+            .SingleOrDefault(p => p.PaymentType == PaymentType.CreditCard) as CreditCardPaymentProviderClient;
             await creditCardPaymentProvider.HandlePageAttached(checkoutResponse.BasketInfo.TotalAmount);
 
             await SetPageVariables(checkoutResponse);
@@ -115,6 +117,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
             // IsEvberelPlus() is false.
             _afterpayAvailable = _checkoutResponse.GetEnabledPaymentProviders().Contains(PaymentProviderType.Afterpay) && !IsEvberelPlus();
         }
+#endif
 
         private void HandleHostedPaymentErrors()
         {
@@ -343,6 +346,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
             return await _modalService.Open(modalRequest);
         }
 
+#if PAYMENT_OTHER_VERSION
         private async Task<bool> OpenPaymentPlanContinueModal(bool hasBalanceDue)
         {
             // A balance due selects the FlexPlus justification, and PaymentPlan is used otherwise.
@@ -359,6 +363,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
             var result = await _modalService.Open(modalRequest);
             return !(result.Cancelled);
         }
+#endif
 
         private async Task HandlePayWithStoredValue(decimal amount)
         {
@@ -430,7 +435,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
             // state during the await.
             _isProcessing = true;
             StateHasChanged();
-            await _activityMonitor.RunTask(LoadAfterpayDetails());
+            await _activityMonitor.RunTask(HandleGuestSubmit());
             _isProcessing = false;
             StateHasChanged();
         }
@@ -442,7 +447,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
             {
                 _paymentProviderValidationMessage = string.Empty;
                 _paymentProviderClient.LoadAdditionalData(_afterpaybuyer);
-                await _paymentSelectionMonitor.RunTask(PayWithPaymentProvider());
+                await _paymentSelectionMonitor.RunTask(HandleCompletePayment());
             }
             else
             {
@@ -455,9 +460,10 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
         private async Task HandlePayWithOnlineEftpos()
         {
             _paymentProviderValidationMessage = string.Empty;
-            await _paymentSelectionMonitor.RunTask(PayWithPaymentProvider());
+            await _paymentSelectionMonitor.RunTask(HandleCompletePayment());
         }
 
+#if PAYMENT_OTHER_VERSION
         private async Task PayWithPaymentProvider()
         {
             // Payments are set and the basket is re-read before the deposit check, so the check
@@ -574,6 +580,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
                 StateHasChanged();
             }
         }
+#endif
 
         private async Task RemoveStoredValuePayment()
         {

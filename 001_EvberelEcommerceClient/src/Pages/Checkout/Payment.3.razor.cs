@@ -4,12 +4,9 @@ using Evberel.Components.Client;
 using Evberel.Components.Shared;
 using Evberel.Core;
 using Evberel.Core.Constants;
-using Evberel.Ecommerce.Client.Clients;
 using Evberel.Ecommerce.Client.Extensions;
 using Evberel.Ecommerce.Client.PaymentProviders;
 using Evberel.Ecommerce.Client.Services;
-using Evberel.Ecommerce.Client.Services.EvberelSignalR;
-using Evberel.Ecommerce.Client.Shared.Checkout;
 using Evberel.Ecommerce.Client.Shared.Layouts;
 using Evberel.Ecommerce.Client.State;
 using Evberel.Ecommerce.Client.State.Services;
@@ -17,18 +14,12 @@ using Evberel.Ecommerce.ViewModel.Shared.Api;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Afterpay;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Checkout;
-using Evberel.Ecommerce.ViewModel.Shared.Models.CountryModels;
-using Evberel.Ecommerce.ViewModel.Shared.Models.Eftpos;
-using Evberel.Ecommerce.ViewModel.Shared.Models.Galnotix;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Guest;
 using Evberel.Ecommerce.ViewModel.Shared.Models.GuestServices;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Payment;
-using Evberel.Ecommerce.ViewModel.Shared.Models.Site;
-using Evberel.Ecommerce.ViewModel.Shared.Models.TimeSlot;
 using Evberel.Ecommerce.ViewModel.Shared.Services;
 using Evberel.Ecommerce.ViewModel.Shared.State;
 using Evberel.Ecommerce.ViewModel.Shared.StateManagement;
-using Evberel.Ecommerce.ViewModel.Shared.StateManagement.Parameters;
 using Evberel.Ecommerce.ViewModel.Shared.StateManagement.Services;
 using Humanizer;
 using Microsoft.AspNetCore.Components;
@@ -138,7 +129,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
                 if (!cancel)
                 {
                     // Tells the modal whether part of the balance is due now.
-                    cancel = !await OpenPaymentPlanContinueModal(_checkoutResponse.OutstandingBalanceDueNow > 0);
+                    cancel = !await ContinueToPayment(_checkoutResponse.OutstandingBalanceDueNow > 0);
                 }
 
                 if (cancel)
@@ -190,7 +181,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
                     // fallback branches decide instead.
                     var pType = _paymentProviderClient?.PaymentProviderType;
 
-                    if (pType == PaymentProviderType.NonPCIProvider)
+                    if (pType == PaymentProviderType.CreditCard)
 					{
                         //Update payment plan owner details if available
                         if (_paymentPlansPresent && !_paymentPlanGuestAllDetailsValid && paymentPlanProfile != null)
@@ -217,7 +208,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
                             });
                         }
                         
-                        await _paymentSelectionMonitor.RunTask(PayWithPaymentProvider());
+                        await _paymentSelectionMonitor.RunTask(HandleCompletePayment());
 					}
 					else if (_activePaymentType == PaymentType.Afterpay && _afterpayAvailable)
                     {
@@ -580,7 +571,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
             // invalid, so the profile is used only when valid.
             var profile = _guestDetailsCaptureForm.Validate();
 
-            if (!profile.isValid)
+            if (!profile.valid)
             {
                 _bannerService.Open(_localizer["Payment Plan Owner Details are missing"], BannerVariant.Warning);
             }

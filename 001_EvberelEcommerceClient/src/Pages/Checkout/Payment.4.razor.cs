@@ -3,28 +3,19 @@ using Evberel.Components.Client;
 using Evberel.Components.Shared;
 using Evberel.Core;
 using Evberel.Core.Constants;
-using Evberel.Ecommerce.Client.Models;
-using Evberel.Ecommerce.Client.Models.Pickup;
-using Evberel.Ecommerce.Client.Pages.Authentication;
-using Evberel.Ecommerce.Client.Pages.Profiles.Templates;
-using Evberel.Ecommerce.Client.Services.Afterpay;
-using Evberel.Ecommerce.Client.Services.Baskets;
-using Evberel.Ecommerce.Client.Services.BillingAddresses;
-using Evberel.Ecommerce.Client.Services.Payments;
-using Evberel.Ecommerce.Client.Services.StoredValues;
+using Evberel.Ecommerce.ViewModel.Shared.Enums;
+using Evberel.Ecommerce.Client.PaymentProviders;
 using Evberel.Ecommerce.Client.Shared.Components.Modals;
 using Evberel.Ecommerce.Client.Shared.Layouts;
-using Evberel.Ecommerce.Client.Shared.Partial;
 using Evberel.Ecommerce.ViewModel.Shared.Exceptions;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Afterpay;
 using Markdig.Syntax;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.Extensions.Localization;
 using Microsoft.JSInterop;
 using TraderX.Core.Essentials.Client.Services;
-using TraderX.Core.Essentials.Client.Services.State;
-using TraderX.Core.Essentials.Client.States;
 using TraderX.Core.SEOModule.Shared.Helpers;
 
 namespace Evberel.Ecommerce.Client.Pages.Checkout
@@ -33,6 +24,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
     {
         protected override async Task OnInitializedAsync()
         {
+            _anonymousGuestOrderDetailsContext = new EditContext(_anonymousGuestOrderDetails);
             _bootstrap = _bootstrapState.Bootstrap.GetItem();
             _storedValueSettings = _bootstrap.StoredValueSettings;
             _storedValueName = string.IsNullOrEmpty(_storedValueSettings?.StoredValueAlias) ? _localizer["Stored Value"] : _storedValueSettings.StoredValueAlias;
@@ -50,7 +42,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
             _enableTermsAndConditions = _bootstrap.CentralizedSettings.EnableTermsAndConditions;
             _enableNewsLetterSubscription = _bootstrap.CentralizedSettings.EnableNewsLetterSubscription;
             _enableStoredValuePayment = _bootstrap.CentralizedSettings.EnableStoredValuePayment;
-            _enabledPaymentProviderClients = _paymentProviderClientFactory.EnabledPaymentProviders(excludeAfterpay: false, excludeOnlineEftpos: false, excludeGiftCard: false);
+            _enabledPaymentProviderClients = _paymentProviderClientFactory.EnabledPaymentProviders();
             _multipleCreditCardProvidersEnabled = _paymentProviderClientFactory.MultipleCreditCardProvidersEnabled;
 
             // A cart persisted during prerendering is reused so the cart is not fetched a second
@@ -86,6 +78,11 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
             {
                 _guestServicesMode = await _gsService.GetGuestServiceModeState();
             }
+
+            // Registration happens after initialization, so Persist only sees a fully loaded page.
+            persistingSubscription = _persistingState.RegisterOnPersisting(Persist);
+            // The page shows its Initializing content until the page monitor has finished once.
+            _activityMonitor.OnActiveTaskCompleted();
         }
 
         private async Task SetPageVariables(CheckoutInfo checkoutInfo)
@@ -109,7 +106,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
 
             _evberelState.StoredValue.SetItem(_storedValueBalance);
             _promoCode = _checkoutResponse.BasketInfo.PromoCode;
-            _promoCodeMode = string.IsNullOrEmpty(_promoCode) ? PromoCodeMode.AddingOrApply : PromoCodeMode.Applied;
+            _promoCodeMode = string.IsNullOrEmpty(_promoCode) ? PromoCodeMode.Apply : PromoCodeMode.Remove;
             _basketInfo = _checkoutResponse.BasketInfo;
             _evberelState.Basket.SetItem(_basketInfo);
             // Afterpay is offered only when the balance lies inclusively between the configured
@@ -140,9 +137,9 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
 
             _showSurchargeInfo = (_checkoutResponse?.SurchargeRate > 0 && _checkoutResponse?.OrderTotalSurchargeAmountBaseAndInclusive > 0) ;
 
-            // The due-now surcharge is shown only for the EvberelPayments provider, and only when
+            // The due-now surcharge is shown only for a credit card provider, and only when
             // both the rate and the surcharge amount are above zero.
-            _showDueNowSurcharge = ((_paymentProviderClient?.PaymentProviderType == PaymentProvider.EvberelPayments) && (_checkoutResponse?.SurchargeRate > 0 && _checkoutResponse?.DueNowSurchargeFullAmount > 0));
+            _showDueNowSurcharge = ((_paymentProviderClient?.PaymentProviderType == PaymentProviderType.CreditCard) && (_checkoutResponse?.SurchargeRate > 0 && _checkoutResponse?.DueNowSurchargeFullAmount > 0));
 
             StateHasChanged();
         }

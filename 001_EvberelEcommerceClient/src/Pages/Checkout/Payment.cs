@@ -17,6 +17,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using TraderX.Core.Essentials.Client.Components;
 using TraderX.Core.SEOModule.Shared.Client;
+using Evberel.Ecommerce.Client.Pages.Shop.Session.Components;
 
 namespace Evberel.Ecommerce.Client.Pages.Checkout
 {
@@ -206,8 +207,8 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
                                     card.AddAttribute(101, "Loading", _promoCodeMonitor.IsLoading);
                                     card.CloseComponent();
 
-                                    // Any mode other than Add renders the remove layout.
-                                    if (_promoCodeMode == PromoCodeMode.Add)
+                                    // Any mode other than Apply renders the remove layout.
+                                    if (_promoCodeMode == PromoCodeMode.Apply)
                                     {
                                         card.OpenElement(102, "div");
                                         card.OpenComponent<Text>(104);
@@ -652,12 +653,12 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
                                 // Other Payment Methods
                                 foreach (var paymentProviderClient in _enabledPaymentProviderClients)
                                 {
-                                    // Worldline options are matched on provider type, not payment
-                                    // type, and need no availability flag. Every enabled Worldline
-                                    // client therefore gets its own card option, whatever its
+                                    // Card options are matched on provider type, not payment
+                                    // type, and need no availability flag. Every enabled card
+                                    // provider client therefore gets its own card option, whatever its
                                     // payment type. The other two branches are matched on payment
                                     // type and also need their availability flag.
-                                    if (paymentProviderClient.PaymentProviderType == PaymentProviderType.Worldline)
+                                    if (paymentProviderClient.PaymentProviderType == PaymentProviderType.CreditCard)
                                     {
                                         options.OpenComponent<RadioCardOption<PaymentType>>(358);
                                         options.AddAttribute(359, "Property", paymentProviderClient.PaymentType);

@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Evberel.Components.Client;
 using Evberel.Components.Shared;
-using Evberel.Ecommerce.Client.Services.BootstrapEditForm;
+using static Evberel.Ecommerce.Client.Services.BootstrapEditForm;
 using Evberel.Ecommerce.ViewModel.Shared.Api;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Payment;
 using Microsoft.AspNetCore.Components;

@@ -1,6 +1,5 @@
 using Evberel.Components.Client;
 using Evberel.Components.Shared;
-using Evberel.Core.Extensions;
 using Evberel.Ecommerce.ViewModel.Shared.Api;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Checkout;
@@ -228,7 +227,7 @@ namespace Evberel.Ecommerce.Client.Pages.SignGuestWaiver
                         Id = _waiverSignDetails.Id,
                         Name = _waiverSignDetails.TemplateName,
                         Signed = false,
-                        WaiverSendMode = WaiverSendMode.EmailWaiverToGuest,
+                        WaiverSendMode = WaiverSendMode.SendToGuestEmail,
                         WaiverEmail = _waiverSignDetails.EmailAddress,
                         ValidationErrorMessage = null,
                         PreviouslySigned = false

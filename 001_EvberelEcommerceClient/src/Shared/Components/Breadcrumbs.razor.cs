@@ -40,7 +40,7 @@ namespace Evberel.Ecommerce.Client.Shared.Components
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // Outside interactive mode nothing at all is rendered, not even the nav element.
-            if (_renderMode.RenderMode != RenderMode.Interactive)
+            if (_renderMode.RenderMode != RenderMode.Client)
             {
                 return;
             }
@@ -96,7 +96,7 @@ namespace Evberel.Ecommerce.Client.Shared.Components
 
         protected override async Task OnInitializedAsync()
         {
-            if (_renderMode.RenderMode == RenderMode.Interactive)
+            if (_renderMode.RenderMode == RenderMode.Client)
             {
                 _navigationManager.LocationChanged += HandleLocationChanged!;
                 // Builds the crumbs once at start-up, since no LocationChanged event fires for the

@@ -16,17 +16,17 @@ public class EvberelTitle : ComponentBase
 
     private string _title = "";
     /// <summary>
-    /// With Hide as the default, missing bootstrap settings leave the title as ChildContent alone.
+    /// With None as the default, missing bootstrap settings leave the title as ChildContent alone.
     /// </summary>
-    private TitleTextLocation _titleTextLocation = TitleTextLocation.Hide;
+    private TitleTextLocation _titleTextLocation = TitleTextLocation.None;
 
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
-        // With ChildContent "Basket" and site title "Shop", After gives "Basket Shop" and Before
-        // gives "Shop Basket". Any other value, including Hide, uses ChildContent alone.
+        // With ChildContent "Basket" and site title "Shop", Appended gives "Basket Shop" and Prepended
+        // gives "Shop Basket". Any other value, including None, uses ChildContent alone.
         switch (_titleTextLocation)
         {
-            case TitleTextLocation.After:
+            case TitleTextLocation.Appended:
                 __builder.OpenComponent<Microsoft.AspNetCore.Components.Web.PageTitle>(0);
                 __builder.AddAttribute(1, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
                 {
@@ -37,7 +37,7 @@ public class EvberelTitle : ComponentBase
                 ));
                 __builder.CloseComponent();
                 break;
-            case TitleTextLocation.Before:
+            case TitleTextLocation.Prepended:
                 __builder.OpenComponent<Microsoft.AspNetCore.Components.Web.PageTitle>(5);
                 __builder.AddAttribute(6, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
                 {

@@ -3,7 +3,6 @@ using Evberel.Components.Shared;
 using Evberel.Core.Constants;
 using Evberel.Ecommerce.Client.Pages.Account.Components;
 using Evberel.Ecommerce.Client.PaymentProviders;
-using Evberel.Ecommerce.Client.Shared.Services;
 using Evberel.Ecommerce.ViewModel.Shared.StateManagement.Services;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using Evberel.Components.Client;
-using Evberel.Ecommerce.ViewModel.Shared.Asynchronous;
-using Evberel.Ecommerce.ViewModel.Shared.Asynchronous.Quote;
-using Evberel.Ecommerce.ViewModel.Shared.Configuration;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -11,7 +8,6 @@ using Microsoft.JSInterop;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Json;
-using Evberel.Core.Extensions;
 using Evberel.Ecommerce.Client.Shared.Components.EvberelTable;
 using Evberel.Ecommerce.ViewModel.Shared;
 using Evberel.Ecommerce.ViewModel.Shared.Extensions;

@@ -432,7 +432,7 @@ namespace Evberel.Ecommerce.Client.Shared.Layouts
 
             // Events are hooked only when running in WASM. DisposeAsync unhooks them in every
             // mode.
-            if (_renderMode.RenderMode == RenderMode.WASM)
+            if (_renderMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Client)
             {
                 _userService.ProfileChanged += OnProfileChange;
                 _evberelState.Basket.Changed += UpdateBasketTotalItems;

@@ -1,12 +1,7 @@
 using Blazored.LocalStorage;
 using Evberel.Components.Client;
-using Evberel.Components.Client.MSAL;
 using Evberel.Components.Client.Services;
-using Evberel.Components.DeviceDetect;
 using Evberel.Components.Shared;
-using Evberel.Components.Shared.Models;
-using Evberel.Ecommerce.Client.AuthProviders;
-using Evberel.Ecommerce.Client.Features.Shopper;
 using Evberel.Ecommerce.Client.Localization;
 using Evberel.Ecommerce.Client.Shared.Components.Molecules;
 using Evberel.Ecommerce.ViewModel.Shared.Models.GuestServices;
@@ -101,7 +96,7 @@ namespace Evberel.Ecommerce.Client.Shared.Layouts
             // Everything here runs only in client render mode. In any other mode no handler is
             // attached, the basket panel is left alone, and _guestServicesMode stays null, so the
             // banner never renders.
-            if (_renderMode.RenderMode == RenderMode.Client)
+            if (_renderMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Client)
             {
                 // This is paired with the removal in DisposeAsync. Without that removal, a
                 // disposed layout would keep opening the disconnect modal.

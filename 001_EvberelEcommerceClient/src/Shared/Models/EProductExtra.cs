@@ -11,5 +11,5 @@ public class EProductExtra
     /// </summary>
     public decimal? Amount { get; set; }
     public int Quantity { get; set; }
-    public EProduct.EProductExtraType Type { get; set; }
+    public ViewModel.Shared.Models.EProduct.EProductExtraType Type { get; set; }
 }

@@ -11,6 +11,7 @@ using Microsoft.JSInterop;
 using Microsoft.Extensions.Localization;
 using TraderX.Core.ContentManagement.Shared.Models;
 using TraderX.Core.ContentManagement.Shared.Services.Render;
+using Evberel.Ecommerce.Client.Pages.Shop.Session.Components;
 
 namespace Evberel.Ecommerce.Client.Shared.TUICs
 {

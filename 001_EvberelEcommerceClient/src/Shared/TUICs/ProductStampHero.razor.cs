@@ -12,6 +12,17 @@ namespace Evberel.Ecommerce.Client.Shared.TUICs;
 
 public partial class ProductStampHero : ILayoutComponent
 {
+    /// <summary>
+    /// Formats DisplayPrice as currency for the current culture.
+    /// </summary>
+    [Inject]
+    private ICultureProvider _cultureProvider { get; set; }
+
+    /// <summary>
+    /// Supplies the "Buy Now" and "Limited Time Only" labels.
+    /// </summary>
+    [Inject]
+    private IStringLocalizer<ProductStampHero> _locatilzier { get; set; }
 
     private string _categoryName;
 

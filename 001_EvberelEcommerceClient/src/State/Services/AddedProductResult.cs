@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Evberel.ApplicationModule.Shared.Models;
 
 namespace Evberel.Ecommerce.Client.State.Services;
 

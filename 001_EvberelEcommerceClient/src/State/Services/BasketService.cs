@@ -8,7 +8,6 @@ using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Basket;
 using Evberel.Ecommerce.ViewModel.Shared.Services;
 using Evberel.Ecommerce.ViewModel.Shared.State;
-using Evberel.Ecommerce.ViewModel.Shared.ViewModels;
 using Microsoft.Extensions.Localization;
 
 namespace Evberel.Ecommerce.Client.State.Services;

@@ -203,10 +203,10 @@ namespace Evberel.Ecommerce.Client.State.Services
             var result = await
                 _checkoutGuestDetailsApi.AddManyExtrasToBasket(
                     extras.Select(e =>
-                        new EExtra.AddExtrasRequest()
+                        new ViewModel.Shared.Models.EExtra.AddExtrasRequest()
                         {
                             Quantity = e.Quantity,
-                            Amount = e.Type == EProduct.EProductExtraType.Monetary ? e.Amount : null,
+                            Amount = e.Type == ViewModel.Shared.Models.EProduct.EProductExtraType.DecimalInput ? e.Amount : null,
                             EExtraId = e.ExtraId,
                             Type = e.Type
                         }).ToList());

@@ -1,4 +1,3 @@
-using Evberel.Ecommerce.ViewModel.Basket;
 
 namespace Evberel.Ecommerce.Client.State.Services;
 

@@ -27,7 +27,7 @@ public class AccountActivityStatusView<T> : ComponentBase, IDisposable
 	[Parameter] public RenderFragment LoadedWithNoContent { get; set; }
 	[Parameter] public RenderFragment LoadedWithContent { get; set; }
 
-	private readonly ActivityMonitor _monitorTask;
+	private readonly ActivityMonitor _monitorTask = new();
 	private CancellationTokenSource _cancellationTokenSource;
 
 	[Inject] private IRenderMode RenderingMode { get; set; }
@@ -70,7 +70,7 @@ public class AccountActivityStatusView<T> : ComponentBase, IDisposable
 	{
 		// The view loads itself on initialization only in StaticPreRender mode; in any other mode
 		// nothing loads until a caller invokes Refresh.
-		if (RenderingMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.StaticPreRender)
+		if (RenderingMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Server)
 		{
 			await Refresh();
 		}

@@ -110,9 +110,9 @@ namespace Evberel.Ecommerce.Client.Pages.Account.Components
 
         protected override void OnInitialized()
         {
-            // Scheduled is preselected and OnFiltersChanged fires during initialization, so the
+            // Pending is preselected and OnFiltersChanged fires during initialization, so the
             // parent's first filter already has this status.
-            HandleStatusSelect(InstallmentStatus.Scheduled.ToString());
+            HandleStatusSelect(InstallmentStatus.Pending.ToString());
             // The status list is built once here from the first PaymentPlans value; later
             // parameter updates add no statuses, unlike the card list.
             SetStatusFilter(PaymentPlans);

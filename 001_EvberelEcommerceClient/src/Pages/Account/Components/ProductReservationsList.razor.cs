@@ -15,7 +15,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
 using TraderX.Core.Essentials.Client.Components;
-using TraderX.Core.Shared.Client.Extensions;
 using TraderX.Core.Shared.Client.StateManagement;
 
 namespace Evberel.Ecommerce.Client.Pages.Account.Components

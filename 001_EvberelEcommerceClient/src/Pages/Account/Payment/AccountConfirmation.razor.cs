@@ -14,7 +14,6 @@ using TraderX.Core.SEOModule.Shared.Helpers;
 using TraderX.Core.SEOModule.Shared.Client;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Api;
-using Evberel.Ecommerce.Client.Shared.Components.Atoms.Fields.StoredValueCards;
 using Evberel.Ecommerce.ViewModel.Shared.Exceptions;
 using Blazored.SessionStorage;
 using Microsoft.JSInterop;
@@ -30,7 +29,6 @@ using System.Net;
 using Blazored.LocalStorage;
 using Evberel.Ecommerce.Client.Services;
 using TraderX.Core.Essentials.Shared.Services;
-using Evberel.Ecommerce.ViewModel.Shared.Models.Payments;
 using Evberel.Ecommerce.Client.State.Services;
 
 namespace Evberel.Ecommerce.Client.Pages.Account.Payment

@@ -33,7 +33,9 @@ public class InstallmentContent : ComponentBase
             // Sequence 2 carries the column definitions and sequence 67 carries the compact row
             // template; both read the same GuestPaymentPlanInfo fields, so a field added to one
             // layout usually needs adding to the other.
-            __Blazor.Evberel.Ecommerce.Client.Pages.Account.Payment.InstallmentContent.TypeInference.CreateOrderTable_0(__builder, 0, 1, Installments, 2, (__builder2) =>
+            __builder.OpenComponent<Evberel.Ecommerce.Client.Shared.OrderTable<Evberel.Ecommerce.ViewModel.Shared.Models.GuestPaymentPlanInfo>>(0);
+            __builder.AddAttribute(1, "Items", Installments);
+            __builder.AddAttribute(2, "DesktopContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
             {
                 __builder2.OpenComponent<Evberel.Ecommerce.Client.Shared.OrderTableColumn<Evberel.Ecommerce.ViewModel.Shared.Models.GuestPaymentPlanInfo>>(3);
                 __builder2.AddAttribute(4, "HeaderContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
@@ -187,7 +189,8 @@ public class InstallmentContent : ComponentBase
                 ));
                 __builder2.CloseComponent();
             }
-            , 67, (context) => (__builder2) =>
+            ));
+            __builder.AddAttribute(67, "MobileTemplate", (Microsoft.AspNetCore.Components.RenderFragment<Evberel.Ecommerce.ViewModel.Shared.Models.GuestPaymentPlanInfo>)((context) => (__builder2) =>
             {
                 __builder2.OpenElement(68, "div");
                 __builder2.AddAttribute(69, "class", "d-flex justify-content-between w-100");
@@ -289,7 +292,8 @@ public class InstallmentContent : ComponentBase
                 __builder2.CloseElement();
                 __builder2.CloseElement();
             }
-            );
+            ));
+            __builder.CloseComponent();
         }
     }
 }

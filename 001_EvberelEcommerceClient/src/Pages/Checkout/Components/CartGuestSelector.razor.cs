@@ -76,7 +76,7 @@ public partial class CartGuestSelector
         if (_loadAgeGroupIdsActivityMonitor.IsLoading)
             return;
 
-        var results = await _loadAgeGroupIdsActivityMonitor.RunTask(_eProductApi.GetAgeGroupRulesForCoreProducts(new EProduct.EProductAgeGroupRequest()
+        var results = await _loadAgeGroupIdsActivityMonitor.RunTask(_eProductApi.GetAgeGroupRulesForCoreProducts(new ViewModel.Shared.Models.EProduct.EProductAgeGroupRequest()
         {
             CoreProductIds = coreProductIds
         }));

@@ -240,7 +240,7 @@ public class CartSelectGuest : ComponentBase
     {
         // Guest-services mode is fetched only when running as WebAssembly. Otherwise it stays null
         // and the Search Guest button never renders.
-        if (_renderMode.RenderMode == RenderMode.WebAssembly)
+        if (_renderMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Client)
         {
             _guestServicesMode = await _gsService.GetGuestServiceModeState();
         }

@@ -195,7 +195,7 @@ public class ConfirmGuestsGuestView : ComponentBase
 
                 // The friends and family dropdown renders only under WebAssembly render mode. In
                 // other modes, only the label and the OR divider appear.
-                if (_renderMode.RenderMode == RenderMode.WebAssembly)
+                if (_renderMode.RenderMode == RenderMode.Client)
                 {
                     builder.OpenComponent<AdvancedDropdown<SimpleGuestProfile>>(18);
                     // The authenticated user comes first, then everyone else ordered by first

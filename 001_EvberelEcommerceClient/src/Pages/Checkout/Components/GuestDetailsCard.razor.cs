@@ -1,11 +1,8 @@
 using BlazorPro.BlazorSize;
 using Evberel.Components.Client;
 using Evberel.Components.Shared;
-using Evberel.Ecommerce.Client.Legacy;
-using Evberel.Ecommerce.Client.Shared.Components.GuestSelector;
+using static Evberel.Ecommerce.Client.Shared.Components.GuestSelector;
 using Evberel.Ecommerce.Client.Shared.Models;
-using Evberel.Ecommerce.Client.Shared.Services.Utility;
-using Evberel.Ecommerce.Client.Shared.Shared;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Checkout;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Guest.Settings;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Evberel.Components.Client;
 using Evberel.Ecommerce.Client.Shared.Components;
-using Evberel.Ecommerce.Client.Shared.Services;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Guest;
 using Evberel.Ecommerce.ViewModel.Shared.StateManagement.Services;

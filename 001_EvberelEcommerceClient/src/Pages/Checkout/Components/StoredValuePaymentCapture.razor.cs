@@ -53,11 +53,13 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout.Components
                     __builder3.AddAttribute(22, "b-qtwuep8pi5");
                     // Two-way binding of the amount to a currency input; the expression lets
                     // validation messages attach to this field.
-                    __Blazor.Evberel.Ecommerce.Client.Pages.Checkout.Components.StoredValuePaymentCapture.TypeInference.CreateCurrencyInput_0<decimal>(__builder3, 23, 24, "stored-value-input", 25,
-                        () => _storedValueModel.StoredValueAmount,
-                        26, _storedValueModel.StoredValueAmount,
-                        27, Microsoft.AspNetCore.Components.EventCallback.Factory.Create<decimal>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => _storedValueModel.StoredValueAmount = __value, _storedValueModel.StoredValueAmount)),
-                        28, () => _storedValueModel.StoredValueAmount);
+                    __builder3.OpenComponent<Evberel.Components.Client.CurrencyInput<decimal>>(23);
+                    __builder3.AddAttribute(24, "Class", "stored-value-input");
+                    __builder3.AddAttribute(25, "ValidateFor", (System.Linq.Expressions.Expression<Func<decimal>>)(() => _storedValueModel.StoredValueAmount));
+                    __builder3.AddAttribute(26, "Value", _storedValueModel.StoredValueAmount);
+                    __builder3.AddAttribute(27, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<decimal>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => _storedValueModel.StoredValueAmount = __value, _storedValueModel.StoredValueAmount)));
+                    __builder3.AddAttribute(28, "ValueExpression", (System.Linq.Expressions.Expression<Func<decimal>>)(() => _storedValueModel.StoredValueAmount));
+                    __builder3.CloseComponent();
                     __builder3.CloseElement();
                     __builder3.CloseElement();
                     __builder3.AddMarkupContent(29, "\r\n                ");

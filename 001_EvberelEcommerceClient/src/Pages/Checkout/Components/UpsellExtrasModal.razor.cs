@@ -62,7 +62,7 @@ public class UpsellExtrasModal : ComponentBase
 		builder.OpenElement(13, "div");
 		builder.AddAttribute(14, "class", "pb-3 upsell-extras__container");
 
-		// Extras and CurrentExtras must not be null. Only Standard and Donation extras get a card;
+		// Extras and CurrentExtras must not be null. Only QuantityInput and DecimalInput extras get a card;
 		// any other type renders nothing.
 		foreach (var extra in Extras.OrderBy(e => e.DisplayOrder))
 		{
@@ -70,13 +70,13 @@ public class UpsellExtrasModal : ComponentBase
 			// donation of 0.
 			BasketLineInfo currentLine = CurrentExtras.Lines.FirstOrDefault(e => e.ExtraId == extra.Id);
 
-			if (extra.Type == EProductExtraType.Standard)
+			if (extra.Type == EProductExtraType.QuantityInput)
 			{
 				builder.OpenComponent<AddOnStepperCard>(15);
 				builder.AddAttribute(16, "Title", extra.Name);
 				builder.AddAttribute(17, "Description", extra.Description);
 				builder.AddAttribute(18, "MoreInformation", extra.MoreInformation);
-				builder.AddAttribute(19, "ExtraType", EProductExtraType.Standard);
+				builder.AddAttribute(19, "ExtraType", EProductExtraType.QuantityInput);
 				builder.AddAttribute(20, "UnitPrice", extra.DefaultPrice);
 				builder.AddAttribute(21, "ExtraId", extra.Id);
 				builder.AddAttribute(22, "Quantity", currentLine?.Quantity ?? 0);
@@ -85,13 +85,13 @@ public class UpsellExtrasModal : ComponentBase
 				builder.AddAttribute(23, "QuantityUpdated", EventCallback.Factory.Create<EProductExtra>(this, e => AddEExtra(e, extra.Type)));
 				builder.CloseComponent();
 			}
-			else if (extra.Type == EProductExtraType.Donation)
+			else if (extra.Type == EProductExtraType.DecimalInput)
 			{
 				builder.OpenComponent<AddOnDonationCard>(24);
 				builder.AddAttribute(25, "Title", extra.Name);
 				builder.AddAttribute(26, "Description", extra.Description);
 				builder.AddAttribute(27, "MoreInformation", extra.MoreInformation);
-				builder.AddAttribute(28, "ExtraType", EProductExtraType.Donation);
+				builder.AddAttribute(28, "ExtraType", EProductExtraType.DecimalInput);
 				builder.AddAttribute(29, "ExtraId", extra.Id);
 				builder.AddAttribute(30, "DonationAdded", EventCallback.Factory.Create<EProductExtra>(this, d => AddEExtra(d, extra.Type)));
 				builder.AddAttribute(31, "Donation", currentLine?.LineTotalWithoutAdminFee ?? 0.0m);

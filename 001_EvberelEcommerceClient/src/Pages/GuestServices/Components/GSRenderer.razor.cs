@@ -19,6 +19,7 @@ using Evberel.ApplicationModule.Shared.Security.GuestServices;
 using GuestServicesPermission = Evberel.ApplicationModule.Shared.Security.GuestServices.GuestServices;
 
 namespace Evberel.Ecommerce.Client.Pages.GuestServices.Components;
+using Orders = Evberel.ApplicationModule.Shared.Security.GuestServices.Orders;
 
 public class GSRenderer : ComponentBase, IDisposable
 {
@@ -150,7 +151,7 @@ public class GSRenderer : ComponentBase, IDisposable
     {
         await _gsService.DisableGuestServicesMode();
         _gsMode = null;
-        await _gsService.ReleaseBasket(orderRef: null);
+        await _gsService.ReleaseBasket(orderReference: null);
         await _cartService.GetCart();
         await GuestServicesChanged.InvokeAsync();
     }
@@ -180,7 +181,7 @@ public class GSRenderer : ComponentBase, IDisposable
         ));
 
         // The basket is released only after the modal call returns.
-        await _gsService.ReleaseBasket(disconnected: true);
+        await _gsService.ReleaseBasket(navigateToBasketSearch: true);
     }
 
     private async Task HandleOperatorHandover(OperatorSessionHandover sessionHandover)

@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
+using Evberel.Ecommerce.Client.Pages.GuestServices.Orders.Components;
 
 namespace Evberel.Ecommerce.Client.Pages.GuestServices.Components;
 

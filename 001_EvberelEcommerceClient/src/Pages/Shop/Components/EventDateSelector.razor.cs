@@ -174,7 +174,7 @@ public class EventDateSelector : ComponentBase, IDisposable
 
 		// Rendering can begin before this import completes. Until then the overflow check and the
 		// picker calls do nothing.
-		_module = await _jsRuntime.InvokeAsync<Microsoft.JSInterop.IJSInProcessObjectReference>("import", "./Pages/Shop/Components/EventSelector/EventDateSelector.razor.js");
+		_module = await _jsRuntime.InvokeAsync<Microsoft.JSInterop.IJSInProcessObjectReference>("import", "./Pages/Shop/Components/EventDateSelector.razor.js");
 
 		await base.OnInitializedAsync();
 	}

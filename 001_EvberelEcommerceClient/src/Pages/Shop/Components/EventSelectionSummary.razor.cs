@@ -5,7 +5,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
-using static Evberel.Ecommerce.Client.Pages.Shop.ProductSelection;
+using Evberel.Ecommerce.Client.Pages.Shop.ProductSelection;
 
 namespace Evberel.Ecommerce.Client.Pages.Shop.Components
 {

@@ -403,7 +403,7 @@ namespace Evberel.Ecommerce.Client.Pages.Shop.Components
             if (this._jsRuntime is IJSInProcessRuntime)
             {
                 IJSInProcessObjectReference script = await _jsRuntime.InvokeAsync<IJSInProcessObjectReference>(
-                    "import", "./Pages/Shop/Components/EventSelector/EventSelector.razor.js");
+                    "import", "./Pages/Shop/Components/EventSelector.razor.js");
                 _script = script;
             }
 

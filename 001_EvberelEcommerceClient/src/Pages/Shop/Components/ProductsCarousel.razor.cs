@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Evberel.Components.Client;
 using Evberel.Ecommerce.Client.Shared.Models;
 using Evberel.Ecommerce.Client.Shared.TUICs;
-using Evberel.Ecommerce.Client.Shared.Utils;
 using Evberel.Ecommerce.ViewModel.Shared.Api;
 using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
 using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct.EProductViewModels;

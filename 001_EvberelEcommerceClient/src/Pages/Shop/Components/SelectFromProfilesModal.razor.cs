@@ -6,6 +6,7 @@ using Microsoft.Extensions.Localization;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Evberel.Components.Client;
 
 namespace Evberel.Ecommerce.Client.Pages.Shop.Components;
 

@@ -9,7 +9,6 @@ using Evberel.Ecommerce.ViewModel.Shared.Models.ReleaseModels;
 using Evberel.Ecommerce.ViewModel.Shared.Models.TieredPricing;
 using Evberel.Ecommerce.ViewModel.Shared.State;
 using Evberel.Ecommerce.ViewModel.Shared.StateManagement.Services;
-using Evberel.Eommerce.ViewModel.Shared;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -13,6 +13,7 @@ using Microsoft.Extensions.Localization;
 using TraderX.Core.Essentials.Shared.Services;
 using TraderX.Core.Shared.Client.StateManagement;
 using Microsoft.AspNetCore.Components.Web;
+using Evberel.Ecommerce.Client.Pages.Shop.ProductSelection.Components;
 
 namespace Evberel.Ecommerce.Client.Pages.Shop.ProductSelection;
 

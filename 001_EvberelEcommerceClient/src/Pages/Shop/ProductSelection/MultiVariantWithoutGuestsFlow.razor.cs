@@ -12,7 +12,7 @@ using TraderX.Core.Shared.Client.StateManagement;
 
 namespace Evberel.Ecommerce.Client.Pages.Shop.ProductSelection
 {
-    public partial class MultiVariantWithoutGuestsFlow
+    public partial class MultiVariantWithoutGuestsFlow : ComponentBase
     {
         [Inject] private BasketService _basketService { get; set; } = null!;
         [Inject] private IStringLocalizer<MultiVariantWithoutGuestsFlow> _localizer { get; set; } = null!;

@@ -5,17 +5,14 @@ using Evberel.Ecommerce.ViewModel.Shared.Models.Basket;
 using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Payment;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Product;
-using Evberel.Ecommerce.ViewModel.Shared.Models.Product.DependantTerms;
 using Evberel.Ecommerce.Client.State.Services;
 using Evberel.Components.Shared;
-using Evberel.Ecommerce.Client.Pages.Core;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.Extensions.Localization;
 using System.Collections.Concurrent;
 using System.Linq;
 using TraderX.Core.Shared.Client.StateManagement;
-using static Evberel.Core.EvberelFormatter.FormatStringFor;
 
 #nullable disable
 namespace Evberel.Ecommerce.Client.Pages.Shop.ProductSelection

@@ -1,16 +1,12 @@
 using Evberel.Components.Client;
 using Evberel.Components.Shared;
 using Evberel.Core.Constants;
-using Evberel.Ecommerce.Client.Pages.Pos.POSAddOnSelector;
-using Evberel.Ecommerce.Client.Pages.Pos.POSNavMenu;
-using Evberel.Ecommerce.Client.Pages.Pos.POSProductManager;
 using Evberel.Ecommerce.Client.Shared.Components.Molecules.Modals;
 using Evberel.Ecommerce.ViewModel.Shared.Api;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
 using Evberel.Ecommerce.ViewModel.Shared.Models.PaymentPlans;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Product;
-using Evberel.Ecommerce.ViewModel.Shared.Services.Pos.Shared;
 using Evberel.Ecommerce.ViewModel.Shared.StateManagement.Services;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -3,8 +3,7 @@ using Evberel.Ecommerce.ViewModel.Shared.Models.Basket;
 using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Product;
 using Evberel.Ecommerce.ViewModel.Shared.Models.TieredPricing;
-using Evberel.Ecommerce.ViewModel.Shared.ViewModels.Basket;
-using static Evberel.Core.Constants;
+using Evberel.Core.Constants;
 
 namespace Evberel.Ecommerce.Client.Pages.Shop.ProductSelection;
 

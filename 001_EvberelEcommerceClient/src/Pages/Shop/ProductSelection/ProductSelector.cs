@@ -10,6 +10,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
 using TraderX.Core.Essentials.Shared.Services;
 using TraderX.Core.Shared.Client.StateManagement;
+using Evberel.Ecommerce.Client.Pages.Shop.ProductSelection.Components;
 
 namespace Evberel.Ecommerce.Client.Pages.Shop.ProductSelection;
 

@@ -1,13 +1,10 @@
 using Evberel.Components.Client;
-using Evberel.Components.Client.BEM;
-using Evberel.Components.Client.Features.Validation;
 using Evberel.Components.Client.Helpers;
 using Evberel.Components.Shared;
 using Evberel.Ecommerce.Client.State.Services;
 using Evberel.Ecommerce.ViewModel.Shared.Api;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Basket;
 using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
-using Evberel.Ecommerce.ViewModel.Shared.Models.ProductPaymentPlans;
 using Evberel.Ecommerce.ViewModel.Shared.Models.ReleaseModels;
 using Evberel.Ecommerce.ViewModel.Shared.State;
 using Microsoft.AspNetCore.Components;

@@ -11,6 +11,7 @@ namespace Evberel.Ecommerce.Client.Shared.Components.EvberelTable;
 /// Table that renders the same Items twice: as a table for medium screens and up, and as cards
 /// below that when MobileTemplate is set. Columns register themselves through the cascading value.
 /// </summary>
+[CascadingTypeParameter(nameof(TItem))]
 public class EvberelTable<TItem> : ComponentBase
 {
     [Parameter]

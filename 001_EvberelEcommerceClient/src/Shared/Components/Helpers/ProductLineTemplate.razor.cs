@@ -1,4 +1,3 @@
-using Evberel.Ecommerce.Client.Shared.Components.UpSellTemplate;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 

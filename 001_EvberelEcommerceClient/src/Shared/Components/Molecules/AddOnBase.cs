@@ -1,5 +1,4 @@
 using Evberel.Components.Client;
-using Evberel.Ecommerce.ViewModel.Shared.Models.EOrder;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -5,6 +5,7 @@ using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
+using Evberel.Ecommerce.Client.Pages.Shop.Session.Components;
 
 namespace Evberel.Ecommerce.Client.Shared.Components.Molecules;
 

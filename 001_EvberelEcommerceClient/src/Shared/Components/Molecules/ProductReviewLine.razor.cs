@@ -73,7 +73,7 @@ namespace Evberel.Ecommerce.Client.Shared.Components.Molecules
         private ICultureProvider _cultureProvider { get; set; }
 
 		/// <summary>
-		/// Outside editing, the title carries the count, e.g. "Socks x 3" for a Counter line; other
+		/// Outside editing, the title carries the count, e.g. "Socks x 3" for an Integer line; other
 		/// types show "x 1" or "x 0" from Selected.
 		/// </summary>
 		private string _formatTitle
@@ -82,7 +82,7 @@ namespace Evberel.Ecommerce.Client.Shared.Components.Molecules
 			{
 				if(!IsEditing)
 				{
-					var suffixTitle = Type == ProductLineType.Counter
+					var suffixTitle = Type == ProductLineType.Integer
 						? $"{Quantity}" : Selected ? "1" : "0";
 
 					return $"{Title} x {suffixTitle}";
@@ -207,7 +207,7 @@ namespace Evberel.Ecommerce.Client.Shared.Components.Molecules
 			builder.AddAttribute(29, "class", "d-flex flex-grow-1 justify-content-center");
 			builder.AddAttribute(30, ScopeAttribute);
 
-			if (Type == ProductLineType.Counter)
+			if (Type == ProductLineType.Integer)
 			{
 				// With neither limit set, the editor gets no Min, Max or ValueExceeded, so no
 				// limit is applied or reported here.

@@ -8,7 +8,7 @@ using Microsoft.Extensions.Localization;
 
 namespace Evberel.Ecommerce.Client.Shared.Components.Molecules;
 
-public class ResponsiveRadioSelector<TValue> : ComponentBase
+public partial class ResponsiveRadioSelector<TValue> : ComponentBase
 {
     [Parameter]
     public TValue Value { get; set; }
@@ -20,6 +20,10 @@ public class ResponsiveRadioSelector<TValue> : ComponentBase
     public string Breakpoint { get; set; } = "xl";
     [Parameter]
     public bool JustifyBetween { get; set; }
+    [Parameter]
+    public bool Wrap { get; set; }
+    [Parameter]
+    public bool FullWidth { get; set; }
 
     [Inject] private IStringLocalizer<ResponsiveRadioSelector<TValue>> _localizer { get; set; }
 

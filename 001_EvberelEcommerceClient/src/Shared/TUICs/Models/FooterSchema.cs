@@ -1,4 +1,3 @@
-using Evberel.Core.Enums;
 using System.Collections.Generic;
 
 namespace Evberel.Ecommerce.Client.Shared.TUICs.Models;

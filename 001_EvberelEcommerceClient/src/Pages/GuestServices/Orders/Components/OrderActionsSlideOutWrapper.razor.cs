@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
 using System.Collections.Generic;
+using Evberel.Ecommerce.Client.Pages.GuestServices.Components;
 
 namespace Evberel.Ecommerce.Client.Pages.GuestServices.Orders.Components {
     /// <summary>

@@ -1,0 +1,50 @@
+// Stand-in for the shop's server API (/api/ViewModel/...): the calls the client makes at start and on the home and content pages, answered from the in-memory store.
+using Evberel.Ecommerce.ViewModel.Shared.Models;
+using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
+
+namespace Evberel.Ecommerce.Server;
+
+public static class ShopApi
+{
+    private const string VisitorCookie = "evberel.visitor";
+
+    public static void MapShopApi(this WebApplication app)
+    {
+        var api = app.MapGroup("/api/ViewModel");
+
+        api.MapGet("/BootstrapInfo/Bootstrap", (ShopStore store) => store.Bootstrap());
+
+        // The basket belongs to the visitor (a cookie the server hands out); a new visitor's is empty.
+        // Routing ignores the trailing slash, so this also answers the client's "/api/ViewModel/Basket/".
+        api.MapGet("/Basket", (HttpContext http, ShopStore store) =>
+            new BasketResponse { Result = store.BasketInfo(store.Basket(VisitorId(http))) });
+
+        // A visitor who is not signed in has no profile: an empty answer, which the client reads as none.
+        api.MapGet("/Profile/AuthenticatedUserProfile", (HttpContext http, SignInAuthority authority) =>
+            authority.SignedInUser(http) is { } user ? Results.Ok(user.Profile) : Results.NoContent());
+
+        var products = api.MapGroup("/EProduct");
+        products.MapGet("/Categories", (ShopStore store) => store.Categories());
+        products.MapGet("/AllEProductLites", (ShopStore store) =>
+            new EProductLiteWrappedResponse { Result = store.Products.Select(store.Lite).ToList() });
+        products.MapGet("/EProductLiteById/{id:int}", (int id, ShopStore store) =>
+            store.FindProduct(id) is { } product
+                ? new EProductLiteWrappedResponse { Result = new() { store.Lite(product) } }
+                : new EProductLiteWrappedResponse { Errors = new() { $"Product {id} was not found." } });
+        products.MapGet("/GetEProductLitesByCategoryId", (int categoryId, ShopStore store) =>
+            new EProductLiteWrappedResponse { Result = store.ProductsInCategory(categoryId).Select(store.Lite).ToList() });
+        products.MapGet("/EProductById/{id:int}", (int id, ShopStore store) =>
+            store.FindProduct(id) is { } product
+                ? new EProductWrappedResponse { Result = store.Full(product) }
+                : new EProductWrappedResponse { Errors = new() { $"Product {id} was not found." } });
+    }
+
+    private static string VisitorId(HttpContext http)
+    {
+        if (http.Request.Cookies.TryGetValue(VisitorCookie, out var id) && !string.IsNullOrWhiteSpace(id))
+            return id;
+        id = Guid.NewGuid().ToString("N");
+        http.Response.Cookies.Append(VisitorCookie, id, new CookieOptions { HttpOnly = true, SameSite = SameSiteMode.Lax, IsEssential = true });
+        return id;
+    }
+}
