@@ -45,6 +45,7 @@ app.UseStaticFiles();
 app.UseRouting();
 
 app.MapShopApi();
+app.MapCheckoutApi();
 app.MapContentApi();
 app.Services.GetRequiredService<SignInAuthority>().Map(app);
 app.MapHub<NotificationHub>(NotificationHub.Path);

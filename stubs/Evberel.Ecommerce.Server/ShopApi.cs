@@ -1,6 +1,8 @@
 // Stand-in for the shop's server API (/api/ViewModel/...): the calls the client makes at start and on the home and content pages, answered from the in-memory store.
 using Evberel.Ecommerce.ViewModel.Shared.Models;
+using Evberel.Ecommerce.ViewModel.Shared.Models.Basket;
 using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
+using Evberel.Ecommerce.ViewModel.Shared.Models.Product;
 
 namespace Evberel.Ecommerce.Server;
 
@@ -18,6 +20,16 @@ public static class ShopApi
         // Routing ignores the trailing slash, so this also answers the client's "/api/ViewModel/Basket/".
         api.MapGet("/Basket", (HttpContext http, ShopStore store) =>
             new BasketResponse { Result = store.BasketInfo(store.Basket(VisitorId(http))) });
+
+        // Adds every requested line, priced from the store, or nothing when one of them is not for sale.
+        api.MapPost("/Basket/AddProductsToBasket", (GenericBasketRequest request, HttpContext http, ShopStore store) =>
+        {
+            var basket = store.Basket(VisitorId(http));
+            var errors = store.AddProducts(basket, request?.GenericRequests ?? new());
+            return new BasketResponse { Result = store.BasketInfo(basket), Errors = errors };
+        });
+        // Only a staff member's guest-services session can see a basket moved to another order; a visitor's never is.
+        api.MapPost("/Basket/CheckBasketTransferred", () => false);
 
         // A visitor who is not signed in has no profile: an empty answer, which the client reads as none.
         api.MapGet("/Profile/AuthenticatedUserProfile", (HttpContext http, SignInAuthority authority) =>
@@ -37,9 +49,19 @@ public static class ShopApi
             store.FindProduct(id) is { } product
                 ? new EProductWrappedResponse { Result = store.Full(product) }
                 : new EProductWrappedResponse { Errors = new() { $"Product {id} was not found." } });
+        // The line total of a quantity of one variant (or of one of its add-ons).
+        products.MapPost("/GetPrice", (EProductPriceRequest request, ShopStore store) =>
+            store.Price(request.EProductId, request.VariantId, request.Quantity) is { } price ? Results.Ok(price) : Results.NotFound());
+        products.MapPost("/GetUpSellProductLites", (List<int> ids, ShopStore store) =>
+            new EProductLiteWrappedResponse { Result = (ids ?? new()).Select(store.FindProduct).Where(p => p is { Unavailable: false }).Select(store.Lite).ToList() });
+        products.MapPost("/GetProductEventsByCoreProductId", (EProductEventRequest request, ShopStore store) =>
+            new Response<List<EProductEventResponse>>(store.Events(request.CoreProductId)
+                .Where(e => (request.StartDate == null || e.StartTime >= request.StartDate.Value.Date)
+                         && (request.EndDate == null || e.StartTime < request.EndDate.Value.Date.AddDays(1)))
+                .ToList()));
     }
 
-    private static string VisitorId(HttpContext http)
+    internal static string VisitorId(HttpContext http)
     {
         if (http.Request.Cookies.TryGetValue(VisitorCookie, out var id) && !string.IsNullOrWhiteSpace(id))
             return id;

@@ -14,6 +14,7 @@ public class ShopData
     public List<AttributeResponse> Attributes { get; set; } = new();
     public List<ProductData> Products { get; set; } = new();
     public List<UserData> Users { get; set; } = new();
+    public List<PaymentPlanData> PaymentPlans { get; set; } = new();
 
     /// <summary>
     /// The site settings, in the shape BootstrapInfo carries them.
@@ -100,6 +101,19 @@ public class EventData
     public int Minutes { get; set; }
     public int Capacity { get; set; }
     public int Sold { get; set; }
+}
+
+/// <summary>
+/// A payment plan offered on variants that are available on one: a deposit (with the admin fee) due
+/// now and the rest in equal monthly instalments.
+/// </summary>
+public class PaymentPlanData
+{
+    public int Id { get; set; }
+    public string Name { get; set; }
+    public decimal DepositPercent { get; set; }
+    public int Installments { get; set; }
+    public decimal AdminFee { get; set; }
 }
 
 public class UserData

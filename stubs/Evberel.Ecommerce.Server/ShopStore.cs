@@ -2,7 +2,9 @@
 using System.Collections.Concurrent;
 using System.Globalization;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
+using Evberel.Ecommerce.ViewModel.Shared.Models.Basket;
 using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
+using Evberel.Ecommerce.ViewModel.Shared.Models.PaymentPlans;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Product;
 using TraderX.Core.ContentManagement.Shared.Entities;
 using TraderX.Core.ContentManagement.Shared.Models;
@@ -154,9 +156,111 @@ public class ShopStore
     private int AttributeOf(int valueId) =>
         _data.Attributes.FirstOrDefault(a => a.ValueOptions.Any(v => v.Id == valueId))?.Id ?? 0;
 
+    // ---- Prices and payment plans
+
+    /// <summary>
+    /// The line total of a quantity of a variant; null when the product or variant is not in the catalogue.
+    /// </summary>
+    public decimal? Price(int productId, int variantId, int quantity) =>
+        FindProduct(productId)?.Variants.FirstOrDefault(v => v.Id == variantId) is { } variant
+            ? variant.Price * Math.Max(0, quantity)
+            : null;
+
+    /// <summary>
+    /// The payment plans of the data file, worked out for a line amount; none for a variant that is not
+    /// available on a payment plan.
+    /// </summary>
+    public List<PaymentPlanResponse> PaymentPlans(int productId, int variantId, decimal lineAmount)
+    {
+        var variant = FindProduct(productId)?.Variants.FirstOrDefault(v => v.Id == variantId);
+        if (variant is not { AvailableOnPaymentPlan: true } || lineAmount <= 0)
+            return new();
+        return _data.PaymentPlans.Select(plan => PaymentPlan(plan, lineAmount)).ToList();
+    }
+
+    private PaymentPlanResponse PaymentPlan(PaymentPlanData plan, decimal lineAmount)
+    {
+        var deposit = Math.Round(lineAmount * plan.DepositPercent / 100m, 2);
+        var rest = lineAmount - deposit;
+        var each = Math.Round(rest / plan.Installments, 2);
+        var installments = new List<PaymentPlanInstallmentResponse>
+        {
+            new() { InstallmentDate = _today, BaseAndInclusiveTaxAmount = deposit + plan.AdminFee, DueNow = true }
+        };
+        for (var i = 1; i <= plan.Installments; i++)
+        {
+            // The last instalment takes the rounding remainder, so the instalments add up to the line.
+            var amount = i == plan.Installments ? rest - each * (plan.Installments - 1) : each;
+            installments.Add(new() { InstallmentDate = _today.AddMonths(i), BaseAndInclusiveTaxAmount = amount });
+        }
+        return new PaymentPlanResponse
+        {
+            PaymentPlanId = plan.Id,
+            PaymentPlanName = plan.Name,
+            AdminFeeBaseAndInclusive = plan.AdminFee,
+            DepositBaseAndInclusive = deposit,
+            Installments = installments
+        };
+    }
+
     // ---- Baskets
 
     public VisitorBasket Basket(string visitorId) => _baskets.GetOrAdd(visitorId, _ => new VisitorBasket());
+
+    /// <summary>
+    /// Adds the requested lines to the basket; answers the reasons it added none, if any.
+    /// </summary>
+    public List<string> AddProducts(VisitorBasket basket, List<GenericRequest> requests)
+    {
+        var errors = new List<string>();
+        var lines = new List<BasketLine>();
+        foreach (var request in requests.Where(r => r.Quantity > 0))
+        {
+            var product = FindProduct(request.ProductId);
+            var variant = product?.Variants.FirstOrDefault(v => v.Id == request.VariantId);
+            if (product == null || variant == null || product.Unavailable)
+            {
+                errors.Add($"Product {request.ProductId} is not available.");
+                continue;
+            }
+            if (request.Quantity < Math.Max(1, variant.MinPurchaseLimit) || (variant.MaxPurchaseLimit > 0 && request.Quantity > variant.MaxPurchaseLimit))
+            {
+                errors.Add($"{product.Name} ({variant.Name}): choose between {Math.Max(1, variant.MinPurchaseLimit)} and {variant.MaxPurchaseLimit}.");
+                continue;
+            }
+            var eventIds = new[] { request.EventId }
+                .Concat(request.ProductComponents.Select(c => c.EventId))
+                .Where(id => id != null).Select(id => id!.Value).Distinct().ToList();
+            if (variant.RequiresReservation && eventIds.Count == 0)
+            {
+                errors.Add($"{product.Name}: choose a session.");
+                continue;
+            }
+            if (eventIds.Any(id => FindEvent(id) is not { } e || e.CoreProductId != variant.CoreProductId || e.Capacity - e.Sold < request.Quantity))
+            {
+                errors.Add($"{product.Name}: that session is not available.");
+                continue;
+            }
+            var plan = request.PaymentPlanId is { } planId && variant.AvailableOnPaymentPlan
+                ? _data.PaymentPlans.FirstOrDefault(p => p.Id == planId)
+                : null;
+            lines.Add(new BasketLine(Guid.NewGuid().ToString("N"), product.Id, variant.Id, request.Quantity)
+            {
+                EventIds = eventIds,
+                FixedStartDate = variant.AskForStartDate ? request.FixedStartDate?.Date : null,
+                RentalPackageId = request.RentalPackageId,
+                GuestReference = request.GuestReference,
+                PaymentPlanId = plan?.Id
+            });
+        }
+        if (errors.Count == 0 && lines.Count == 0)
+            errors.Add("No product selected.");
+        if (errors.Count > 0)
+            return errors;
+        lock (basket)
+            basket.Lines.AddRange(lines);
+        return errors;
+    }
 
     public BasketInfo BasketInfo(VisitorBasket basket)
     {
@@ -164,35 +268,89 @@ public class ShopStore
         {
             var lines = basket.Lines.Select(TicketLine).ToList();
             var total = lines.Sum(l => l.LineTotalWithoutAdminFee);
+            var dueNow = lines.Sum(l => l.PaymentPlan?.Installments.Where(i => i.DueNow).Sum(i => i.BaseAndInclusiveTaxAmount) ?? l.LineTotalWithoutAdminFee);
+            var guests = basket.Lines.Where(l => l.GuestReference != null).Select(l => l.GuestReference!.Value).Distinct().ToList();
             return new BasketInfo
             {
                 OrderReference = basket.Lines.Count == 0 ? null : basket.OrderReference,
                 TotalItems = lines.Sum(l => l.Quantity),
-                TicketInfo = new BasketTicketInfo { Lines = lines },
+                // Lines for a guest are listed under that guest; the others are plain tickets.
+                GuestInfos = guests.Select((reference, i) => new BasketGuestInfo
+                {
+                    Reference = reference,
+                    Label = $"Guest {i + 1}",
+                    Lines = basket.Lines.Where(l => l.GuestReference == reference).Select(GuestLine).ToList()
+                }).ToList(),
+                TicketInfo = new BasketTicketInfo { Lines = basket.Lines.Where(l => l.GuestReference == null).Select(TicketLine).ToList() },
+                BasketPaymentPlans = lines.Where(l => l.PaymentPlan != null).Select(l => l.PaymentPlan).ToList(),
                 Subtotal = total,
                 Total = total,
-                BaseAndInclusiveTaxTotalDueNow = total
+                TotalPaymentPlan = lines.Any(l => l.PaymentPlan != null) ? total - dueNow : null,
+                BaseAndInclusiveTaxTotalDueNow = dueNow,
+                BaseAndInclusiveTaxTotalPaymentPlan = total - dueNow
             };
         }
     }
 
-    private TicketLineInfo TicketLine(BasketLine line)
+    /// <summary>
+    /// The checkout state of a basket for a visitor who is not signed in: no profiles, no payments yet.
+    /// </summary>
+    public CheckoutInfo CheckoutInfo(VisitorBasket basket)
+    {
+        var info = BasketInfo(basket);
+        return new CheckoutInfo
+        {
+            BasketInfo = info,
+            AddedTaxInfos = new(),
+            IncludedTaxInfos = new(),
+            GuestQuestionnaires = new(),
+            AllProfiles = new(),
+            OptionalExtras = new(),
+            AvailablePaymentMethods = new(),
+            AppliedPayments = new(),
+            PaymentPlanInstallmentSummaries = new(),
+            ShowGuestDetailsStep = info.HasGuests,
+            OrderTotalWithSurcharge = info.Total,
+            TotalToBePaidViaPaymentPlan = info.BaseAndInclusiveTaxTotalPaymentPlan,
+            OutstandingBalanceDueNow = info.BaseAndInclusiveTaxTotalDueNow
+        };
+    }
+
+    private EventData FindEvent(int id) => _data.Products.SelectMany(p => p.Events).FirstOrDefault(e => e.Id == id);
+
+    private TicketLineInfo TicketLine(BasketLine line) => FillLine(new TicketLineInfo { EProductId = line.ProductId }, line);
+
+    private GuestRequiredProductLineInfo GuestLine(BasketLine line) => FillLine(new GuestRequiredProductLineInfo { EProductId = line.ProductId }, line);
+
+    private T FillLine<T>(T target, BasketLine line) where T : BasketLineInfo
     {
         var product = FindProduct(line.ProductId);
         var variant = product?.Variants.FirstOrDefault(v => v.Id == line.VariantId);
-        return new TicketLineInfo
+        var total = (variant?.Price ?? 0) * line.Quantity;
+        var plan = line.PaymentPlanId is { } planId ? _data.PaymentPlans.FirstOrDefault(p => p.Id == planId) : null;
+        target.LineId = line.LineId;
+        target.EProductType = product?.Type ?? default;
+        target.CoreProductId = variant?.CoreProductId;
+        target.ProductName = product?.Name;
+        target.VariantName = variant?.Name;
+        target.Quantity = line.Quantity;
+        target.LineTotalWithoutAdminFee = total;
+        target.Unavailable = product == null || variant == null;
+        target.FixedStartDate = line.FixedStartDate;
+        target.RentalPackageId = line.RentalPackageId;
+        target.RentalPackageOptions = variant?.RentalPackages ?? new();
+        target.RentalPackage = line.RentalPackageId is { } package && variant?.RentalPackages.TryGetValue(package, out var name) == true ? name : null;
+        target.PaymentPlan = plan == null ? null : PaymentPlan(plan, total);
+        target.Reservations = line.EventIds.Select(FindEvent).Where(e => e != null).Select(e =>
         {
-            LineId = line.LineId,
-            EProductId = line.ProductId,
-            EProductType = product?.Type ?? default,
-            CoreProductId = variant?.CoreProductId,
-            ProductName = product?.Name,
-            VariantName = variant?.Name,
-            Quantity = line.Quantity,
-            LineTotalWithoutAdminFee = (variant?.Price ?? 0) * line.Quantity,
-            GrossLineTotal = (variant?.Price ?? 0) * line.Quantity,
-            Unavailable = product == null || variant == null
-        };
+            var shown = Event(e);
+            return new ReservationInfo
+            {
+                EventId = e.Id, EventName = e.Description, ComponentProductId = e.CoreProductId,
+                ComponentProductName = variant?.Name, StartTime = shown.StartTime ?? default, EndTime = shown.EndTime ?? default
+            };
+        }).ToList();
+        return target;
     }
 
     // ---- Content management and SEO
@@ -240,4 +398,11 @@ public class VisitorBasket
     public List<BasketLine> Lines { get; } = new();
 }
 
-public record BasketLine(string LineId, int ProductId, int VariantId, int Quantity);
+public record BasketLine(string LineId, int ProductId, int VariantId, int Quantity)
+{
+    public List<int> EventIds { get; init; } = new();
+    public DateTime? FixedStartDate { get; init; }
+    public int? RentalPackageId { get; init; }
+    public Guid? GuestReference { get; init; }
+    public int? PaymentPlanId { get; init; }
+}

@@ -1,0 +1,41 @@
+using System.Globalization;
+using System.Text.Json;
+using Microsoft.Playwright;
+using Xunit;
+
+namespace Evberel.Tests.Jobs;
+
+/// <summary>
+/// The product page for a visitor who is not signed in: choose a ticket, add it to the cart and
+/// find it, with its price, in the basket slide-out.
+/// </summary>
+[Collection(ShopCollection.Name)]
+public class ProductJobTests
+{
+    private readonly ShopFixture _shop;
+
+    public ProductJobTests(ShopFixture shop) => _shop = shop;
+
+    [Fact]
+    public async Task Product_page_adds_the_chosen_ticket_to_the_cart()
+    {
+        // The membership is added through the per-guest flow: a variant, no payment plan, one new guest.
+        var product = _shop.ShopData.GetProperty("products").EnumerateArray()
+            .First(p => p.GetProperty("type").GetString() == "Membership");
+        var variant = product.GetProperty("variants")[0];
+        var price = variant.GetProperty("price").GetDecimal().ToString("N2", CultureInfo.InvariantCulture);
+
+        var page = await _shop.OpenAsync($"/shop/product/{product.GetProperty("id").GetInt32()}");
+
+        await page.GetByText(variant.GetProperty("name").GetString()!, new() { Exact = true }).First.ClickAsync();
+        await page.GetByText("No", new() { Exact = true }).First.ClickAsync();
+        await page.GetByRole(AriaRole.Button, new() { Name = "Add a New Person" }).ClickAsync();
+        await page.GetByRole(AriaRole.Button, new() { Name = "Add To Cart" }).ClickAsync();
+
+        var cart = page.Locator(".cart-summary");
+        await Assertions.Expect(cart).ToContainTextAsync($"{product.GetProperty("name").GetString()} - {variant.GetProperty("name").GetString()}");
+        await Assertions.Expect(cart).ToContainTextAsync("$" + price);
+        await Assertions.Expect(cart).ToContainTextAsync(new System.Text.RegularExpressions.Regex(@"Total\s*\$" + System.Text.RegularExpressions.Regex.Escape(price)));
+        await ShopFixture.ExpectNoErrorAsync(page);
+    }
+}
