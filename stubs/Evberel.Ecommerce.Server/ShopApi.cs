@@ -28,6 +28,31 @@ public static class ShopApi
             var errors = store.AddProducts(basket, request?.GenericRequests ?? new());
             return new BasketResponse { Result = store.BasketInfo(basket), Errors = errors };
         });
+        // Removing lines, a guest (with all their lines), a payment plan, or everything: each answers the basket as it now stands.
+        api.MapPost("/Basket/DeleteBasketLines", (List<string> lineIds, HttpContext http, ShopStore store) =>
+        {
+            var basket = store.Basket(VisitorId(http));
+            var errors = store.DeleteLines(basket, lineIds);
+            return new BasketResponse { Result = store.BasketInfo(basket), Errors = errors };
+        });
+        api.MapPost("/Basket/DeleteGuest", (DeleteGuestRequest request, HttpContext http, ShopStore store) =>
+        {
+            var basket = store.Basket(VisitorId(http));
+            var errors = store.DeleteGuest(basket, request?.GuestReference ?? Guid.Empty);
+            return new BasketResponse { Result = store.BasketInfo(basket), Errors = errors };
+        });
+        api.MapPost("/Basket/ClearBasket", (HttpContext http, ShopStore store) =>
+        {
+            var basket = store.Basket(VisitorId(http));
+            store.Clear(basket);
+            return new BasketResponse { Result = store.BasketInfo(basket) };
+        });
+        api.MapDelete("/Basket/BasketPaymentPlan", (string lineId, HttpContext http, ShopStore store) =>
+        {
+            var basket = store.Basket(VisitorId(http));
+            var errors = store.DeletePaymentPlan(basket, lineId);
+            return new BasketResponse { Result = store.BasketInfo(basket), Errors = errors };
+        });
         // Only a staff member's guest-services session can see a basket moved to another order; a visitor's never is.
         api.MapPost("/Basket/CheckBasketTransferred", () => false);
 

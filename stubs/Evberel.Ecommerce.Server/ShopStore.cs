@@ -262,6 +262,48 @@ public class ShopStore
         return errors;
     }
 
+    /// <summary>
+    /// Removes the lines with these ids; answers why it removed none, if so.
+    /// </summary>
+    public List<string> DeleteLines(VisitorBasket basket, IEnumerable<string> lineIds)
+    {
+        var ids = (lineIds ?? Enumerable.Empty<string>()).Where(id => !string.IsNullOrEmpty(id)).ToHashSet();
+        lock (basket)
+            return basket.Lines.RemoveAll(l => ids.Contains(l.LineId)) > 0 ? new() : new() { "That item is no longer in the cart." };
+    }
+
+    /// <summary>
+    /// Removes a guest, which is removing every line held for that guest.
+    /// </summary>
+    public List<string> DeleteGuest(VisitorBasket basket, Guid guestReference)
+    {
+        lock (basket)
+            return basket.Lines.RemoveAll(l => l.GuestReference == guestReference) > 0 ? new() : new() { "That guest is no longer in the cart." };
+    }
+
+    public void Clear(VisitorBasket basket)
+    {
+        lock (basket)
+            basket.Lines.Clear();
+    }
+
+    /// <summary>
+    /// Takes a line off its payment plan, so it is paid in full now.
+    /// </summary>
+    public List<string> DeletePaymentPlan(VisitorBasket basket, string lineId)
+    {
+        lock (basket)
+        {
+            var index = basket.Lines.FindIndex(l => l.LineId == lineId);
+            if (index < 0)
+                return new() { "That item is no longer in the cart." };
+            if (basket.Lines[index].PaymentPlanId == null)
+                return new() { "That item has no payment plan." };
+            basket.Lines[index] = basket.Lines[index] with { PaymentPlanId = null };
+            return new();
+        }
+    }
+
     public BasketInfo BasketInfo(VisitorBasket basket)
     {
         lock (basket)

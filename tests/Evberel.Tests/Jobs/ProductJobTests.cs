@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.Text.Json;
 using Microsoft.Playwright;
 using Xunit;
 
@@ -19,18 +18,10 @@ public class ProductJobTests
     [Fact]
     public async Task Product_page_adds_the_chosen_ticket_to_the_cart()
     {
-        // The membership is added through the per-guest flow: a variant, no payment plan, one new guest.
-        var product = _shop.ShopData.GetProperty("products").EnumerateArray()
-            .First(p => p.GetProperty("type").GetString() == "Membership");
-        var variant = product.GetProperty("variants")[0];
+        var (product, variant) = ProductSteps.Membership(_shop);
         var price = variant.GetProperty("price").GetDecimal().ToString("N2", CultureInfo.InvariantCulture);
 
-        var page = await _shop.OpenAsync($"/shop/product/{product.GetProperty("id").GetInt32()}");
-
-        await page.GetByText(variant.GetProperty("name").GetString()!, new() { Exact = true }).First.ClickAsync();
-        await page.GetByText("No", new() { Exact = true }).First.ClickAsync();
-        await page.GetByRole(AriaRole.Button, new() { Name = "Add a New Person" }).ClickAsync();
-        await page.GetByRole(AriaRole.Button, new() { Name = "Add To Cart" }).ClickAsync();
+        var page = await ProductSteps.AddMembershipAsync(_shop);
 
         var cart = page.Locator(".cart-summary");
         await Assertions.Expect(cart).ToContainTextAsync($"{product.GetProperty("name").GetString()} - {variant.GetProperty("name").GetString()}");
