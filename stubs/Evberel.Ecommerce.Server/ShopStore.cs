@@ -1,6 +1,7 @@
 // Stand-in for the shop's server-side data and business services: the in-memory store, seeded from shopdata.json, and the view models computed from it.
 using System.Collections.Concurrent;
 using System.Globalization;
+using Evberel.Core.Constants;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Basket;
 using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
@@ -249,7 +250,9 @@ public class ShopStore
                 EventIds = eventIds,
                 FixedStartDate = variant.AskForStartDate ? request.FixedStartDate?.Date : null,
                 RentalPackageId = request.RentalPackageId,
-                GuestReference = request.GuestReference,
+                // The guest flow's products are bought for a guest; a new person has no basket
+                // guest yet, so the selection's own reference becomes the new guest's.
+                GuestReference = request.GuestReference ?? (IsForAGuest(product.Type) ? request.ProductSelectionStateReference : null),
                 PaymentPlanId = plan?.Id
             });
         }
@@ -303,6 +306,9 @@ public class ShopStore
             return new();
         }
     }
+
+    private static bool IsForAGuest(EProductType type) =>
+        type is EProductType.Standard or EProductType.Membership or EProductType.Experience;
 
     public BasketInfo BasketInfo(VisitorBasket basket)
     {
