@@ -1,5 +1,6 @@
 // Stand-in for the shop's server API behind the product page and the basket slide-out (/api/ViewModel/CheckoutGuestDetails, PaymentPlan, TieredPricing, GuestServicesBasketTracking, AccountWaiver): answered from the in-memory store.
 using Evberel.Ecommerce.ViewModel.Shared.Models;
+using Evberel.Ecommerce.ViewModel.Shared.Models.GuestServices;
 using Evberel.Ecommerce.ViewModel.Shared.Models.PaymentPlans;
 using Evberel.Ecommerce.ViewModel.Shared.Models.TieredPricing;
 
@@ -29,6 +30,9 @@ public static class CheckoutApi
 
         // Only staff hold a guest's basket for editing; releasing a visitor's own basket has nothing to let go.
         api.MapPost("/GuestServicesBasketTracking/ReleaseEditGuestBasket", () => new Response<bool>(true));
+        // The staff member assisting with a basket, if any; a visitor's own basket has none, which is an empty answer.
+        api.MapGet("/GuestServicesBasketTracking/ActiveOperatorByOrderReference", (string orderReference, ShopStore store) =>
+            store.ActiveOperator(orderReference) is { } name ? Results.Ok(new OperatorResponse { OperatorFirstName = name }) : Results.NoContent());
 
         // The data file holds no waivers, so nobody has one left to sign.
         api.MapGet("/AccountWaiver/GuestHasUnsignedWaivers", () => false);

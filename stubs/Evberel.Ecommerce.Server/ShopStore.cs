@@ -209,6 +209,14 @@ public class ShopStore
     public VisitorBasket Basket(string visitorId) => _baskets.GetOrAdd(visitorId, _ => new VisitorBasket());
 
     /// <summary>
+    /// The first name of the staff member who holds a basket for editing, by order reference; none holds a visitor's.
+    /// </summary>
+    private readonly ConcurrentDictionary<string, string> _activeOperators = new();
+
+    public string ActiveOperator(string orderReference) =>
+        orderReference != null && _activeOperators.TryGetValue(orderReference, out var name) ? name : null;
+
+    /// <summary>
     /// Adds the requested lines to the basket; answers the reasons it added none, if any.
     /// </summary>
     public List<string> AddProducts(VisitorBasket basket, List<GenericRequest> requests)

@@ -6,7 +6,7 @@ namespace Evberel.Tests.Jobs;
 
 /// <summary>
 /// The product page for a visitor who is not signed in: choose a ticket, add it to the cart and
-/// find it, with its price, in the basket slide-out.
+/// find it, with its price and start date, in the basket slide-out, also after a fresh load.
 /// </summary>
 [Collection(ShopCollection.Name)]
 public class ProductJobTests
@@ -27,6 +27,33 @@ public class ProductJobTests
         await Assertions.Expect(cart).ToContainTextAsync($"{product.GetProperty("name").GetString()} - {variant.GetProperty("name").GetString()}");
         await Assertions.Expect(cart).ToContainTextAsync("$" + price);
         await Assertions.Expect(cart).ToContainTextAsync(new System.Text.RegularExpressions.Regex(@"Total\s*\$" + System.Text.RegularExpressions.Regex.Escape(price)));
+        await ShopFixture.ExpectNoErrorAsync(page);
+    }
+
+    [Fact]
+    public async Task A_ticket_for_a_chosen_date_stays_in_the_cart_when_a_page_is_loaded_afresh()
+    {
+        var product = _shop.ShopData.GetProperty("products").EnumerateArray()
+            .First(p => p.GetProperty("variants").EnumerateArray().Any(v => v.TryGetProperty("askForStartDate", out var ask) && ask.GetBoolean()));
+        var variant = product.GetProperty("variants")[1];
+        var path = $"/shop/product/{product.GetProperty("id").GetInt32()}";
+        var date = DateTime.Today.AddDays(3);
+
+        var page = await _shop.OpenAsync(path);
+        await page.GetByText(variant.GetProperty("name").GetString()!, new() { Exact = true }).First.ClickAsync();
+        var dateInput = page.GetByPlaceholder("d/mm/yyyy");
+        await dateInput.FillAsync(date.ToString("d/MM/yyyy", CultureInfo.InvariantCulture));
+        await dateInput.PressAsync("Tab");
+        await page.GetByRole(AriaRole.Button, new() { Name = "Add a New Person" }).ClickAsync();
+        await page.GetByRole(AriaRole.Button, new() { Name = "Add To Cart" }).ClickAsync();
+        var line = $"{product.GetProperty("name").GetString()} - {variant.GetProperty("name").GetString()}";
+        await Assertions.Expect(page.Locator(".cart-summary")).ToContainTextAsync(line);
+
+        // The shell looks for a staff member assisting with a basket that has an order reference.
+        await page.GotoAsync(path);
+        var cart = page.Locator(".cart-summary");
+        await Assertions.Expect(cart).ToContainTextAsync(line);
+        await Assertions.Expect(cart).ToContainTextAsync("Start Date: " + date.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture));
         await ShopFixture.ExpectNoErrorAsync(page);
     }
 }
