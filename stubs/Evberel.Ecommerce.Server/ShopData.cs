@@ -8,7 +8,7 @@ using TraderX.Core.SEOModule.Shared.Models;
 
 namespace Evberel.Ecommerce.Server;
 
-public class ShopData
+public partial class ShopData
 {
     public List<ECategoryResponse> Categories { get; set; } = new();
     public List<AttributeResponse> Attributes { get; set; } = new();
@@ -116,11 +116,15 @@ public class PaymentPlanData
     public decimal AdminFee { get; set; }
 }
 
-public class UserData
+public partial class UserData
 {
     public string LoginEmail { get; set; }
     public decimal StoredValueBalance { get; set; }
     public SimpleGuestProfile Profile { get; set; }
+    /// <summary>
+    /// The permissions the user's token carries (an enum's full name, a dot and the member), for staff.
+    /// </summary>
+    public List<string> Permissions { get; set; } = new();
 }
 
 public class ContentData

@@ -13,7 +13,7 @@ using TraderX.Core.SEOModule.Shared.Models;
 
 namespace Evberel.Ecommerce.Server;
 
-public class ShopStore
+public partial class ShopStore
 {
     private readonly ShopData _data;
     private readonly DateTime _today;
@@ -33,6 +33,13 @@ public class ShopStore
 
     public UserData FindUser(string loginEmail) =>
         _data.Users.FirstOrDefault(u => string.Equals(u.LoginEmail, loginEmail, StringComparison.OrdinalIgnoreCase));
+
+    /// <summary>
+    /// A profile lacks a mandatory detail when a name, the contact email or the date of birth is missing.
+    /// </summary>
+    public bool MissingMandatoryDetails(SimpleGuestProfile profile) =>
+        string.IsNullOrWhiteSpace(profile?.FirstName) || string.IsNullOrWhiteSpace(profile.LastName)
+        || string.IsNullOrWhiteSpace(profile.ContactEmail) || profile.DateOfBirth == null;
 
     // ---- Site settings
 

@@ -5,6 +5,7 @@ using Evberel.Ecommerce.ViewModel.Shared.Models.ReleaseModels;
 using Evberel.Ecommerce.ViewModel.Shared.Services;
 using Evberel.Ecommerce.ViewModel.Shared.State;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.Extensions.Localization;
@@ -105,6 +106,18 @@ public partial class Authentication : ComponentBase
             // Claims and policy must reach MSAL before the authenticator view starts a login or
             // callback.
             await _jsRunTime.InvokeVoidAsync("AuthenticationService.setupMsal", new { claims, policy });
+            // The authenticator view takes the return address from the navigation state, not the
+            // query, so a returnUrl in the query is handed on as that state.
+            if (Action == RemoteAuthenticationActions.LogIn && _navigationManager.HistoryEntryState == null
+                && query.TryGetValue("returnUrl", out var returnUrl) && !string.IsNullOrWhiteSpace(returnUrl))
+            {
+                var stateTaken = new TaskCompletionSource();
+                EventHandler<LocationChangedEventArgs> taken = (_, _) => stateTaken.TrySetResult();
+                _navigationManager.LocationChanged += taken;
+                _navigationManager.NavigateToLogin(_navigationManager.Uri, new InteractiveRequestOptions { Interaction = InteractionType.SignIn, ReturnUrl = returnUrl });
+                await stateTaken.Task;
+                _navigationManager.LocationChanged -= taken;
+            }
             _isAwaitingAuthentication = false;
         }
         await base.OnInitializedAsync();

@@ -9,8 +9,8 @@ using Xunit;
 namespace Evberel.Tests.Jobs;
 
 /// <summary>
-/// Starts the stub server (which hosts the client) from its build output on 127.0.0.1 and a free
-/// port, and opens Debian's Chromium headless through Playwright. Builds nothing itself.
+/// Starts the stub server (which hosts the client) from its build output on https://127.0.0.1 and a
+/// free port, and opens Debian's Chromium headless through Playwright. Builds nothing itself.
 /// </summary>
 public sealed class ShopFixture : IAsyncLifetime
 {
@@ -37,7 +37,7 @@ public sealed class ShopFixture : IAsyncLifetime
         using (var document = JsonDocument.Parse(File.ReadAllText(dataFile), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }))
             ShopData = document.RootElement.Clone();
 
-        BaseUrl = $"http://127.0.0.1:{FreePort()}";
+        BaseUrl = $"https://127.0.0.1:{FreePort()}";
         var start = new ProcessStartInfo("dotnet")
         {
             WorkingDirectory = Path.GetDirectoryName(serverDll)!,
@@ -76,7 +76,7 @@ public sealed class ShopFixture : IAsyncLifetime
     /// </summary>
     public async Task<IPage> OpenAsync(string path)
     {
-        var context = await Browser.NewContextAsync(new BrowserNewContextOptions { BaseURL = BaseUrl, ViewportSize = new ViewportSize { Width = 1280, Height = 900 } });
+        var context = await Browser.NewContextAsync(new BrowserNewContextOptions { BaseURL = BaseUrl, IgnoreHTTPSErrors = true, ViewportSize = new ViewportSize { Width = 1280, Height = 900 } });
         var page = await context.NewPageAsync();
         page.SetDefaultTimeout(30_000);
         await page.GotoAsync(path);
@@ -116,7 +116,9 @@ public sealed class ShopFixture : IAsyncLifetime
 
     private async Task WaitForServer()
     {
-        using var http = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
+        // The server's certificate is one it made at start.
+        using var handler = new HttpClientHandler { ServerCertificateCustomValidationCallback = HttpClientHandler.DangerousAcceptAnyServerCertificateValidator };
+        using var http = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(5) };
         var until = DateTime.UtcNow.AddSeconds(60);
         while (DateTime.UtcNow < until)
         {
