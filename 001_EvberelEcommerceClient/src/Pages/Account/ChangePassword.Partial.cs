@@ -17,9 +17,8 @@ namespace Evberel.Ecommerce.Client.Pages.Account
         protected override void OnAfterRender(bool firstRender)
         {
             base.OnAfterRender(firstRender);
-            // Runs after every render, not only the first, so each re-render starts the
-            // password-change flow again.
-            ContinueToChangePasswordJourney();
+            if (firstRender)
+                ContinueToChangePasswordJourney();
         }
 
         private void ContinueToChangePasswordJourney()
@@ -27,7 +26,7 @@ namespace Evberel.Ecommerce.Client.Pages.Account
             // TrimStart drops the leading slash because BaseUri already ends with one, so the
             // result is BaseUri followed by "account/profile" with no double slash.
             var returnUrl = _navigationManager.BaseUri + "/account/profile".TrimStart('/');
-            _b2cHelperService.CreateChangePasswordUrl(returnUrl, "password_change");
+            _navigationManager.NavigateTo(_b2cHelperService.CreateChangePasswordUrl(returnUrl, "password_change"));
         }
     }
 
