@@ -1,4 +1,5 @@
-// Stand-in for the shop's server API behind sign-in and the account's profile pages (/api/ViewModel/SignUpSignIn, Profile): answered from the in-memory store for the signed-in user.
+// Stand-in for the shop's server API behind sign-in and the account's profile pages (/api/ViewModel/SignUpSignIn, Profile, BillingAddress, GuestPhoto, Pass): answered from the in-memory store for the signed-in user.
+using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Guest;
 
 namespace Evberel.Ecommerce.Server;
@@ -14,5 +15,33 @@ public static class ProfileApi
             authority.SignedInUser(http) is { } user
                 ? Results.Ok(new ValidatedGuest { MissingMandatoryDetails = store.MissingMandatoryDetails(user.Profile) })
                 : Results.Unauthorized());
+
+        // Saves answer the stored profile, or the form's rules that the request breaks (400) and save nothing.
+        api.MapPut("/SignUpSignIn/ContactInformation", (UpdateContactInformationRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
+            authority.SignedInUser(http) is not { } user ? Results.Unauthorized()
+            : store.UpdateContactInformation(user, request) is { } errors ? Results.BadRequest(errors)
+            : Results.Ok(store.Profile(user)));
+        api.MapPut("/Profile/Profile", (SimpleGuestProfile request, HttpContext http, SignInAuthority authority, ShopStore store) =>
+            authority.SignedInUser(http) is not { } user ? Results.Unauthorized()
+            : store.UpdateProfile(user, request) is { } errors ? Results.BadRequest(errors)
+            : Results.Ok(store.Profile(user)));
+
+        api.MapGet("/Profile/ProfileOptions", (ShopStore store) => store.ProfileOptions());
+
+        // A user who has not given a billing address yet gets an empty answer, which the client reads as none.
+        api.MapGet("/BillingAddress/Get", (HttpContext http, SignInAuthority authority) =>
+            authority.SignedInUser(http) is not { } user ? Results.Unauthorized()
+            : user.BillingAddress is { } address ? Results.Ok(address)
+            : Results.NoContent());
+        api.MapPut("/BillingAddress/Update", (GuestBillingAddressInfo request, HttpContext http, SignInAuthority authority, ShopStore store) =>
+            authority.SignedInUser(http) is not { } user ? Results.Unauthorized()
+            : store.UpdateBillingAddress(user, request) is { } errors ? Results.BadRequest(errors)
+            : Results.Ok(user.BillingAddress));
+
+        api.MapPost("/GuestPhoto/Upload", (GuestPhotoUploadInfo request, HttpContext http, SignInAuthority authority, ShopStore store) =>
+            authority.SignedInUser(http) is { } user ? Results.Ok(store.UploadPhoto(user, request)) : Results.Unauthorized());
+
+        api.MapPost("/Pass/AddPassToGuest", (GuestPassRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
+            authority.SignedInUser(http) is { } user ? Results.Ok(store.AddPassToGuest(user, request?.WebCode)) : Results.Unauthorized());
     }
 }

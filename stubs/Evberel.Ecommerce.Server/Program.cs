@@ -58,6 +58,9 @@ app.MapShopApi();
 app.MapCheckoutApi();
 app.MapProfileApi();
 app.MapContentApi();
+app.MapAccountApi();
+app.MapOrdersApi();
+app.MapClaimProfileApi();
 app.Services.GetRequiredService<SignInAuthority>().Map(app);
 app.MapHub<NotificationHub>(NotificationHub.Path);
 

@@ -57,8 +57,8 @@ public static class ShopApi
         api.MapPost("/Basket/CheckBasketTransferred", () => false);
 
         // A visitor who is not signed in has no profile: an empty answer, which the client reads as none.
-        api.MapGet("/Profile/AuthenticatedUserProfile", (HttpContext http, SignInAuthority authority) =>
-            authority.SignedInUser(http) is { } user ? Results.Ok(user.Profile) : Results.NoContent());
+        api.MapGet("/Profile/AuthenticatedUserProfile", (HttpContext http, SignInAuthority authority, ShopStore store) =>
+            authority.SignedInUser(http) is { } user ? Results.Ok(store.Profile(user)) : Results.NoContent());
 
         var products = api.MapGroup("/EProduct");
         products.MapGet("/Categories", (ShopStore store) => store.Categories());

@@ -34,13 +34,6 @@ public partial class ShopStore
     public UserData FindUser(string loginEmail) =>
         _data.Users.FirstOrDefault(u => string.Equals(u.LoginEmail, loginEmail, StringComparison.OrdinalIgnoreCase));
 
-    /// <summary>
-    /// A profile lacks a mandatory detail when a name, the contact email or the date of birth is missing.
-    /// </summary>
-    public bool MissingMandatoryDetails(SimpleGuestProfile profile) =>
-        string.IsNullOrWhiteSpace(profile?.FirstName) || string.IsNullOrWhiteSpace(profile.LastName)
-        || string.IsNullOrWhiteSpace(profile.ContactEmail) || profile.DateOfBirth == null;
-
     // ---- Site settings
 
     public BootstrapInfo Bootstrap() => _data.Settings;
@@ -281,13 +274,14 @@ public partial class ShopStore
     }
 
     /// <summary>
-    /// Removes the lines with these ids; answers why it removed none, if so.
+    /// Removes the lines (or optional extras) with these ids; answers why it removed none, if so.
     /// </summary>
     public List<string> DeleteLines(VisitorBasket basket, IEnumerable<string> lineIds)
     {
         var ids = (lineIds ?? Enumerable.Empty<string>()).Where(id => !string.IsNullOrEmpty(id)).ToHashSet();
         lock (basket)
-            return basket.Lines.RemoveAll(l => ids.Contains(l.LineId)) > 0 ? new() : new() { "That item is no longer in the cart." };
+            return basket.Lines.RemoveAll(l => ids.Contains(l.LineId)) + basket.Extras.RemoveAll(e => ids.Contains(e.LineId)) > 0
+                ? new() : new() { "That item is no longer in the cart." };
     }
 
     /// <summary>
@@ -296,13 +290,22 @@ public partial class ShopStore
     public List<string> DeleteGuest(VisitorBasket basket, Guid guestReference)
     {
         lock (basket)
+        {
+            basket.Guests.Remove(guestReference);
             return basket.Lines.RemoveAll(l => l.GuestReference == guestReference) > 0 ? new() : new() { "That guest is no longer in the cart." };
+        }
     }
 
     public void Clear(VisitorBasket basket)
     {
         lock (basket)
+        {
             basket.Lines.Clear();
+            basket.Guests.Clear();
+            basket.Extras.Clear();
+            basket.Waivers.Clear();
+            basket.WaiversSkipped = false;
+        }
     }
 
     /// <summary>
@@ -329,22 +332,19 @@ public partial class ShopStore
     {
         lock (basket)
         {
-            var lines = basket.Lines.Select(TicketLine).ToList();
+            var lines = basket.Lines.Select(TicketLine).Cast<BasketLineInfo>().Concat(basket.Extras.Select(ExtraLineInfo)).ToList();
             var total = lines.Sum(l => l.LineTotalWithoutAdminFee);
             var dueNow = lines.Sum(l => l.PaymentPlan?.Installments.Where(i => i.DueNow).Sum(i => i.BaseAndInclusiveTaxAmount) ?? l.LineTotalWithoutAdminFee);
             var guests = basket.Lines.Where(l => l.GuestReference != null).Select(l => l.GuestReference!.Value).Distinct().ToList();
             return new BasketInfo
             {
-                OrderReference = basket.Lines.Count == 0 ? null : basket.OrderReference,
+                OrderReference = lines.Count == 0 ? null : basket.OrderReference,
                 TotalItems = lines.Sum(l => l.Quantity),
+                HasWaivers = NeedsWaivers(basket),
                 // Lines for a guest are listed under that guest; the others are plain tickets.
-                GuestInfos = guests.Select((reference, i) => new BasketGuestInfo
-                {
-                    Reference = reference,
-                    Label = $"Guest {i + 1}",
-                    Lines = basket.Lines.Where(l => l.GuestReference == reference).Select(GuestLine).ToList()
-                }).ToList(),
+                GuestInfos = guests.Select((reference, i) => GuestInfo(basket, reference, i)).ToList(),
                 TicketInfo = new BasketTicketInfo { Lines = basket.Lines.Where(l => l.GuestReference == null).Select(TicketLine).ToList() },
+                ExtrasInfo = new BasketExtraInfo { Lines = basket.Extras.Select(ExtraLineInfo).ToList() },
                 BasketPaymentPlans = lines.Where(l => l.PaymentPlan != null).Select(l => l.PaymentPlan).ToList(),
                 Subtotal = total,
                 Total = total,
@@ -356,19 +356,25 @@ public partial class ShopStore
     }
 
     /// <summary>
-    /// The checkout state of a basket for a visitor who is not signed in: no profiles, no payments yet.
+    /// The checkout state of a basket: the questions its guests are asked, the profiles the user (if
+    /// signed in) may choose for them, the extras on offer; no payments yet.
     /// </summary>
-    public CheckoutInfo CheckoutInfo(VisitorBasket basket)
+    public CheckoutInfo CheckoutInfo(VisitorBasket basket, UserData user = null)
     {
         var info = BasketInfo(basket);
+        List<GuestQuestionnaire> questionnaires;
+        lock (basket)
+            questionnaires = GuestQuestionnaires(basket);
+        var profiles = ProfilesFor(user);
         return new CheckoutInfo
         {
             BasketInfo = info,
             AddedTaxInfos = new(),
             IncludedTaxInfos = new(),
-            GuestQuestionnaires = new(),
-            AllProfiles = new(),
-            OptionalExtras = new(),
+            GuestQuestionnaires = questionnaires,
+            AllProfiles = profiles,
+            LeadGuestProfile = profiles.FirstOrDefault(p => p.IsAuthenticatedUser),
+            OptionalExtras = _data.Checkout.Extras,
             AvailablePaymentMethods = new(),
             AppliedPayments = new(),
             PaymentPlanInstallmentSummaries = new(),
@@ -400,6 +406,8 @@ public partial class ShopStore
         target.LineTotalWithoutAdminFee = total;
         target.Unavailable = product == null || variant == null;
         target.FixedStartDate = line.FixedStartDate;
+        target.MinimumStartDate = line.FixedStartDate == null ? null : _today;
+        target.MaximumStartDate = line.FixedStartDate == null ? null : LastStartDate;
         target.RentalPackageId = line.RentalPackageId;
         target.RentalPackageOptions = variant?.RentalPackages ?? new();
         target.RentalPackage = line.RentalPackageId is { } package && variant?.RentalPackages.TryGetValue(package, out var name) == true ? name : null;
@@ -455,7 +463,7 @@ public partial class ShopStore
         string.Equals(a?.Replace(" ", ""), b?.Replace(" ", ""), StringComparison.OrdinalIgnoreCase);
 }
 
-public class VisitorBasket
+public partial class VisitorBasket
 {
     public string OrderReference { get; } = "EV-" + Guid.NewGuid().ToString("N")[..8].ToUpperInvariant();
     public List<BasketLine> Lines { get; } = new();

@@ -217,9 +217,8 @@ public class LeaderboardStatistics : ComponentBase
         builder.OpenComponent<EvberelTable<LeaderboardItemInfo>>(37);
         builder.AddAttribute(38, "Items", items);
         // The current guest's row is highlighted. Other rows get no extra class.
-        builder.AddAttribute(39, "RowClass", (Func<LeaderboardItemInfo, string>)(i => i.IsCurrentGuest ? "evberel-bg--primary-50" : ""));
-        builder.AddAttribute(40, "RowCellClass", (Func<LeaderboardItemInfo, string>)(i => i.IsCurrentGuest ? "evberel-bg--primary-50 py-2" : "py-2"));
-        builder.AddAttribute(41, "Columns", (RenderFragment)RenderColumns);
+        builder.AddAttribute(39, "RowClassFunc", (Func<LeaderboardItemInfo, string>)(i => i.IsCurrentGuest ? "evberel-bg--primary-50" : ""));
+        builder.AddAttribute(41, "DesktopContent", (RenderFragment)RenderColumns);
         builder.AddAttribute(42, "MobileTemplate", (RenderFragment<LeaderboardItemInfo>)RenderCard);
         builder.CloseComponent();
     }

@@ -134,10 +134,10 @@ public class Products : ComponentBase, IDisposable
             content.AddAttribute(1, "Items", _guestProducts.Content);
             // Only the row whose Reference equals _expandedProductReference is expanded. While it
             // is null, every row stays collapsed.
-            content.AddAttribute(2, "IsExpanded", new Func<GuestProductInfo, bool>(r => r.Reference == _expandedProductReference));
-            content.AddAttribute(3, "Columns", (RenderFragment)RenderColumns);
-            content.AddAttribute(4, "NarrowTemplate", (RenderFragment<GuestProductInfo>)NarrowRow);
-            content.AddAttribute(5, "ExpandedTemplate", (RenderFragment<GuestProductInfo>)ExpandedRow);
+            content.AddAttribute(2, "IsRowExpanded", new Func<GuestProductInfo, bool>(r => r.Reference == _expandedProductReference));
+            content.AddAttribute(3, "DesktopContent", (RenderFragment)RenderColumns);
+            content.AddAttribute(4, "MobileTemplate", (RenderFragment<GuestProductInfo>)NarrowRow);
+            content.AddAttribute(5, "ExpandContent", (RenderFragment<GuestProductInfo>)ExpandedRow);
             content.CloseComponent();
 
             content.OpenComponent<Pagination>(6);

@@ -245,13 +245,13 @@ public class FriendsAndFamily : ComponentBase
     #region Initialize
 
     /// <summary>
-    /// Associates and relationship types are fetched only when the render mode is Static. In any
-    /// other mode, both lists keep their field initializers: an empty associate list and null
-    /// relationship types.
+    /// Associates and relationship types are fetched only in the browser (render mode Client),
+    /// where the signed-in user's token is. While prerendering, both lists keep their field
+    /// initializers: an empty associate list and null relationship types.
     /// </summary>
     protected override async Task OnInitializedAsync()
     {
-        if (_renderingMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Server)
+        if (_renderingMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Client)
         {
             // This is awaited before the bootstrap settings are read, so loading finishes before
             // the top-up flag and stored-value name are set.

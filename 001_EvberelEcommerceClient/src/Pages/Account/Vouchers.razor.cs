@@ -255,8 +255,8 @@ public class Vouchers : ComponentBase, IDisposable
 		// Sorting happens after the page slice is taken. It orders only the vouchers on the
 		// current page.
 		builder.AddAttribute(2, "Items", _activeVouchersInView.OrderByDescending(v => v.IssueDate));
-		builder.AddAttribute(3, "Columns", (RenderFragment)RenderActiveVoucherColumns);
-		builder.AddAttribute(4, "CardTemplate", (RenderFragment<ActiveVoucher>)(voucher => card => RenderActiveVoucherCard(card, voucher)));
+		builder.AddAttribute(3, "DesktopContent", (RenderFragment)RenderActiveVoucherColumns);
+		builder.AddAttribute(4, "MobileTemplate", (RenderFragment<ActiveVoucher>)(voucher => card => RenderActiveVoucherCard(card, voucher)));
 		builder.CloseComponent();
 	}
 
@@ -361,8 +361,8 @@ public class Vouchers : ComponentBase, IDisposable
 
 		builder.OpenComponent<EvberelTable<PastVoucher>>(1);
 		builder.AddAttribute(2, "Items", _pastVouchersInView);
-		builder.AddAttribute(3, "Columns", (RenderFragment)RenderPastVoucherColumns);
-		builder.AddAttribute(4, "CardTemplate", (RenderFragment<PastVoucher>)(voucher => card => RenderPastVoucherCard(card, voucher)));
+		builder.AddAttribute(3, "DesktopContent", (RenderFragment)RenderPastVoucherColumns);
+		builder.AddAttribute(4, "MobileTemplate", (RenderFragment<PastVoucher>)(voucher => card => RenderPastVoucherCard(card, voucher)));
 		builder.CloseComponent();
 	}
 

@@ -115,10 +115,10 @@ namespace Evberel.Ecommerce.Client.Pages.Account.Components
                 builder.AddAttribute(5, "Items", groupedReservations);
                 // Rows compare against a nullable id, so no row is expanded while the value is
                 // null.
-                builder.AddAttribute(6, "IsExpanded", (Func<GuestReservationInfo, bool>)(r => r.Id == _expandedReservationId));
-                builder.AddAttribute(7, "Columns", RenderColumns(groupedReservations));
+                builder.AddAttribute(6, "IsRowExpanded", (Func<GuestReservationInfo, bool>)(r => r.Id == _expandedReservationId));
+                builder.AddAttribute(7, "DesktopContent", RenderColumns(groupedReservations));
                 builder.AddAttribute(8, "MobileTemplate", (RenderFragment<GuestReservationInfo>)(context => RenderCard(context, groupedReservations)));
-                builder.AddAttribute(9, "ExpandedTemplate", (RenderFragment<GuestReservationInfo>)(context => RenderRescheduleSelector(context, groupedReservations)));
+                builder.AddAttribute(9, "ExpandContent", (RenderFragment<GuestReservationInfo>)(context => RenderRescheduleSelector(context, groupedReservations)));
                 builder.CloseComponent();
             }
         }

@@ -533,7 +533,9 @@ public class CartSummary : ComponentBase, IDisposable
             await OpenBanner(_basketInfo.BasketWarnings.FirstOrDefault()!.Message, BasketStatus.Error);
         }
 
-        if (!_viewCartEvent)
+        // The basket is emptied (null) on sign-out and when the app starts signed out; view_cart
+        // waits for a basket.
+        if (!_viewCartEvent && _basketInfo is not null)
         {
             ViewedCart();
         }

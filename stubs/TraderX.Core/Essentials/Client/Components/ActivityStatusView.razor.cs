@@ -1,5 +1,6 @@
 // Stand-in for the maker's framework (TraderX.Core): shows Initializing until the monitored work has
-// finished once, Loading while it runs again (unless SuppressReloadingState), and Loaded otherwise.
+// finished once, Loading while it runs again (unless SuppressReloadingState), and Loaded otherwise;
+// a monitor whose work has not started yet shows Loaded where there is no Initializing.
 using Microsoft.AspNetCore.Components;
 using TraderX.Core.Shared.Client.StateManagement;
 
@@ -23,7 +24,9 @@ public partial class ActivityStatusView
     [Parameter] public bool SuppressReloadingState { get; set; }
 
     /// <summary>
-    /// A missing fragment falls back to the next one: Initializing, then Loading, then Loaded.
+    /// A missing fragment falls back to the next one: Initializing, then Loading, then Loaded; a
+    /// missing Initializing falls back to Loading only while the first work runs, so the view of an
+    /// action not taken yet (a form not sent) shows Loaded.
     /// </summary>
     private RenderFragment CurrentFragment
     {
@@ -32,7 +35,7 @@ public partial class ActivityStatusView
             if (Monitor == null)
                 return Loaded;
             if (!Monitor.IsInitialized)
-                return Initializing ?? Loading ?? Loaded;
+                return Initializing ?? (Monitor.IsLoading ? Loading : null) ?? Loaded;
             if (Monitor.IsLoading && !SuppressReloadingState)
                 return Loading ?? Loaded;
             return Loaded;
