@@ -61,6 +61,7 @@ app.MapContentApi();
 app.MapAccountApi();
 app.MapOrdersApi();
 app.MapClaimProfileApi();
+app.MapGuestWaiverApi();
 app.Services.GetRequiredService<SignInAuthority>().Map(app);
 app.MapHub<NotificationHub>(NotificationHub.Path);
 
