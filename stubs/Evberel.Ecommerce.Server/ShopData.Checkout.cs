@@ -68,13 +68,14 @@ public class BasketGuest
 public record ExtraLine(string LineId, int ExtraId, int Quantity, decimal Amount);
 
 /// <summary>
-/// A waiver a basket guest must have signed, issued to the basket from the waiver service, with
-/// where its signing link is to go (recorded at checkout).
+/// A waiver a basket guest must have signed, issued to the basket from the waiver service: whether
+/// the buyer must, may or cannot sign it, and where its signing link is to go (recorded at checkout).
 /// </summary>
 public class BasketWaiver
 {
     public Guid GuestReference { get; init; }
     public int TemplateId { get; init; }
+    public WaiverSigningPermission Permission { get; init; }
     public GuestWaiver Waiver { get; init; }
     public WaiverSendMode? SendMode { get; set; }
     public string Email { get; set; }

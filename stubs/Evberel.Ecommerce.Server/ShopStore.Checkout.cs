@@ -290,6 +290,20 @@ public partial class ShopStore
     }
 
     /// <summary>
+    /// A new basket guest the product page bought for a known guest (one of the profiles it
+    /// offered) is that guest. Under the basket's lock.
+    /// </summary>
+    private void BuyForProfiles(VisitorBasket basket, List<(BasketLine Line, int? CoreGuestId)> bought)
+    {
+        foreach (var (line, coreGuestId) in bought)
+            if (line.GuestReference is { } reference && !basket.Guests.ContainsKey(reference) && coreGuestId is { } id && FindGuest(id) is { } profile)
+                basket.Guests[reference] = new BasketGuest
+                {
+                    ProfileId = id, FirstName = profile.FirstName, LastName = profile.LastName, DateOfBirth = profile.DateOfBirth, Email = profile.ContactEmail
+                };
+    }
+
+    /// <summary>
     /// Gives a basket guest who they are, keeping what was answered for them. Under the basket's lock.
     /// </summary>
     private List<string> SetGuest(VisitorBasket basket, Guid reference, BasketGuest who)
@@ -446,9 +460,13 @@ public partial class ShopStore
     private static string WaiverHolder(VisitorBasket basket) => "basket " + basket.OrderReference;
 
     /// <summary>
-    /// A waiver issued for the basket's guests, by its id.
+    /// A waiver issued for the basket's guests that the buyer may sign, by its id.
     /// </summary>
-    public GuestWaiver CheckoutWaiver(VisitorBasket basket, int id) => Waiver(WaiverHolder(basket), id);
+    public GuestWaiver CheckoutWaiver(VisitorBasket basket, int id)
+    {
+        lock (basket)
+            return basket.Waivers.FirstOrDefault(w => w.Waiver.Id == id && w.Permission != WaiverSigningPermission.CannotSign)?.Waiver;
+    }
 
     /// <summary>
     /// Whether any line asks for a waiver.
@@ -483,7 +501,7 @@ public partial class ShopStore
         };
         var byGuest = waivers.GroupBy(w => w.GuestReference).ToList();
         List<WaiverGuestInfo> Group(WaiverSigningPermission permission) =>
-            byGuest.Where(g => g.First().Waiver.Permission == permission).Select(Card).ToList();
+            byGuest.Where(g => g.First().Permission == permission).Select(Card).ToList();
         var response = new CheckoutWaiverResponse
         {
             HasWaiversToSign = waivers.Any(w => w.Waiver.Signed == null),
@@ -493,7 +511,7 @@ public partial class ShopStore
             CanCheckout = waivers.All(w => Error(w) == null)
         };
         // The buyer's own waivers must be signed now; the others may wait for after the order.
-        response.CanSkip = response.AllowToSkip = !waivers.Any(w => w.Waiver.Permission == WaiverSigningPermission.MustSign && w.Waiver.Signed == null);
+        response.CanSkip = response.AllowToSkip = !waivers.Any(w => w.Permission == WaiverSigningPermission.MustSign && w.Waiver.Signed == null);
         return response;
     }
 
@@ -505,7 +523,7 @@ public partial class ShopStore
         if (waiver.Waiver.Signed != null)
             return null;
         var subject = waiver.Waiver.Subject;
-        return (waiver.Waiver.Permission, mode) switch
+        return (waiver.Permission, mode) switch
         {
             (WaiverSigningPermission.MustSign, _) => "You must sign this waiver.",
             (_, WaiverSendMode.SendToGuestEmail) when IsEmail(subject.ContactEmail) => null,
@@ -562,16 +580,10 @@ public partial class ShopStore
         WaiverMessages.Any(m => m.WaiverId == waiver.Waiver.Id && (m.Token == null) == copy && string.Equals(m.To, address?.Trim(), StringComparison.OrdinalIgnoreCase));
 
     /// <summary>
-    /// Skipping leaves the waivers to be signed later, which only the buyer's own may not.
+    /// Skipping leaves the waivers with the basket to be signed later, which the buyer's own may not.
     /// </summary>
-    public Response<bool> SkipWaivers(VisitorBasket basket, UserData user)
-    {
-        if (!CheckoutWaivers(basket, user).CanSkip)
-            return new Response<bool>("You must sign your own waiver before you continue.");
-        lock (basket)
-            basket.WaiversSkipped = true;
-        return new Response<bool>(true);
-    }
+    public Response<bool> SkipWaivers(VisitorBasket basket, UserData user) =>
+        CheckoutWaivers(basket, user).CanSkip ? new Response<bool>(true) : new Response<bool>("You must sign your own waiver before you continue.");
 
     /// <summary>
     /// The waivers the basket's guests need now, issued from the waiver service for each guest and
@@ -603,9 +615,14 @@ public partial class ShopStore
                     : IsMinor(subject) || !IsEmail(subject.ContactEmail) ? WaiverSigningPermission.MaySign
                     : WaiverSigningPermission.CannotSign;
                 var waiver = basket.Waivers.FirstOrDefault(w => w.GuestReference == reference && w.TemplateId == template
-                    && w.Waiver.Permission == permission && w.Waiver.Subject.CoreGuestId == subject.CoreGuestId && w.Waiver.Subject.FullName == subject.FullName
+                    && w.Permission == permission && w.Waiver.Subject.CoreGuestId == subject.CoreGuestId && w.Waiver.Subject.FullName == subject.FullName
                     && w.Waiver.Subject.DateOfBirth == subject.DateOfBirth && w.Waiver.Subject.ContactEmail == subject.ContactEmail)
-                    ?? new BasketWaiver { GuestReference = reference, TemplateId = template, Waiver = IssueWaiver(WaiverHolder(basket), template, subject, permission) };
+                    ?? new BasketWaiver
+                    {
+                        GuestReference = reference, TemplateId = template, Permission = permission,
+                        // Whoever holds the signing link signs one the buyer cannot.
+                        Waiver = IssueWaiver(WaiverHolder(basket), template, subject, permission == WaiverSigningPermission.CannotSign ? WaiverSigningPermission.MaySign : permission)
+                    };
                 kept.Add(waiver);
             }
             basket.Waivers.Clear();
@@ -623,5 +640,4 @@ public partial class VisitorBasket
     public Dictionary<Guid, BasketGuest> Guests { get; } = new();
     public List<ExtraLine> Extras { get; } = new();
     public List<BasketWaiver> Waivers { get; } = new();
-    public bool WaiversSkipped { get; set; }
 }

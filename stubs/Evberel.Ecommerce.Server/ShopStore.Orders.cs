@@ -9,6 +9,7 @@ using Evberel.Ecommerce.ViewModel.Shared.Models.Enums;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Guest;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Order;
 using TraderX.Core.SearchReaderPattern;
+using TraderX.Core.SearchReaderPattern.Models;
 
 namespace Evberel.Ecommerce.Server;
 
@@ -148,10 +149,11 @@ public partial class ShopStore
 
     public SearchResult<GuestProductInfo> SearchGuestProducts(UserData user, SearchReaderRequest request)
     {
-        var filter = request.AppliedSearchAggregationFilters?
-            .Where(f => f.Key == "Status").SelectMany(f => f.Items ?? new TraderX.Core.SearchReaderPattern.Models.SearchFilterItem[0])
-            .Where(i => i.Applied).Select(i => Enum.TryParse<GuestProductFilter>(i.Name, true, out var value) ? value : GuestProductFilter.All)
-            .FirstOrDefault() ?? GuestProductFilter.All;
+        // The page applies one "Status" item, a GuestProductFilter name; none applied is all products.
+        var filter = (request?.AppliedSearchAggregationFilters ?? Array.Empty<AppliedSearchAggregationFilter>())
+            .Where(f => f.Key == "Status" && f.Items != null).SelectMany(f => f.Items).Where(i => i.Applied)
+            .Select(i => Enum.TryParse<GuestProductFilter>(i.Name, true, out var value) ? value : GuestProductFilter.All)
+            .DefaultIfEmpty(GuestProductFilter.All).First();
         lock (_ordersLock)
         {
             var products = user.Orders

@@ -223,6 +223,7 @@ public partial class ShopStore
     {
         var errors = new List<string>();
         var lines = new List<BasketLine>();
+        var boughtFor = new List<(BasketLine, int?)>();
         foreach (var request in requests.Where(r => r.Quantity > 0))
         {
             var product = FindProduct(request.ProductId);
@@ -253,7 +254,7 @@ public partial class ShopStore
             var plan = request.PaymentPlanId is { } planId && variant.AvailableOnPaymentPlan
                 ? _data.PaymentPlans.FirstOrDefault(p => p.Id == planId)
                 : null;
-            lines.Add(new BasketLine(Guid.NewGuid().ToString("N"), product.Id, variant.Id, request.Quantity)
+            var line = new BasketLine(Guid.NewGuid().ToString("N"), product.Id, variant.Id, request.Quantity)
             {
                 EventIds = eventIds,
                 FixedStartDate = variant.AskForStartDate ? request.FixedStartDate?.Date : null,
@@ -262,14 +263,19 @@ public partial class ShopStore
                 // guest yet, so the selection's own reference becomes the new guest's.
                 GuestReference = request.GuestReference ?? (IsForAGuest(product.Type) ? request.ProductSelectionStateReference : null),
                 PaymentPlanId = plan?.Id
-            });
+            };
+            lines.Add(line);
+            boughtFor.Add((line, request.CoreGuestId));
         }
         if (errors.Count == 0 && lines.Count == 0)
             errors.Add("No product selected.");
         if (errors.Count > 0)
             return errors;
         lock (basket)
+        {
             basket.Lines.AddRange(lines);
+            BuyForProfiles(basket, boughtFor);
+        }
         return errors;
     }
 
@@ -304,7 +310,6 @@ public partial class ShopStore
             basket.Guests.Clear();
             basket.Extras.Clear();
             basket.Waivers.Clear();
-            basket.WaiversSkipped = false;
         }
     }
 

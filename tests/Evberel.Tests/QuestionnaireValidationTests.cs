@@ -1,3 +1,4 @@
+using Evberel;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Questionnaire;
 using Xunit;
@@ -59,5 +60,34 @@ public class QuestionnaireValidationTests
 
         question.TextAnswerValue = "12345";
         Assert.Empty(question.ValidateQuestion().Errors);
+    }
+
+    [Fact]
+    public void A_product_questionnaire_passes_once_its_required_text_and_choice_are_answered()
+    {
+        var questions = new List<ProductQuestionInfo>
+        {
+            new()
+            {
+                QuestionId = 1, Type = ProductQuestionType.FreeformText,
+                QuestionInputInfo = { TextQuestionInfos = { new TextQuestionInfo { AnswerId = 11, QuestionText = "Phone", Required = true } } }
+            },
+            new()
+            {
+                QuestionId = 2, Type = ProductQuestionType.DropdownSelect, Label = "Been here before?",
+                QuestionInputInfo = { SelectQuestionInfo = new SelectQuestionInfo { Required = true, Options = { new() { AnswerId = 21 }, new() { AnswerId = 22 } } } }
+            }
+        };
+        var models = questions.MapToQuestionModels();
+
+        Assert.False(models.Validate().Item1);
+
+        models.Single(m => m.QuestionId == 1).TextAnswerValue = "021 555 0199";
+        models.Single(m => m.QuestionId == 2).DropdownSelectedAnswerId = 22;
+        var (valid, answers, _) = models.Validate();
+
+        Assert.True(valid);
+        Assert.Equal("021 555 0199", answers.Single(a => a.QuestionId == 1).TextValues[11]);
+        Assert.Equal(22, answers.Single(a => a.QuestionId == 2).DropdownSelectedValue);
     }
 }

@@ -68,9 +68,9 @@ public class AccountActivityStatusView<T> : ComponentBase, IDisposable
 
 	protected override async Task OnInitializedAsync()
 	{
-		// The view loads itself on initialization only in StaticPreRender mode; in any other mode
-		// nothing loads until a caller invokes Refresh.
-		if (RenderingMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Server)
+		// The view loads itself on initialization in the browser (render mode Client), where the
+		// signed-in user's token is; a caller's Refresh loads it again.
+		if (RenderingMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Client)
 		{
 			await Refresh();
 		}

@@ -473,7 +473,7 @@ public class CartSummary : ComponentBase, IDisposable
 
     /// <summary>
     /// This reads the current state snapshot before subscribing. The view_cart event fires here
-    /// only if a basket is already loaded; otherwise the first Changed notification fires it.
+    /// only if a basket is already loaded; otherwise the first Changed notification with a basket fires it.
     /// </summary>
     protected override async Task OnInitializedAsync()
     {
