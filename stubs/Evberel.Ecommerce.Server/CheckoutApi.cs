@@ -83,8 +83,6 @@ public static class CheckoutApi
         api.MapPost("/TieredPricing/GetLowestPricesForProducts", (List<int> coreProductIds) => new List<TieredPriceSummaryInfo>());
         api.MapPost("/TieredPricing/GetPricesForProductsWithinDateRange", (TieredPriceRequest request) => new List<TieredPriceSummaryInfo>());
 
-        // Only staff hold a guest's basket for editing; releasing a visitor's own basket has nothing to let go.
-        api.MapPost("/GuestServicesBasketTracking/ReleaseEditGuestBasket", () => new Response<bool>(true));
         // The staff member assisting with a basket, if any; a visitor's own basket has none, which is an empty answer.
         api.MapGet("/GuestServicesBasketTracking/ActiveOperatorByOrderReference", (string orderReference, ShopStore store) =>
             store.ActiveOperator(orderReference) is { } name ? Results.Ok(new OperatorResponse { OperatorFirstName = name }) : Results.NoContent());

@@ -28,9 +28,11 @@ public static class ProfileApi
 
         api.MapGet("/Profile/ProfileOptions", (ShopStore store) => store.ProfileOptions());
 
-        // A user who has not given a billing address yet gets an empty answer, which the client reads as none.
-        api.MapGet("/BillingAddress/Get", (HttpContext http, SignInAuthority authority) =>
-            authority.SignedInUser(http) is not { } user ? Results.Unauthorized()
+        // A user who has not given a billing address yet gets an empty answer, which the client reads as none;
+        // a visitor who is not signed in gets the one given at payment, if any.
+        api.MapGet("/BillingAddress/Get", (HttpContext http, SignInAuthority authority, ShopStore store) =>
+            authority.SignedInUser(http) is not { } user
+                ? (store.Basket(ShopApi.VisitorId(http)).BillingAddress is { } given ? Results.Ok(given) : Results.NoContent())
             : user.BillingAddress is { } address ? Results.Ok(address)
             : Results.NoContent());
         api.MapPut("/BillingAddress/Update", (GuestBillingAddressInfo request, HttpContext http, SignInAuthority authority, ShopStore store) =>

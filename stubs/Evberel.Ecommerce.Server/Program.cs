@@ -62,6 +62,9 @@ app.MapAccountApi();
 app.MapOrdersApi();
 app.MapClaimProfileApi();
 app.MapGuestWaiverApi();
+app.MapPaymentApi();
+app.MapAccountPaymentApi();
+app.MapGuestServicesApi();
 app.Services.GetRequiredService<SignInAuthority>().Map(app);
 app.MapHub<NotificationHub>(NotificationHub.Path);
 

@@ -337,7 +337,8 @@ public partial class ShopStore
     // ---- Questions and renter details
 
     /// <summary>
-    /// The questions each basket guest's lines ask, with what was answered so far as their values.
+    /// The questions each basket guest's lines ask, with what was answered so far as their values;
+    /// every guest has one (the payment page's summary reads each guest's), none asked when none.
     /// </summary>
     private List<GuestQuestionnaire> GuestQuestionnaires(VisitorBasket basket) =>
         basket.Lines.Where(l => l.GuestReference != null).Select(l => l.GuestReference!.Value).Distinct()
@@ -347,7 +348,6 @@ public partial class ShopStore
                 GuestId = basket.Guests.GetValueOrDefault(reference)?.ProfileId,
                 ProductQuestions = Questions(basket.Lines.Where(l => l.GuestReference == reference), basket.Guests.GetValueOrDefault(reference)?.Answers)
             })
-            .Where(q => q.ProductQuestions.Count > 0)
             .ToList();
 
     private List<ProductQuestionInfo> Questions(IEnumerable<BasketLine> lines, List<GuestQuestionAnswer> answers)

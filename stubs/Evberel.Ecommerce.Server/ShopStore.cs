@@ -338,12 +338,16 @@ public partial class ShopStore
         lock (basket)
         {
             var lines = basket.Lines.Select(TicketLine).Cast<BasketLineInfo>().Concat(basket.Extras.Select(ExtraLineInfo)).ToList();
-            var total = lines.Sum(l => l.LineTotalWithoutAdminFee);
-            var dueNow = lines.Sum(l => l.PaymentPlan?.Installments.Where(i => i.DueNow).Sum(i => i.BaseAndInclusiveTaxAmount) ?? l.LineTotalWithoutAdminFee);
+            var subtotal = lines.Sum(l => l.LineTotalWithoutAdminFee);
+            // A promo code's discount comes off the total and off what is due now.
+            var discount = PromoDiscount(basket.PromoCode, subtotal);
+            var total = subtotal - discount;
+            var dueNow = Math.Max(0, lines.Sum(l => l.PaymentPlan?.Installments.Where(i => i.DueNow).Sum(i => i.BaseAndInclusiveTaxAmount) ?? l.LineTotalWithoutAdminFee) - discount);
             var guests = basket.Lines.Where(l => l.GuestReference != null).Select(l => l.GuestReference!.Value).Distinct().ToList();
             return new BasketInfo
             {
                 OrderReference = lines.Count == 0 ? null : basket.OrderReference,
+                PromoCode = basket.PromoCode,
                 TotalItems = lines.Sum(l => l.Quantity),
                 HasWaivers = NeedsWaivers(basket),
                 // Lines for a guest are listed under that guest; the others are plain tickets.
@@ -351,8 +355,9 @@ public partial class ShopStore
                 TicketInfo = new BasketTicketInfo { Lines = basket.Lines.Where(l => l.GuestReference == null).Select(TicketLine).ToList() },
                 ExtrasInfo = new BasketExtraInfo { Lines = basket.Extras.Select(ExtraLineInfo).ToList() },
                 BasketPaymentPlans = lines.Where(l => l.PaymentPlan != null).Select(l => l.PaymentPlan).ToList(),
-                Subtotal = total,
+                Subtotal = subtotal,
                 Total = total,
+                Savings = discount,
                 TotalPaymentPlan = lines.Any(l => l.PaymentPlan != null) ? total - dueNow : null,
                 BaseAndInclusiveTaxTotalDueNow = dueNow,
                 BaseAndInclusiveTaxTotalPaymentPlan = total - dueNow
@@ -362,7 +367,8 @@ public partial class ShopStore
 
     /// <summary>
     /// The checkout state of a basket: the questions its guests are asked, the profiles the user (if
-    /// signed in) may choose for them, the extras on offer; no payments yet.
+    /// signed in) may choose for them, the extras on offer, the payment types offered and the
+    /// payments applied so far.
     /// </summary>
     public CheckoutInfo CheckoutInfo(VisitorBasket basket, UserData user = null)
     {
@@ -371,6 +377,13 @@ public partial class ShopStore
         lock (basket)
             questionnaires = GuestQuestionnaires(basket);
         var profiles = ProfilesFor(user);
+        List<PaymentInfo> payments;
+        PaymentType? selected;
+        lock (basket)
+        {
+            payments = basket.Payments.ToList();
+            selected = basket.SelectedPaymentType;
+        }
         return new CheckoutInfo
         {
             BasketInfo = info,
@@ -380,13 +393,17 @@ public partial class ShopStore
             AllProfiles = profiles,
             LeadGuestProfile = profiles.FirstOrDefault(p => p.IsAuthenticatedUser),
             OptionalExtras = _data.Checkout.Extras,
-            AvailablePaymentMethods = new(),
-            AppliedPayments = new(),
+            AvailablePaymentMethods = PaymentMethods(user),
+            AppliedPayments = payments,
+            SelectedPaymentType = selected ?? default,
+            StoredValueBalance = user?.StoredValueBalance ?? 0,
+            StoredValueTransactionBalance = user?.StoredValueBalance ?? 0,
+            DisplayStoredValueBalance = user != null,
             PaymentPlanInstallmentSummaries = new(),
             ShowGuestDetailsStep = info.HasGuests,
             OrderTotalWithSurcharge = info.Total,
             TotalToBePaidViaPaymentPlan = info.BaseAndInclusiveTaxTotalPaymentPlan,
-            OutstandingBalanceDueNow = info.BaseAndInclusiveTaxTotalDueNow
+            OutstandingBalanceDueNow = info.BaseAndInclusiveTaxTotalDueNow - payments.Sum(p => p.Amount)
         };
     }
 
@@ -470,7 +487,8 @@ public partial class ShopStore
 
 public partial class VisitorBasket
 {
-    public string OrderReference { get; } = "EV-" + Guid.NewGuid().ToString("N")[..8].ToUpperInvariant();
+    public string OrderReference { get; set; } = NewOrderReference();
+    public static string NewOrderReference() => "EV-" + Guid.NewGuid().ToString("N")[..8].ToUpperInvariant();
     public List<BasketLine> Lines { get; } = new();
 }
 

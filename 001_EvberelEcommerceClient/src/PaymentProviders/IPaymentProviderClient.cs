@@ -1,5 +1,6 @@
 using Evberel.Core.Constants;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace Evberel.Ecommerce.Client.PaymentProviders
@@ -31,6 +32,13 @@ namespace Evberel.Ecommerce.Client.PaymentProviders
         /// </summary>
         Task<PaymentResponse> TopUpStoredValue(StoredValueTopUpRequest storedValueTopUpRequest, decimal amountToPay)
             => Task.FromResult(PaymentResponse.FromError($"{Description} cannot be used to top up."));
+
+        /// <summary>
+        /// Takes a new card for the selected instalments. Only providers with
+        /// AllowPaymentPlanCardCapture take one; the others answer with an error.
+        /// </summary>
+        Task<InitializePaymentServiceResponse> Authorize(List<int> selectedInstallmentIds, GuestBillingAddressRequest billingAddressRequest = null)
+            => Task.FromResult(new InitializePaymentServiceResponse { Errors = { $"{Description} cannot take a card for instalments." } });
 
         /// <summary>
         /// Hands the provider data it needs before capturing (Afterpay: the buyer's profile);

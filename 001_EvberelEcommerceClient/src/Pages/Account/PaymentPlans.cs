@@ -205,9 +205,9 @@ namespace Evberel.Ecommerce.Client.Pages.Account
                 // from Initialize and not the order of the id list.
                 loadedBuilder.AddAttribute(66, "Items", _paymentPlans.Where(x => _visiblePaymentPlanIds.Contains(x.Id)));
                 // Paid and cancelled instalments are greyed out but still listed.
-                loadedBuilder.AddAttribute(67, "RowClass", new Func<GuestPaymentPlanInfo, string>(i =>
+                loadedBuilder.AddAttribute(67, "RowClassFunc", new Func<GuestPaymentPlanInfo, string>(i =>
                     i.Status is InstallmentStatus.Paid or InstallmentStatus.Cancelled ? "evberel-text--disabled" : ""));
-                loadedBuilder.AddAttribute(68, "Columns", (RenderFragment)(columnsBuilder =>
+                loadedBuilder.AddAttribute(68, "DesktopContent", (RenderFragment)(columnsBuilder =>
                 {
                     columnsBuilder.OpenComponent<EvberelTableColumn<GuestPaymentPlanInfo>>(69);
                     columnsBuilder.AddAttribute(70, "HeaderContent", (RenderFragment)(headerBuilder => headerBuilder.AddContent(71, _localizer["Due Date"])));

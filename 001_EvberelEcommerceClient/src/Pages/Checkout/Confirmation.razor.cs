@@ -646,9 +646,8 @@ public class Confirmation : ComponentBase
             guestProfile = await _userService.UserProfile.LazyGet();
         }
 
-        // All loading, analytics and basket release run only in Server render mode. In any other
-        // mode the fields keep their defaults and _orderMonitor is never run.
-        if (_renderMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Server)
+        // All loading, analytics and basket release run in the browser (Client render mode).
+        if (_renderMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Client)
         {
             // The monitor drives the ActivityStatusView, so the loaded fragment shows only after
             // this task completes. GetOrderInfo never throws: on failure it sets _error and
@@ -692,9 +691,9 @@ public class Confirmation : ComponentBase
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
         // Skips the first render, so the stored-value balance is refreshed on later renders only,
-        // and only for an authenticated user in Server mode. This runs on every render after the
+        // and only for an authenticated user in Client mode. This runs on every render after the
         // first, not once.
-        if (!firstRender && _renderMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Server && (await ExistingCascadedAuthenticationState)?.User?.Identity?.IsAuthenticated == true)
+        if (!firstRender && _renderMode.RenderMode == TraderX.Core.Shared.Client.RenderMode.RenderMode.Client && (await ExistingCascadedAuthenticationState)?.User?.Identity?.IsAuthenticated == true)
         {
             await _evberelState.StoredValue.SetItemAsync(_guestStoredValueApi.GetStoredValueBalance());
         }

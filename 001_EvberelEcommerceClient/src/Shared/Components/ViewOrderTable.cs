@@ -469,7 +469,7 @@ namespace Evberel.Ecommerce.Client.Shared.Components
         }
 
         /// <summary>
-        /// Class and MobileTemplate are added only when supplied, so a null argument leaves the
+        /// RowClass and MobileTemplate are added only when supplied, so a null argument leaves the
         /// component's own parameter value untouched instead of overwriting it with null.
         /// </summary>
         private static void AddTable<TItem>(RenderTreeBuilder builder, int sequence, IEnumerable<TItem> items, string cssClass, RenderFragment columns, RenderFragment<TItem> mobileTemplate)
@@ -479,9 +479,9 @@ namespace Evberel.Ecommerce.Client.Shared.Components
             builder.AddAttribute(1, "Items", items);
             if (cssClass != null)
             {
-                builder.AddAttribute(2, "Class", cssClass);
+                builder.AddAttribute(2, "RowClass", cssClass);
             }
-            builder.AddAttribute(3, "Columns", columns);
+            builder.AddAttribute(3, "DesktopContent", columns);
             if (mobileTemplate != null)
             {
                 builder.AddAttribute(4, "MobileTemplate", mobileTemplate);

@@ -8,6 +8,10 @@ namespace Evberel.Ecommerce.ViewModel.Shared.Models.Order;
 /// </summary>
 public class OrderInfo
 {
+    /// <summary>
+    /// The order's id, which guest services' order actions take.
+    /// </summary>
+    public int Id { get; set; }
     public string OrderReference { get; set; }
     public string ExternalOrderReference { get; set; }
     public DateTimeOffset? Placed { get; set; }

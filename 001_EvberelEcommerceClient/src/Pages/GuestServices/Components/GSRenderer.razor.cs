@@ -121,6 +121,8 @@ public class GSRenderer : ComponentBase, IDisposable
         if (auth is null) return;
 
         _canAccess = auth.HasPermission(Orders.Read) || auth.HasPermission(Baskets.Read);
+        // Auth changes come from outside the renderer, so the toggle is redrawn here.
+        await InvokeAsync(StateHasChanged);
 
         // The mode is turned off only when every one of the three permissions is gone; losing
         // Orders.Read alone still leaves the mode on if Baskets.Read remains.

@@ -1,0 +1,58 @@
+// Stand-in for the shop's server API behind Review & Pay and the order confirmation (/api/ViewModel/CheckoutPayment, StoredValue balance, Order/PlacedOrder, CheckoutGuestDetails/AssignBillingAddress): answered from the in-memory store, the providers through the billing stand-in.
+using Evberel.Ecommerce.ViewModel.Shared.Models;
+using Evberel.Ecommerce.ViewModel.Shared.Models.Payment;
+
+namespace Evberel.Ecommerce.Server;
+
+public static class PaymentApi
+{
+    public static void MapPaymentApi(this WebApplication app)
+    {
+        var api = app.MapGroup("/api/ViewModel");
+
+        // Each change answers the checkout state as it now stands, with the reasons it changed nothing, if so.
+        var payment = api.MapGroup("/CheckoutPayment");
+        payment.MapPost("/ApplyPromoCode", (string promoCode, HttpContext http, SignInAuthority authority, ShopStore store) =>
+            Checkout(http, authority, store, (basket, _) => store.ApplyPromoCode(basket, promoCode)));
+        payment.MapPost("/ChangePaymentType", (ChangePaymentTypeRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
+            Checkout(http, authority, store, (basket, _) => store.ChangePaymentType(basket, request?.PaymentType ?? -1)));
+        payment.MapPost("/PayUsingStoredValue", (PayUsingStoredValueRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
+            Checkout(http, authority, store, (basket, user) => store.PayUsingStoredValue(basket, user, request?.Amount ?? 0)));
+        payment.MapPost("/ReverseStoredValuePayment", (ReversePaymentRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
+            Checkout(http, authority, store, (basket, user) => store.ReverseStoredValuePayment(basket, user, request?.PaymentId)));
+        payment.MapPost("/TryPlaceOrder", (HttpContext http, SignInAuthority authority, ShopStore store) =>
+            store.TryPlaceOrder(store.Basket(ShopApi.VisitorId(http)), authority.SignedInUser(http), ShopApi.VisitorId(http)));
+        payment.MapPost("/CapturePayment", (CapturePaymentRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
+            store.CapturePayment(store.Basket(ShopApi.VisitorId(http)), authority.SignedInUser(http), ShopApi.VisitorId(http), request));
+        payment.MapGet("/GetTriCardDogEncryptionDetails", (ShopStore store) => store.TriCardDogEncryptionDetails());
+        payment.MapGet("/ValidateCheckout", (HttpContext http, ShopStore store) =>
+            new CheckoutValidationResponse { Result = store.ValidateCheckout(store.Basket(ShopApi.VisitorId(http)), null) });
+
+        // The billing address given at payment: kept with the basket, and as the user's own when asked to.
+        api.MapPost("/CheckoutGuestDetails/AssignBillingAddress", (GuestBillingAddressRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
+            Checkout(http, authority, store, (basket, user) => store.AssignBillingAddress(basket, user, request)));
+
+        api.MapGet("/StoredValue/StoredValueBalance", (HttpContext http, SignInAuthority authority) =>
+            authority.SignedInUser(http) is { } user ? Results.Ok(user.StoredValueBalance) : Results.Unauthorized());
+
+        // The placed order, for the visitor who placed it (or the user it was placed for).
+        api.MapGet("/Order/PlacedOrder/{id}", (string id, HttpContext http, SignInAuthority authority, ShopStore store) =>
+            store.PlacedOrderFor(id, ShopApi.VisitorId(http), authority.SignedInUser(http)) is { } order ? Results.Ok(order) : Results.NotFound());
+
+        // Test only: a job test's own call that makes the billing stand-in take this holder's charges
+        // (a user's email or a visitor's id). Nothing in the client calls it.
+        app.MapPost("/test-only/billing/pays/{holder}", (string holder, ShopStore store) =>
+        {
+            store.BillingPaysFor(holder);
+            return Results.NoContent();
+        });
+    }
+
+    private static CheckoutResponse Checkout(HttpContext http, SignInAuthority authority, ShopStore store, Func<VisitorBasket, UserData, List<string>> change)
+    {
+        var basket = store.Basket(ShopApi.VisitorId(http));
+        var user = authority.SignedInUser(http);
+        var errors = change(basket, user);
+        return new CheckoutResponse { Result = store.CheckoutInfo(basket, user), Errors = errors };
+    }
+}

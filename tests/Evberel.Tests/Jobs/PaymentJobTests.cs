@@ -1,0 +1,96 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
+using Microsoft.Playwright;
+using Xunit;
+
+namespace Evberel.Tests.Jobs;
+
+/// <summary>
+/// Review &amp; pay and the order confirmation: stored value, a card provider (which answers
+/// unpaid), and a promo code.
+/// </summary>
+[Collection(ShopCollection.Name)]
+public class PaymentJobTests
+{
+    /// <summary>
+    /// The data file's payer: a user with a stored-value balance and no orders.
+    /// </summary>
+    private const string PayerEmail = "olive.order@example.com";
+
+    private readonly ShopFixture _shop;
+
+    public PaymentJobTests(ShopFixture shop) => _shop = shop;
+
+    [Fact]
+    public async Task A_signed_in_user_pays_in_full_with_stored_value_and_sees_the_confirmation()
+    {
+        var page = await ToPaymentAsync();
+        var payer = _shop.ShopData.GetProperty("users").EnumerateArray().First(u => u.GetProperty("loginEmail").GetString() == PayerEmail);
+        var balance = payer.GetProperty("storedValueBalance").GetDecimal();
+
+        await page.GetByText("Mountain Money", new() { Exact = true }).First.ClickAsync();
+        await page.Locator(".stored-value-input__container input").FillAsync("35.00");
+        await page.GetByRole(AriaRole.Button, new() { Name = "PAY WITH Mountain Money" }).ClickAsync();
+        await Assertions.Expect(page.GetByText("Balance " + Money(balance - 35))).ToBeVisibleAsync();
+        await page.GetByText("I accept the terms and conditions.").ClickAsync();
+        await page.GetByRole(AriaRole.Button, new() { Name = "PLACE ORDER" }).ClickAsync();
+
+        // The order's reference is the confirmation's address.
+        await Assertions.Expect(page).ToHaveURLAsync(new Regex("/checkout/confirmation/EV-[0-9A-F]{8}$", RegexOptions.IgnoreCase));
+        await Assertions.Expect(page.GetByText("Your order is confirmed.")).ToBeVisibleAsync();
+        await Assertions.Expect(page.GetByText("Mountain Shuttle - Return trip")).ToBeVisibleAsync();
+        await Assertions.Expect(page.Locator("body")).ToContainTextAsync(new Regex(@"Payments\s*Mountain Money\s*\$35\.00\s*Total Paid"));
+        await ShopFixture.ExpectNoErrorAsync(page);
+    }
+
+    [Fact]
+    public async Task A_card_provider_answers_unpaid_and_the_page_says_so()
+    {
+        var page = await ToPaymentAsync();
+        await page.GetByText("Windcave Credit/Debit Card").ClickAsync();
+        await page.GetByText("I accept the terms and conditions.").ClickAsync();
+        await page.GetByRole(AriaRole.Button, new() { Name = "PAY NOW" }).ClickAsync();
+
+        await Assertions.Expect(page.GetByText("Your payment was declined: no money was taken.").First).ToBeVisibleAsync();
+        await Assertions.Expect(page).ToHaveURLAsync(new Regex("/checkout/payment$"));
+        await ShopFixture.ExpectNoErrorAsync(page);
+    }
+
+    [Fact]
+    public async Task A_valid_promo_code_lowers_the_total_and_an_unknown_one_changes_nothing()
+    {
+        var page = await ToPaymentAsync();
+        var promo = _shop.ShopData.GetProperty("promoCodes")[0];
+        await page.GetByPlaceholder("Promo code").FillAsync("NO-SUCH-CODE");
+        await page.GetByRole(AriaRole.Button, new() { Name = "APPLY" }).ClickAsync();
+        await Assertions.Expect(page.GetByText("That promo code is not valid.")).ToBeVisibleAsync();
+        await Assertions.Expect(page.GetByText("TOTAL " + Money(35))).ToBeVisibleAsync();
+
+        await page.GetByPlaceholder("Promo code").FillAsync(promo.GetProperty("code").GetString()!);
+        await page.GetByRole(AriaRole.Button, new() { Name = "APPLY" }).ClickAsync();
+        var total = 35 - Math.Round(35 * promo.GetProperty("percentOff").GetDecimal() / 100, 2);
+        await Assertions.Expect(page.GetByText("TOTAL " + Money(total))).ToBeVisibleAsync();
+        await ShopFixture.ExpectNoErrorAsync(page);
+    }
+
+    /// <summary>
+    /// Signs in as the payer, buys them a return shuttle trip ($35) and goes through the guest
+    /// details to the payment page.
+    /// </summary>
+    private async Task<IPage> ToPaymentAsync()
+    {
+        var page = await _shop.OpenAsync("/authentication/login?returnUrl=" + Uri.EscapeDataString(_shop.BaseUrl + "/shop/product/5"));
+        await page.GetByLabel("Email address").FillAsync(PayerEmail);
+        await page.GetByRole(AriaRole.Button, new() { Name = "Sign in" }).ClickAsync();
+        await page.GetByText("Return trip", new() { Exact = true }).First.ClickAsync();
+        await page.Locator("select").First.SelectOptionAsync(new SelectOptionValue { Label = "Olive Order (me)" });
+        await page.GetByRole(AriaRole.Button, new() { Name = "Add To Cart" }).ClickAsync();
+        await page.GetByRole(AriaRole.Button, new() { Name = "Checkout", Exact = true }).ClickAsync();
+        await page.GetByRole(AriaRole.Button, new() { Name = "No Thanks" }).ClickAsync();
+        await page.GetByRole(AriaRole.Button, new() { Name = "Next" }).ClickAsync();
+        await Assertions.Expect(page).ToHaveURLAsync(new Regex("/checkout/payment$"));
+        return page;
+    }
+
+    private static string Money(decimal amount) => amount.ToString("$#,##0.00", CultureInfo.InvariantCulture);
+}
