@@ -50,6 +50,8 @@ public class AccountPaymentJobTests
 
         await Assertions.Expect(page).ToHaveURLAsync(new Regex("/account/confirmation/"));
         await Assertions.Expect(page.GetByText("Your top-up was successful for $25.00")).ToBeVisibleAsync();
+        await page.GotoAsync("/account/payments/storedvalue");
+        await Assertions.Expect(page.GetByText("$35.00").First).ToBeVisibleAsync();
         await ShopFixture.ExpectNoErrorAsync(page);
     }
 
