@@ -13,8 +13,6 @@ public static class GuestServicesApi
     /// </summary>
     private const string EditingCookie = "gs-basket-tracking-id";
 
-    private const string VisitorCookie = "evberel.visitor";
-
     public static void MapGuestServicesApi(this WebApplication app)
     {
         var api = app.MapGroup("/api/ViewModel/GuestServices");
@@ -56,10 +54,9 @@ public static class GuestServicesApi
         {
             if (authority.SignedInUser(http) is not { } staff)
                 return new Response<bool>("Please sign in.");
-            var own = http.Request.Cookies.TryGetValue(VisitorCookie, out var id) ? id : ShopApi.VisitorId(http);
-            if (store.StartEditing(staff, own, basketId) is { } error)
+            if (store.StartEditing(staff, ShopApi.VisitorId(http), basketId) is { } error)
                 return new Response<bool>(error);
-            SetVisitor(http, store.EditedBy(staff).GuestVisitorId);
+            ShopApi.SetVisitorId(http, store.EditedBy(staff).GuestVisitorId);
             http.Response.Cookies.Append(EditingCookie, basketId, new CookieOptions { Path = "/", SameSite = SameSiteMode.Lax });
             return new Response<bool>(true);
         });
@@ -68,7 +65,7 @@ public static class GuestServicesApi
         {
             if (store.StopEditing(authority.SignedInUser(http)) is { } session)
             {
-                SetVisitor(http, session.OwnVisitorId);
+                ShopApi.SetVisitorId(http, session.OwnVisitorId);
                 http.Response.Cookies.Delete(EditingCookie, new CookieOptions { Path = "/" });
             }
             return new Response<bool>(true);
@@ -81,7 +78,4 @@ public static class GuestServicesApi
         authority.SignedInUser(http) is not { } user ? Results.Unauthorized()
         : !ShopStore.HasPermission(user, permission) ? Results.StatusCode(StatusCodes.Status403Forbidden)
         : answer(user);
-
-    private static void SetVisitor(HttpContext http, string visitorId) =>
-        http.Response.Cookies.Append(VisitorCookie, visitorId, new CookieOptions { HttpOnly = true, SameSite = SameSiteMode.Lax, IsEssential = true });
 }

@@ -91,7 +91,13 @@ public static class ShopApi
         if (http.Request.Cookies.TryGetValue(VisitorCookie, out var id) && !string.IsNullOrWhiteSpace(id))
             return id;
         id = Guid.NewGuid().ToString("N");
-        http.Response.Cookies.Append(VisitorCookie, id, new CookieOptions { HttpOnly = true, SameSite = SameSiteMode.Lax, IsEssential = true });
+        SetVisitorId(http, id);
         return id;
     }
+
+    /// <summary>
+    /// Makes the browser's later calls those of this visitor (and their basket).
+    /// </summary>
+    internal static void SetVisitorId(HttpContext http, string visitorId) =>
+        http.Response.Cookies.Append(VisitorCookie, visitorId, new CookieOptions { HttpOnly = true, SameSite = SameSiteMode.Lax, IsEssential = true });
 }
