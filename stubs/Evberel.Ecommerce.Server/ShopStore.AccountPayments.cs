@@ -181,7 +181,7 @@ public partial class ShopStore
         var installments = GuestPaymentPlans(user).Where(i => request?.InstallmentIds?.Contains(i.Id) == true && i.Status != InstallmentStatus.Paid).ToList();
         if (installments.Count == 0)
             return new InitializePaymentServiceResponse { Errors = { "There are no instalments to move to a new card." } };
-        if (!_billingPaysFor.ContainsKey(user.LoginEmail))
+        if (!AcceptsCard(user.LoginEmail))
             return new InitializePaymentServiceResponse { Errors = { "Your card was declined." } };
         if (!string.IsNullOrEmpty(request.CreditCardDetails?.MaskedCreditCardNumber))
             user.PaymentPlanCard = request.CreditCardDetails.MaskedCreditCardNumber;

@@ -24,9 +24,15 @@ public partial class ShopStore
     public bool TryCharge(string holder, decimal amount, out string reference)
     {
         reference = null;
-        if (amount <= 0 || holder == null || !_billingPaysFor.ContainsKey(holder))
+        if (amount <= 0 || !AcceptsCard(holder))
             return false;
         reference = "BIL-" + Guid.NewGuid().ToString("N")[..10].ToUpperInvariant();
         return true;
     }
+
+    /// <summary>
+    /// Whether the billing service takes a card of this holder (a charge, or a card kept for later
+    /// charges): only when a job test asked it to pay for them.
+    /// </summary>
+    public bool AcceptsCard(string holder) => holder != null && _billingPaysFor.ContainsKey(holder);
 }
