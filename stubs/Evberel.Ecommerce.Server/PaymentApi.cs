@@ -1,4 +1,5 @@
-// Stand-in for the shop's server API behind Review & Pay and the order confirmation (/api/ViewModel/CheckoutPayment, StoredValue balance, Order/PlacedOrder, CheckoutGuestDetails/AssignBillingAddress): answered from the in-memory store, the providers through the billing stand-in.
+// Stand-in for the shop's server API behind Review & Pay and the order confirmation (/api/ViewModel/CheckoutPayment, WorldlineOnlineEftpos, StoredValue balance, Order/PlacedOrder, CheckoutGuestDetails/AssignBillingAddress): answered from the in-memory store, the providers through the billing stand-in.
+using Evberel.Core.Constants;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Payment;
 
@@ -28,6 +29,14 @@ public static class PaymentApi
         payment.MapGet("/ValidateCheckout", (HttpContext http, ShopStore store) =>
             new CheckoutValidationResponse { Result = store.ValidateCheckout(store.Basket(ShopApi.VisitorId(http)), null) });
 
+        // Worldline online EFTPOS: the bank's hosted page is the billing stand-in's charge; paid, its
+        // address is the confirmation; unpaid, the reason as a bad request, which the client shows.
+        var worldline = api.MapGroup("/WorldlineOnlineEftpos");
+        worldline.MapPost("/CreateCheckout", (HttpContext http, SignInAuthority authority, ShopStore store) =>
+            HostedPayment(http, authority, store));
+        worldline.MapPost("/CreateCheckoutAnonymously", (HttpContext http, SignInAuthority authority, ShopStore store) =>
+            HostedPayment(http, authority, store));
+
         // The billing address given at payment: kept with the basket, and as the user's own when asked to.
         api.MapPost("/CheckoutGuestDetails/AssignBillingAddress", (GuestBillingAddressRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
             Checkout(http, authority, store, (basket, user) => store.AssignBillingAddress(basket, user, request)));
@@ -46,6 +55,13 @@ public static class PaymentApi
             store.BillingPaysFor(holder);
             return Results.NoContent();
         });
+    }
+
+    private static IResult HostedPayment(HttpContext http, SignInAuthority authority, ShopStore store)
+    {
+        var response = store.CapturePayment(store.Basket(ShopApi.VisitorId(http)), authority.SignedInUser(http), ShopApi.VisitorId(http),
+            new CapturePaymentRequest { PaymentType = PaymentType.WorldlineOnlineEftpos });
+        return response.Success ? Results.Ok(new HostedPaymentResponse(response.Result)) : Results.Text(response.Errors.First(), statusCode: StatusCodes.Status400BadRequest);
     }
 
     private static CheckoutResponse Checkout(HttpContext http, SignInAuthority authority, ShopStore store, Func<VisitorBasket, UserData, List<string>> change)

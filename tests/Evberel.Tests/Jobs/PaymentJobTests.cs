@@ -7,7 +7,7 @@ namespace Evberel.Tests.Jobs;
 
 /// <summary>
 /// Review &amp; pay and the order confirmation: stored value, a card provider (which answers
-/// unpaid), and a promo code.
+/// unpaid), a visitor's guest checkout through online EFTPOS, and a promo code.
 /// </summary>
 [Collection(ShopCollection.Name)]
 public class PaymentJobTests
@@ -53,6 +53,44 @@ public class PaymentJobTests
 
         await Assertions.Expect(page.GetByText("Your payment was declined: no money was taken.").First).ToBeVisibleAsync();
         await Assertions.Expect(page).ToHaveURLAsync(new Regex("/checkout/payment$"));
+        await ShopFixture.ExpectNoErrorAsync(page);
+    }
+
+    [Fact]
+    public async Task A_visitor_with_only_extras_checks_out_as_a_guest_and_pays_by_online_EFTPOS()
+    {
+        // Extras belong to no guest: with the day pass removed, the basket has no guests, which
+        // is when the sign-in options offer checking out as a guest.
+        var extra = _shop.ShopData.GetProperty("checkout").GetProperty("extras")[0].GetProperty("name").GetString()!;
+        var pass = CheckoutSteps.DayPass(_shop).Product.GetProperty("name").GetString()!;
+        var page = await CheckoutSteps.AddDayPassesAsync(_shop, 1);
+        var modal = page.Locator(".evberel-modal");
+        await page.GetByRole(AriaRole.Button, new() { Name = "Checkout", Exact = true }).ClickAsync();
+        await modal.Locator(".addon__container", new() { HasText = extra }).Locator(".quantity-editor__button--increment").ClickAsync();
+        await modal.GetByRole(AriaRole.Button, new() { Name = "Confirm" }).ClickAsync();
+        await Assertions.Expect(page).ToHaveURLAsync(new Regex("/signin$"));
+        await page.GotoAsync("/?cart=true");
+        var cart = page.Locator(".cart-summary");
+        await cart.Locator(".cart-summary-line", new() { HasText = pass }).Locator("button.icon-button").First.ClickAsync();
+        await page.GetByRole(AriaRole.Button, new() { Name = "Confirm", Exact = true }).ClickAsync();
+        await Assertions.Expect(cart.Locator(".cart-summary-line", new() { HasText = pass })).ToHaveCountAsync(0);
+        await page.GetByRole(AriaRole.Button, new() { Name = "Checkout", Exact = true }).ClickAsync();
+        await page.GetByRole(AriaRole.Button, new() { Name = "Check out", Exact = true }).ClickAsync();
+        await Assertions.Expect(page).ToHaveURLAsync(new Regex("/checkout/payment$"));
+
+        // The buyer's details and the terms, then the bank's page answers unpaid.
+        foreach (var (label, value) in new[] { ("First Name", "Vera"), ("Last Name", "Visitor"), ("Email Address", "vera@example.com"), ("Confirm Email Address", "vera@example.com") })
+            await page.Locator(".input", new() { HasTextRegex = new Regex("^" + label) }).Locator("input").FillAsync(value);
+        await page.GetByText("I accept the terms and conditions.").ClickAsync();
+        await page.GetByText("Online EFTPOS", new() { Exact = true }).ClickAsync();
+        await page.GetByRole(AriaRole.Button, new() { Name = "PAY NOW" }).ClickAsync();
+        await Assertions.Expect(page.GetByText("Your payment was declined: no money was taken.").First).ToBeVisibleAsync();
+
+        var visitor = (await page.Context.CookiesAsync()).First(c => c.Name == "evberel.visitor").Value;
+        await page.APIRequest.PostAsync(_shop.BaseUrl + "/test-only/billing/pays/" + visitor);
+        await page.GetByRole(AriaRole.Button, new() { Name = "PAY NOW" }).ClickAsync();
+        await Assertions.Expect(page).ToHaveURLAsync(new Regex("/checkout/confirmation/EV-[0-9A-F]{8}$", RegexOptions.IgnoreCase));
+        await Assertions.Expect(page.GetByText(extra, new() { Exact = true })).ToBeVisibleAsync();
         await ShopFixture.ExpectNoErrorAsync(page);
     }
 

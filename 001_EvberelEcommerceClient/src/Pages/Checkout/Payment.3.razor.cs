@@ -214,7 +214,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
                     {
 						await HandlePayWithAfterpay();
                     }
-                    else if(_activePaymentType == PaymentType.Eftpos && _onlineEftposAvailable)
+                    else if(_activePaymentType == PaymentType.WorldlineOnlineEftpos && _onlineEftposAvailable)
                     {
                         await HandlePayWithOnlineEftpos();
                     }

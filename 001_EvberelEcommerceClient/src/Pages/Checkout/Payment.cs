@@ -816,7 +816,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
                                         }));
                                         options.CloseComponent();
                                     }
-                                    else if (paymentProviderClient.PaymentType == PaymentType.OnlineEftpos && _onlineEftposAvailable)
+                                    else if (paymentProviderClient.PaymentType == PaymentType.WorldlineOnlineEftpos && _onlineEftposAvailable)
                                     {
                                         options.OpenComponent<RadioCardOption<PaymentType>>(452);
                                         options.AddAttribute(453, "Property", paymentProviderClient.PaymentType);
