@@ -1,6 +1,7 @@
 // Stand-in for the shop's server API behind sign-in and the account's profile pages (/api/ViewModel/SignUpSignIn, Profile, BillingAddress, GuestPhoto, Pass): answered from the in-memory store for the signed-in user.
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Guest;
+using Microsoft.AspNetCore.Mvc;
 
 namespace Evberel.Ecommerce.Server;
 
@@ -27,6 +28,15 @@ public static class ProfileApi
             : Results.Ok(store.Profile(user)));
 
         api.MapGet("/Profile/ProfileOptions", (ShopStore store) => store.ProfileOptions());
+        // The marketing sign-up on Review & Pay.
+        api.MapPut("/Profile/ContactPreferences", ([FromBody] bool allowMarketing, HttpContext http, SignInAuthority authority, ShopStore store) =>
+        {
+            if (authority.SignedInUser(http) is not { } user)
+                return Results.Unauthorized();
+            lock (user)
+                user.Profile.ContactPreferences = allowMarketing;
+            return Results.Ok(store.Profile(user));
+        });
 
         // A user who has not given a billing address yet gets an empty answer, which the client reads as none;
         // a visitor who is not signed in gets the one given at payment, if any.

@@ -118,7 +118,7 @@ public partial class ShopStore
             {
                 if (amount > user.StoredValueBalance)
                     return new() { "Your balance is not enough for that amount." };
-                user.StoredValueBalance -= amount;
+                AddStoredValue(user, -amount, "Online order", basket.OrderReference);
                 basket.Payments.Add(new PaymentInfo
                 {
                     Id = Guid.NewGuid().ToString("N"), Amount = amount, PaymentType = PaymentType.StoredValue,
@@ -142,7 +142,7 @@ public partial class ShopStore
                 if (payment == null)
                     return new() { "That payment is no longer on the order." };
                 basket.Payments.Remove(payment);
-                user.StoredValueBalance += payment.Amount;
+                AddStoredValue(user, payment.Amount, "Online order", basket.OrderReference);
                 return new();
             }
     }
