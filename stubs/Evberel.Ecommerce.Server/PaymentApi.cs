@@ -22,9 +22,12 @@ public static class PaymentApi
         payment.MapPost("/ReverseStoredValuePayment", (ReversePaymentRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
             Checkout(http, authority, store, (basket, user) => store.ReverseStoredValuePayment(basket, user, request?.PaymentId)));
         payment.MapPost("/TryPlaceOrder", (HttpContext http, SignInAuthority authority, ShopStore store) =>
-            store.TryPlaceOrder(store.Basket(ShopApi.VisitorId(http)), authority.SignedInUser(http), ShopApi.VisitorId(http)));
+        {
+            var visitorId = ShopApi.VisitorId(http);
+            return store.TryPlaceOrder(store.Basket(visitorId), authority.SignedInUser(http), visitorId);
+        });
         payment.MapPost("/CapturePayment", (CapturePaymentRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            store.CapturePayment(store.Basket(ShopApi.VisitorId(http)), authority.SignedInUser(http), ShopApi.VisitorId(http), request));
+            Capture(http, authority, store, request));
         payment.MapGet("/GetTriCardDogEncryptionDetails", (ShopStore store) => store.TriCardDogEncryptionDetails());
         payment.MapGet("/ValidateCheckout", (HttpContext http, ShopStore store) =>
             new CheckoutValidationResponse { Result = store.ValidateCheckout(store.Basket(ShopApi.VisitorId(http)), null) });
@@ -57,10 +60,19 @@ public static class PaymentApi
         });
     }
 
+    /// <summary>
+    /// Charges the visitor's basket through the billing stand-in. The visitor is read once (as for
+    /// TryPlaceOrder): a request without the cookie gets a new id at each read.
+    /// </summary>
+    private static PaymentResponse Capture(HttpContext http, SignInAuthority authority, ShopStore store, CapturePaymentRequest request)
+    {
+        var visitorId = ShopApi.VisitorId(http);
+        return store.CapturePayment(store.Basket(visitorId), authority.SignedInUser(http), visitorId, request);
+    }
+
     private static IResult HostedPayment(HttpContext http, SignInAuthority authority, ShopStore store)
     {
-        var response = store.CapturePayment(store.Basket(ShopApi.VisitorId(http)), authority.SignedInUser(http), ShopApi.VisitorId(http),
-            new CapturePaymentRequest { PaymentType = PaymentType.WorldlineOnlineEftpos });
+        var response = Capture(http, authority, store, new CapturePaymentRequest { PaymentType = PaymentType.WorldlineOnlineEftpos });
         return response.Success ? Results.Ok(new HostedPaymentResponse(response.Result)) : Results.Text(response.Errors.First(), statusCode: StatusCodes.Status400BadRequest);
     }
 
