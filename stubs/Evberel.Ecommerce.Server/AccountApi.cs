@@ -19,26 +19,19 @@ public static class AccountApi
         api.MapGet("/AccountWaiver/GuestHasUnsignedWaivers", (HttpContext http, SignInAuthority authority, ShopStore store) =>
             authority.SignedInUser(http) is { } user && store.Waivers(user.LoginEmail).Any(w => w.Signed == null));
         api.MapGet("/AccountWaiver/UnsignedWaivers", (HttpContext http, SignInAuthority authority, ShopStore store) =>
-            ForUser(http, authority, user => store.Waivers(user.LoginEmail).Where(w => w.Signed == null).OrderBy(w => w.Issued).Select(store.ListInfo).ToList()));
+            authority.ForUser(http, user => store.Waivers(user.LoginEmail).Where(w => w.Signed == null).OrderBy(w => w.Issued).Select(store.ListInfo).ToList()));
         // Signed waivers, the latest signed first, a page at a time.
         api.MapPost("/AccountWaiver/SearchSignedWaivers", (SearchReaderRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            ForUser(http, authority, user =>
-            {
-                var signed = store.Waivers(user.LoginEmail).Where(w => w.Signed != null).OrderByDescending(w => w.Signed).ThenByDescending(w => w.Id).ToList();
-                return new SearchResult<WaiverListInfo>
-                {
-                    Content = signed.Skip(Math.Max(0, request.Skip ?? 0)).Take(request.Take > 0 ? request.Take : signed.Count).Select(store.ListInfo).ToList(),
-                    PageSize = request.Take,
-                    TotalElements = signed.Count
-                };
-            }));
+            authority.ForUser(http, user => ShopStore.PageOf(
+                store.Waivers(user.LoginEmail).Where(w => w.Signed != null).OrderByDescending(w => w.Signed).ThenByDescending(w => w.Id).ToList(),
+                request, store.ListInfo)));
         // The stand-in keeps what it would mail in the store.
         api.MapPost("/AccountWaiver/SendWaiverSigningRequest", (SendGuestWaiverEmailRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            ForUser(http, authority, user => store.Waiver(user.LoginEmail, request.WaiverId) is { } waiver
+            authority.ForUser(http, user => store.Waiver(user.LoginEmail, request.WaiverId) is { } waiver
                 ? Answer(store.SendSigningRequest(waiver, ShopStore.WaiverAddress(waiver, request.WaiverSendMode, request.WaiverEmail, ContactAddress(user))))
                 : Results.NotFound()));
         api.MapPost("/AccountWaiver/SendWaiverCopy", (SendGuestWaiverEmailRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            ForUser(http, authority, user => store.Waiver(user.LoginEmail, request.WaiverId) is { } waiver
+            authority.ForUser(http, user => store.Waiver(user.LoginEmail, request.WaiverId) is { } waiver
                 ? Answer(store.SendWaiverCopy(waiver, ShopStore.WaiverAddress(waiver, request.WaiverSendMode, request.WaiverEmail, ContactAddress(user))))
                 : Results.NotFound()));
 
@@ -46,23 +39,23 @@ public static class AccountApi
         // (anyone checking out may sign it), else the signed-in user's own waivers.
         api.MapGet("/CheckoutWaiver/{id:int}", (int id, HttpContext http, SignInAuthority authority, ShopStore store) =>
             store.CheckoutWaiver(store.Basket(ShopApi.VisitorId(http)), id) is { } checkout ? Results.Ok(store.SignDetails(checkout)) :
-            ForUser(http, authority, user => store.Waiver(user.LoginEmail, id) is { } waiver ? store.SignDetails(waiver) : Results.NotFound()));
+            authority.ForUser(http, user => store.Waiver(user.LoginEmail, id) is { } waiver ? store.SignDetails(waiver) : Results.NotFound()));
         api.MapPost("/CheckoutWaiver/{id:int}/Sign", (int id, WaiverSignDetails signature, HttpContext http, SignInAuthority authority, ShopStore store) =>
             store.CheckoutWaiver(store.Basket(ShopApi.VisitorId(http)), id) is { } checkout
                 ? Results.Ok(store.SignWaiver(checkout, signature) is { Count: > 0 } signErrors ? new Response<bool>(signErrors) : new Response<bool>(true)) :
-            ForUser(http, authority, user => store.Waiver(user.LoginEmail, id) is { } waiver
+            authority.ForUser(http, user => store.Waiver(user.LoginEmail, id) is { } waiver
                 ? store.SignWaiver(waiver, signature) is { Count: > 0 } errors ? new Response<bool>(errors) : new Response<bool>(true)
                 : Results.NotFound()));
 
         // ---- Friends and family
 
         api.MapGet("/Account/Associates", (HttpContext http, SignInAuthority authority, ShopStore store) =>
-            ForUser(http, authority, store.Associates));
+            authority.ForUser(http, store.Associates));
         api.MapGet("/Account/Relationships", (ShopStore store) => store.Bootstrap().Relationships ?? new());
         api.MapPost("/Account/Relationship", (GuestRelationshipRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            ForUser(http, authority, user => store.SetRelationship(user, request) is { Associate: { } associate } ? associate : Results.BadRequest()));
+            authority.ForUser(http, user => store.SetRelationship(user, request) is { Associate: { } associate } ? associate : Results.BadRequest()));
         api.MapDelete("/Account/Relationship/{toGuestId:int}", (int toGuestId, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            ForUser(http, authority, user => store.DeleteRelationship(user, toGuestId) ? Results.NoContent() : Results.NotFound()));
+            authority.ForUser(http, user => store.DeleteRelationship(user, toGuestId) ? Results.NoContent() : Results.NotFound()));
         // Anyone may look a pass up by its web code; the guest's details come back masked.
         api.MapPost("/Pass/FindGuestByWebCode", (string webCode, ShopStore store) => store.FindGuestByWebCode(webCode));
 
@@ -70,22 +63,11 @@ public static class AccountApi
 
         api.MapGet("/AccountStatistics/GetRegions", (ShopStore store) => new LocationsResponse { Result = store.Regions() });
         api.MapPost("/AccountStatistics/GetStatistics", (StatisticsRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            ForUser(http, authority, user => new StatisticsResponse { Result = store.Statistics(user, request.Period) }));
+            authority.ForUser(http, user => new StatisticsResponse { Result = store.Statistics(user, request.Period) }));
         api.MapPost("/AccountStatistics/GetLeaderboard", (LeaderboardRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            ForUser(http, authority, user => new LeaderboardResponse { Result = store.Leaderboard(user, request) }));
+            authority.ForUser(http, user => new LeaderboardResponse { Result = store.Leaderboard(user, request) }));
         api.MapPost("/AccountStatistics/ShareSettingsAndGetLeaderboard", (HttpContext http, SignInAuthority authority, ShopStore store) =>
-            ForUser(http, authority, user => new LeaderboardResponse { Result = store.ShareStatistics(user) }));
-    }
-
-    /// <summary>
-    /// The answer for the signed-in user (an IResult as it is, anything else as JSON), or 401.
-    /// </summary>
-    private static IResult ForUser(HttpContext http, SignInAuthority authority, Func<UserData, object> answer)
-    {
-        if (authority.SignedInUser(http) is not { } user)
-            return Results.Unauthorized();
-        var value = answer(user);
-        return value as IResult ?? Results.Ok(value);
+            authority.ForUser(http, user => new LeaderboardResponse { Result = store.ShareStatistics(user) }));
     }
 
     private static Response<bool> Answer(string error) => error == null ? new Response<bool>(true) : new Response<bool>(error);

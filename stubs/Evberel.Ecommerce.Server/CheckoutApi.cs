@@ -69,7 +69,7 @@ public static class CheckoutApi
             new Response<EProductAgeGroupResponse>(store.AgeGroupRules(request?.CoreProductIds)));
         // The profiles the signed-in user buys for: their own and their friends and family.
         api.MapGet("/Profile/AssociatesForLeadGuest", (HttpContext http, SignInAuthority authority, ShopStore store) =>
-            authority.SignedInUser(http) is { } user ? Results.Ok(store.ProfilesFor(user)) : Results.Unauthorized());
+            authority.ForUser(http, user => store.ProfilesFor(user)));
 
         // The plans offered for a line: none unless the variant is available on a payment plan.
         api.MapPost("/PaymentPlan/GetProductPaymentPlans", (ProductPaymentPlansRequest request, ShopStore store) =>

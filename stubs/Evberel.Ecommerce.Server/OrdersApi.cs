@@ -13,13 +13,13 @@ public static class OrdersApi
 
         // One page of the user's orders, newest first.
         api.MapPost("/GuestOrder/SearchOrders", (SearchReaderRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            authority.SignedInUser(http) is { } user ? Results.Ok(store.SearchOrders(user, request)) : Results.Unauthorized());
+            authority.ForUser(http, user => store.SearchOrders(user, request)));
         api.MapGet("/GuestOrder/{locator}", (string locator, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            authority.SignedInUser(http) is not { } user ? Results.Unauthorized()
-            : store.Order(user, locator) is { } order ? Results.Ok(order) : Results.NotFound());
+            authority.ForUser(http, user =>
+                store.Order(user, locator) is { } order ? Results.Ok(order) : Results.NotFound()));
         api.MapPost("/GuestOrder/GetLineReservations", (GuestLineReservationsRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            authority.SignedInUser(http) is not { } user ? Results.Unauthorized()
-            : store.LineReservations(user, request.OrderReference, request.LineId) is { } info ? Results.Ok(info) : Results.NotFound());
+            authority.ForUser(http, user =>
+                store.LineReservations(user, request.OrderReference, request.LineId) is { } info ? Results.Ok(info) : Results.NotFound()));
 
         // Moves a reservation to another session; the confirmation that follows is for the same order.
         api.MapPut("/Account/Reservations/EventReservation", (EventRescheduleRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
@@ -36,9 +36,9 @@ public static class OrdersApi
 
         // One page of the products the user's orders hold, by the status filter the page applies.
         api.MapPost("/Account/Overview/Products", (SearchReaderRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            authority.SignedInUser(http) is { } user ? Results.Ok(store.SearchGuestProducts(user, request)) : Results.Unauthorized());
+            authority.ForUser(http, user => store.SearchGuestProducts(user, request)));
 
         api.MapGet("/AccountVoucher/Vouchers", (HttpContext http, SignInAuthority authority, ShopStore store) =>
-            authority.SignedInUser(http) is { } user ? Results.Ok(new VouchersResponse { Result = store.Vouchers(user) }) : Results.Unauthorized());
+            authority.ForUser(http, user => new VouchersResponse { Result = store.Vouchers(user) }));
     }
 }

@@ -45,7 +45,7 @@ public static class PaymentApi
             Checkout(http, authority, store, (basket, user) => store.AssignBillingAddress(basket, user, request)));
 
         api.MapGet("/StoredValue/StoredValueBalance", (HttpContext http, SignInAuthority authority) =>
-            authority.SignedInUser(http) is { } user ? Results.Ok(user.StoredValueBalance) : Results.Unauthorized());
+            authority.ForUser(http, user => user.StoredValueBalance));
 
         // The placed order, for the visitor who placed it (or the user it was placed for).
         api.MapGet("/Order/PlacedOrder/{id}", (string id, HttpContext http, SignInAuthority authority, ShopStore store) =>

@@ -19,13 +19,13 @@ public static class ProfileApi
 
         // Saves answer the stored profile, or the form's rules that the request breaks (400) and save nothing.
         api.MapPut("/SignUpSignIn/ContactInformation", (UpdateContactInformationRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            authority.SignedInUser(http) is not { } user ? Results.Unauthorized()
-            : store.UpdateContactInformation(user, request) is { } errors ? Results.BadRequest(errors)
-            : Results.Ok(store.Profile(user)));
+            authority.ForUser(http, user =>
+                store.UpdateContactInformation(user, request) is { } errors ? Results.BadRequest(errors)
+                : Results.Ok(store.Profile(user))));
         api.MapPut("/Profile/Profile", (SimpleGuestProfile request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            authority.SignedInUser(http) is not { } user ? Results.Unauthorized()
-            : store.UpdateProfile(user, request) is { } errors ? Results.BadRequest(errors)
-            : Results.Ok(store.Profile(user)));
+            authority.ForUser(http, user =>
+                store.UpdateProfile(user, request) is { } errors ? Results.BadRequest(errors)
+                : Results.Ok(store.Profile(user))));
 
         api.MapGet("/Profile/ProfileOptions", (ShopStore store) => store.ProfileOptions());
         // The marketing sign-up on Review & Pay.
@@ -46,14 +46,14 @@ public static class ProfileApi
             : user.BillingAddress is { } address ? Results.Ok(address)
             : Results.NoContent());
         api.MapPut("/BillingAddress/Update", (GuestBillingAddressInfo request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            authority.SignedInUser(http) is not { } user ? Results.Unauthorized()
-            : store.UpdateBillingAddress(user, request) is { } errors ? Results.BadRequest(errors)
-            : Results.Ok(user.BillingAddress));
+            authority.ForUser(http, user =>
+                store.UpdateBillingAddress(user, request) is { } errors ? Results.BadRequest(errors)
+                : Results.Ok(user.BillingAddress)));
 
         api.MapPost("/GuestPhoto/Upload", (GuestPhotoUploadInfo request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            authority.SignedInUser(http) is { } user ? Results.Ok(store.UploadPhoto(user, request)) : Results.Unauthorized());
+            authority.ForUser(http, user => store.UploadPhoto(user, request)));
 
         api.MapPost("/Pass/AddPassToGuest", (GuestPassRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            authority.SignedInUser(http) is { } user ? Results.Ok(store.AddPassToGuest(user, request?.WebCode)) : Results.Unauthorized());
+            authority.ForUser(http, user => store.AddPassToGuest(user, request?.WebCode)));
     }
 }

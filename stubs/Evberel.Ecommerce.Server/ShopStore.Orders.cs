@@ -262,7 +262,10 @@ public partial class ShopStore
     /// </summary>
     private bool Bookable(EventData e) => Event(e).StartTime > DateTime.Now;
 
-    private static SearchResult<TOut> PageOf<TIn, TOut>(List<TIn> items, SearchReaderRequest request, Func<TIn, TOut> select) => new()
+    /// <summary>
+    /// The request's page of the items (all of them when it takes none), each turned by select.
+    /// </summary>
+    public static SearchResult<TOut> PageOf<TIn, TOut>(List<TIn> items, SearchReaderRequest request, Func<TIn, TOut> select) => new()
     {
         Content = items.Skip(Math.Max(0, request?.Skip ?? 0)).Take(request?.Take > 0 ? request.Take : items.Count).Select(select).ToList(),
         PageSize = request?.Take ?? 0,
