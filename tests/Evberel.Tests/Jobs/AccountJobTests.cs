@@ -17,7 +17,7 @@ public class AccountJobTests
     [Fact]
     public async Task A_signed_waiver_moves_to_signed_and_a_signing_request_needs_an_address()
     {
-        var page = await SignInAsync("wendy.waiver@example.com", "/account/overview/waivers");
+        var page = await _shop.SignInAsync("wendy.waiver@example.com", "/account/overview/waivers");
         var unsigned = page.Locator(".waiver-table tr", new() { HasText = "Wendy Waiver" });
         await Assertions.Expect(page.GetByText("There are no signed waivers to display.")).ToBeVisibleAsync();
 
@@ -46,7 +46,7 @@ public class AccountJobTests
     [Fact]
     public async Task A_friend_is_added_by_web_code_kept_and_removed_and_an_unknown_code_is_refused()
     {
-        var page = await SignInAsync("frank.friends@example.com", "/account/friends");
+        var page = await _shop.SignInAsync("frank.friends@example.com", "/account/friends");
         var modal = page.Locator(".global-modal__background");
         var friend = page.Locator(".card", new() { HasText = "Alex Alpine" });
         await page.GetByRole(AriaRole.Button, new() { Name = "Add New" }).ClickAsync();
@@ -74,7 +74,7 @@ public class AccountJobTests
     public async Task Personal_statistics_follow_the_period_and_the_resorts()
     {
         // The test user's days this season: 2,400 m today and 4,200 m at Coronet Peak, 3,100 m at The Remarkables.
-        var page = await SignInAsync(_shop.ShopData.GetProperty("users")[0].GetProperty("loginEmail").GetString()!, "/account/statistics/personal");
+        var page = await _shop.SignInAsync(_shop.ShopData.GetProperty("users")[0].GetProperty("loginEmail").GetString()!, "/account/statistics/personal");
         var vertical = page.Locator(".text-center", new() { HasText = "Vertical Meters" });
         await Assertions.Expect(vertical).ToContainTextAsync("9,700");
         Assert.True(await page.EvaluateAsync<bool>("() => !!Chart.getChart('personalStatisticsChart')"));
@@ -89,18 +89,10 @@ public class AccountJobTests
     [Fact]
     public async Task Sharing_statistics_puts_the_user_on_the_leaderboard()
     {
-        var page = await SignInAsync("lee.leader@example.com", "/account/statistics/leaderboard");
+        var page = await _shop.SignInAsync("lee.leader@example.com", "/account/statistics/leaderboard");
         await page.GetByRole(AriaRole.Button, new() { Name = "Share settings and view leaderboard" }).ClickAsync();
 
         await Assertions.Expect(page.Locator("table tr", new() { HasText = "Lee Leader" })).ToContainTextAsync("6,000");
         await ShopFixture.ExpectNoErrorAsync(page);
-    }
-
-    private async Task<IPage> SignInAsync(string email, string path)
-    {
-        var page = await _shop.OpenAsync("/authentication/login?returnUrl=" + Uri.EscapeDataString(_shop.BaseUrl + path));
-        await page.GetByLabel("Email address").FillAsync(email);
-        await page.GetByRole(AriaRole.Button, new() { Name = "Sign in" }).ClickAsync();
-        return page;
     }
 }

@@ -23,7 +23,7 @@ public class AccountPaymentJobTests
     [Fact]
     public async Task Stored_value_shows_the_balance_and_history_and_top_up_goes_to_the_review_page()
     {
-        var page = await SignInAsync("tess.tester@example.com", "/account/payments/storedvalue");
+        var page = await _shop.SignInAsync("tess.tester@example.com", "/account/payments/storedvalue");
         await Assertions.Expect(page.GetByText("$250.00")).ToBeVisibleAsync();
         foreach (var entry in User("tess.tester@example.com").GetProperty("storedValueHistory").EnumerateArray())
             await Assertions.Expect(page.Locator("table tr", new() { HasText = entry.GetProperty("location").GetString() })).ToBeVisibleAsync();
@@ -39,7 +39,7 @@ public class AccountPaymentJobTests
     public async Task A_top_up_paid_through_a_card_provider_reaches_the_account_confirmation()
     {
         const string email = "tina.topup@example.com";
-        var page = await SignInAsync(email, "/account/review/storedvalue");
+        var page = await _shop.SignInAsync(email, "/account/review/storedvalue");
         await page.APIRequest.PostAsync(_shop.BaseUrl + "/test-only/billing/pays/" + email);
 
         var amount = page.Locator("input").First;
@@ -59,7 +59,7 @@ public class AccountPaymentJobTests
     public async Task Pay_now_fails_while_billing_answers_unpaid_and_marks_the_instalment_paid_once_it_pays()
     {
         const string email = "paula.payments@example.com";
-        var page = await SignInAsync(email, "/account/payments/paymentplans");
+        var page = await _shop.SignInAsync(email, "/account/payments/paymentplans");
         var rows = page.Locator("table tr", new() { HasText = "Season Pass - Youth" });
         // The status filter starts on Pending: the instalments after the deposit.
         await Assertions.Expect(rows).ToHaveCountAsync(3);
@@ -91,7 +91,7 @@ public class AccountPaymentJobTests
     public async Task Change_card_reviews_the_selected_instalments_and_moves_them_to_the_new_card()
     {
         const string email = "carl.card@example.com";
-        var page = await SignInAsync(email, "/account/payments/paymentplans");
+        var page = await _shop.SignInAsync(email, "/account/payments/paymentplans");
         await page.APIRequest.PostAsync(_shop.BaseUrl + "/test-only/billing/pays/" + email);
         await page.Locator("table tr", new() { HasText = "Season Pass - Youth" }).Last.Locator("input[type=checkbox]").CheckAsync();
         await page.GetByRole(AriaRole.Button, new() { Name = "Change Card" }).ClickAsync();
@@ -110,13 +110,5 @@ public class AccountPaymentJobTests
         await Assertions.Expect(page.GetByText("The selected Payment Plans have been successfully updated.")).ToBeVisibleAsync();
         await Assertions.Expect(page.Locator("table tr", new() { HasText = "Season Pass - Youth" }).Last).ToContainTextAsync("411111");
         await ShopFixture.ExpectNoErrorAsync(page);
-    }
-
-    private async Task<IPage> SignInAsync(string email, string path)
-    {
-        var page = await _shop.OpenAsync("/authentication/login?returnUrl=" + Uri.EscapeDataString(_shop.BaseUrl + path));
-        await page.GetByLabel("Email address").FillAsync(email);
-        await page.GetByRole(AriaRole.Button, new() { Name = "Sign in" }).ClickAsync();
-        return page;
     }
 }

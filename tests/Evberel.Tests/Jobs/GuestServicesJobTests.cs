@@ -58,10 +58,7 @@ public class GuestServicesJobTests
 
     private async Task<IPage> SignInAsync(string path)
     {
-        var page = await _shop.OpenAsync("/");
-        await page.GotoAsync("/authentication/login?returnUrl=" + Uri.EscapeDataString(_shop.BaseUrl + path));
-        await page.GetByLabel("Email address").FillAsync(Staff);
-        await page.GetByRole(AriaRole.Button, new() { Name = "Sign in" }).ClickAsync();
+        var page = await _shop.SignInAsync(Staff, path);
         await Assertions.Expect(page).ToHaveURLAsync(_shop.BaseUrl + path);
         return page;
     }

@@ -19,9 +19,7 @@ public class GuestWaiverJobTests
     [Fact]
     public async Task A_guest_signs_a_waiver_through_its_link_and_an_unknown_link_is_refused()
     {
-        var holder = await _shop.OpenAsync("/authentication/login?returnUrl=" + Uri.EscapeDataString(_shop.BaseUrl + "/account/overview/waivers"));
-        await holder.GetByLabel("Email address").FillAsync("gil.guestlink@example.com");
-        await holder.GetByRole(AriaRole.Button, new() { Name = "Sign in" }).ClickAsync();
+        var holder = await _shop.SignInAsync("gil.guestlink@example.com", "/account/overview/waivers");
         await holder.Locator(".waiver-table tr", new() { HasText = "Morgan Mountain" }).GetByRole(AriaRole.Button, new() { Name = "Send Link" }).ClickAsync();
         await holder.GetByRole(AriaRole.Button, new() { Name = "Confirm", Exact = true }).ClickAsync();
         await Assertions.Expect(holder.GetByText("Waiver signing request sent")).ToBeVisibleAsync();

@@ -99,11 +99,5 @@ public class OrdersJobTests
         await ShopFixture.ExpectNoErrorAsync(page);
     }
 
-    private async Task<IPage> SignInAsync(string path)
-    {
-        var page = await _shop.OpenAsync("/authentication/login?returnUrl=" + Uri.EscapeDataString(_shop.BaseUrl + path));
-        await page.GetByLabel("Email address").FillAsync(User.GetProperty("loginEmail").GetString()!);
-        await page.GetByRole(AriaRole.Button, new() { Name = "Sign in" }).ClickAsync();
-        return page;
-    }
+    private Task<IPage> SignInAsync(string path) => _shop.SignInAsync(User.GetProperty("loginEmail").GetString()!, path);
 }

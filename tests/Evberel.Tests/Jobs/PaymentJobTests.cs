@@ -117,9 +117,7 @@ public class PaymentJobTests
     /// </summary>
     private async Task<IPage> ToPaymentAsync()
     {
-        var page = await _shop.OpenAsync("/authentication/login?returnUrl=" + Uri.EscapeDataString(_shop.BaseUrl + "/shop/product/5"));
-        await page.GetByLabel("Email address").FillAsync(PayerEmail);
-        await page.GetByRole(AriaRole.Button, new() { Name = "Sign in" }).ClickAsync();
+        var page = await _shop.SignInAsync(PayerEmail, "/shop/product/5");
         await page.GetByText("Return trip", new() { Exact = true }).First.ClickAsync();
         await page.Locator("select").First.SelectOptionAsync(new SelectOptionValue { Label = "Olive Order (me)" });
         await page.GetByRole(AriaRole.Button, new() { Name = "Add To Cart" }).ClickAsync();

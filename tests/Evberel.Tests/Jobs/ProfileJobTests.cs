@@ -19,7 +19,7 @@ public class ProfileJobTests
     [Fact]
     public async Task A_saved_profile_change_survives_a_reload_and_a_blank_first_name_saves_nothing()
     {
-        var page = await SignInAsync("petra.profile@example.com", "/account/profile");
+        var page = await _shop.SignInAsync("petra.profile@example.com", "/account/profile");
         var phone = page.Locator("input[name='Phone Number']");
         var gender = page.Locator(".input", new() { HasText = "Gender" }).Locator("select");
         var save = page.GetByRole(AriaRole.Button, new() { Name = "Save Changes" });
@@ -46,7 +46,7 @@ public class ProfileJobTests
     [Fact]
     public async Task A_user_lacking_a_mandatory_detail_completes_it_after_signing_in()
     {
-        var page = await SignInAsync("nora.newcomer@example.com", "/");
+        var page = await _shop.SignInAsync("nora.newcomer@example.com", "/");
         await Assertions.Expect(page).ToHaveURLAsync(new Regex("/additionaldetails$"));
 
         var dateOfBirth = page.Locator(".input", new() { HasText = "Date of Birth" }).Locator("input");
@@ -59,13 +59,5 @@ public class ProfileJobTests
         await page.GotoAsync("/additionaldetails");
         await Assertions.Expect(page.GetByText("All required fields have been filled out.")).ToBeVisibleAsync();
         await ShopFixture.ExpectNoErrorAsync(page);
-    }
-
-    private async Task<IPage> SignInAsync(string email, string path)
-    {
-        var page = await _shop.OpenAsync("/authentication/login?returnUrl=" + Uri.EscapeDataString(_shop.BaseUrl + path));
-        await page.GetByLabel("Email address").FillAsync(email);
-        await page.GetByRole(AriaRole.Button, new() { Name = "Sign in" }).ClickAsync();
-        return page;
     }
 }

@@ -84,6 +84,18 @@ public sealed class ShopFixture : IAsyncLifetime
     }
 
     /// <summary>
+    /// A new page signed in at the sign-in stand-in as the user of that email, which then goes on
+    /// to the path.
+    /// </summary>
+    public async Task<IPage> SignInAsync(string email, string path)
+    {
+        var page = await OpenAsync("/authentication/login?returnUrl=" + Uri.EscapeDataString(BaseUrl + path));
+        await page.GetByLabel("Email address").FillAsync(email);
+        await page.GetByRole(AriaRole.Button, new() { Name = "Sign in" }).ClickAsync();
+        return page;
+    }
+
+    /// <summary>
     /// The program shows neither its unhandled-error bar nor its error boundary's message.
     /// </summary>
     public static async Task ExpectNoErrorAsync(IPage page)
