@@ -79,9 +79,10 @@ public static class CheckoutApi
                 ? new Response<PaymentPlanResponse>(plan)
                 : new Response<PaymentPlanResponse>("That payment plan is not offered for this product."));
 
-        // The catalogue has no tiered (date-dependent) prices: no product has a tier to show.
-        api.MapPost("/TieredPricing/GetLowestPricesForProducts", (List<int> coreProductIds) => new List<TieredPriceSummaryInfo>());
-        api.MapPost("/TieredPricing/GetPricesForProductsWithinDateRange", (TieredPriceRequest request) => new List<TieredPriceSummaryInfo>());
+        // The sub-variants' tier prices on their sessions, with the places left.
+        api.MapPost("/TieredPricing/GetLowestPricesForProducts", (List<int> coreProductIds, ShopStore store) => store.LowestTierPrices(coreProductIds));
+        api.MapPost("/TieredPricing/GetPricesForProductsWithinDateRange", (TieredPriceRequest request, ShopStore store) =>
+            store.TierPrices(request?.CoreProductIds, request?.StartDate, request?.EndDate));
 
         // The staff member assisting with a basket, if any; a visitor's own basket has none, which is an empty answer.
         api.MapGet("/GuestServicesBasketTracking/ActiveOperatorByOrderReference", (string orderReference, ShopStore store) =>

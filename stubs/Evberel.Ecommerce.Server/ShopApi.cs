@@ -44,7 +44,7 @@ public static class ShopApi
         api.MapPost("/Basket/ClearBasket", (HttpContext http, ShopStore store) =>
         {
             var basket = store.Basket(VisitorId(http));
-            store.Clear(basket);
+            store.Clear(basket, releasePlaces: true);
             return new BasketResponse { Result = store.BasketInfo(basket) };
         });
         api.MapDelete("/Basket/BasketPaymentPlan", (string lineId, HttpContext http, ShopStore store) =>

@@ -85,6 +85,30 @@ public class VariantData
     public bool RequiresRentalPackageSelection { get; set; }
     public Dictionary<int, string> RentalPackages { get; set; } = new();
     public List<EProductComponentResponse> Components { get; set; } = new();
+    /// <summary>
+    /// A variant with sub-variants (and no core product of its own) is sold by its sub-variants'
+    /// tier prices.
+    /// </summary>
+    public List<SubVariantData> SubVariants { get; set; } = new();
+}
+
+/// <summary>
+/// A tiered sub-variant: a place of its own core product on some of the product's sessions, at a
+/// price per session. BasePrice is the standard price, so a tier price below it is a saving.
+/// </summary>
+public class SubVariantData
+{
+    public int Id { get; set; }
+    public int CoreProductId { get; set; }
+    public string Name { get; set; }
+    public decimal BasePrice { get; set; }
+    public List<TierPriceData> TierPrices { get; set; } = new();
+}
+
+public class TierPriceData
+{
+    public int EventId { get; set; }
+    public decimal Price { get; set; }
 }
 
 /// <summary>

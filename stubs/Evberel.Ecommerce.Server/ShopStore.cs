@@ -7,6 +7,7 @@ using Evberel.Ecommerce.ViewModel.Shared.Models.Basket;
 using Evberel.Ecommerce.ViewModel.Shared.Models.EProduct;
 using Evberel.Ecommerce.ViewModel.Shared.Models.PaymentPlans;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Product;
+using Evberel.Ecommerce.ViewModel.Shared.Models.TieredPricing;
 using TraderX.Core.ContentManagement.Shared.Entities;
 using TraderX.Core.ContentManagement.Shared.Models;
 using TraderX.Core.SEOModule.Shared.Models;
@@ -130,7 +131,12 @@ public partial class ShopStore
         RentalPackageOptions = variant.RentalPackages,
         DateRangeStartDate = variant.AskForStartDate ? _today : null,
         ValidityEndDate = variant.AskForStartDate ? _today.AddDays(120) : null,
-        ComponentProducts = variant.Components
+        ComponentProducts = variant.Components,
+        EProductSubVariantInfos = variant.SubVariants.Select((s, i) => new EProductSubVariantResponse
+        {
+            Id = s.Id, CoreProductId = s.CoreProductId, Name = s.Name, DisplayOrder = i + 1,
+            AgeGroupRules = AgeGroupRules(new[] { s.CoreProductId }).CoreProductAgeGroupRules[s.CoreProductId]
+        }).ToList()
     };
 
     private EProductEventResponse Event(EventData e)
@@ -158,6 +164,40 @@ public partial class ShopStore
         _data.Attributes.FirstOrDefault(a => a.ValueOptions.Any(v => v.Id == valueId))?.Id ?? 0;
 
     // ---- Prices and payment plans
+
+    /// <summary>
+    /// The tier prices of these core products on their sessions from one date to another (from
+    /// today when no dates), each with the places its session has left.
+    /// </summary>
+    public List<TieredPriceSummaryInfo> TierPrices(IEnumerable<int> coreProductIds, DateTime? from = null, DateTime? to = null)
+    {
+        var ids = (coreProductIds ?? Enumerable.Empty<int>()).ToHashSet();
+        lock (_ordersLock)
+            return _data.Products.SelectMany(p => p.Variants).SelectMany(v => v.SubVariants).Where(s => ids.Contains(s.CoreProductId))
+                .SelectMany(s => s.TierPrices.Where(t => FindEvent(t.EventId) != null).Select(t => (Sub: s, Tier: t, Event: FindEvent(t.EventId))))
+                .Select(x => new TieredPriceSummaryInfo
+                {
+                    CoreProductId = x.Sub.CoreProductId, EventId = x.Event.Id, PriceDate = Event(x.Event).StartTime!.Value,
+                    Price = x.Tier.Price, BasePrice = x.Sub.BasePrice, Remaining = Math.Max(0, x.Event.Capacity - x.Event.Sold)
+                })
+                .Where(p => p.PriceDate.Date >= (from ?? _today).Date && (to == null || p.PriceDate.Date <= to.Value.Date))
+                .OrderBy(p => p.PriceDate)
+                .ToList();
+    }
+
+    /// <summary>
+    /// The lowest tier price with places left of each of these core products, from today.
+    /// </summary>
+    public List<TieredPriceSummaryInfo> LowestTierPrices(IEnumerable<int> coreProductIds) =>
+        TierPrices(coreProductIds).Where(p => p.Remaining > 0).GroupBy(p => p.CoreProductId).Select(g => g.MinBy(p => p.Price)).ToList();
+
+    /// <summary>
+    /// What one item of a line costs: for a sub-variant its session's tier price, else the variant's price.
+    /// </summary>
+    private static decimal UnitPrice(VariantData variant, int? subVariantId, IEnumerable<int> eventIds) =>
+        variant?.SubVariants.FirstOrDefault(s => s.Id == subVariantId) is { } sub
+            ? sub.TierPrices.Where(t => eventIds.Contains(t.EventId)).Select(t => t.Price).DefaultIfEmpty(sub.BasePrice).First()
+            : variant?.Price ?? 0;
 
     /// <summary>
     /// The line total of a quantity of a variant; null when the product or variant is not in the catalogue.
@@ -241,12 +281,15 @@ public partial class ShopStore
             var eventIds = new[] { request.EventId }
                 .Concat(request.ProductComponents.Select(c => c.EventId))
                 .Where(id => id != null).Select(id => id!.Value).Distinct().ToList();
-            if (variant.RequiresReservation && eventIds.Count == 0)
+            // A variant with sub-variants is bought as one of them, for a session it has a tier price on.
+            var sub = variant.SubVariants.FirstOrDefault(s => s.Id == request.SubVariantId);
+            if ((variant.RequiresReservation || variant.SubVariants.Count > 0) && eventIds.Count == 0 || (variant.SubVariants.Count > 0 && sub == null))
             {
                 errors.Add($"{product.Name}: choose a session.");
                 continue;
             }
-            if (eventIds.Any(id => FindEvent(id) is not { } e || e.CoreProductId != variant.CoreProductId || e.Capacity - e.Sold < request.Quantity))
+            if (eventIds.Any(id => FindEvent(id) is not { } e || e.Capacity - e.Sold < request.Quantity
+                || (sub == null ? e.CoreProductId != variant.CoreProductId : !sub.TierPrices.Any(t => t.EventId == id))))
             {
                 errors.Add($"{product.Name}: that session is not available.");
                 continue;
@@ -257,6 +300,7 @@ public partial class ShopStore
             var line = new BasketLine(Guid.NewGuid().ToString("N"), product.Id, variant.Id, request.Quantity)
             {
                 EventIds = eventIds,
+                SubVariantId = sub?.Id,
                 FixedStartDate = variant.AskForStartDate ? request.FixedStartDate?.Date : null,
                 RentalPackageId = request.RentalPackageId,
                 // The guest flow's products are bought for a guest; a new person has no basket
@@ -276,6 +320,7 @@ public partial class ShopStore
             basket.Lines.AddRange(lines);
             BuyForProfiles(basket, boughtFor);
         }
+        HoldPlaces(lines, 1);
         return errors;
     }
 
@@ -286,8 +331,11 @@ public partial class ShopStore
     {
         var ids = (lineIds ?? Enumerable.Empty<string>()).Where(id => !string.IsNullOrEmpty(id)).ToHashSet();
         lock (basket)
+        {
+            HoldPlaces(basket.Lines.Where(l => ids.Contains(l.LineId)), -1);
             return basket.Lines.RemoveAll(l => ids.Contains(l.LineId)) + basket.Extras.RemoveAll(e => ids.Contains(e.LineId)) > 0
                 ? new() : new() { "That item is no longer in the cart." };
+        }
     }
 
     /// <summary>
@@ -298,14 +346,20 @@ public partial class ShopStore
         lock (basket)
         {
             basket.Guests.Remove(guestReference);
+            HoldPlaces(basket.Lines.Where(l => l.GuestReference == guestReference), -1);
             return basket.Lines.RemoveAll(l => l.GuestReference == guestReference) > 0 ? new() : new() { "That guest is no longer in the cart." };
         }
     }
 
-    public void Clear(VisitorBasket basket)
+    /// <summary>
+    /// Empties the basket; its places on sessions go back unless the lines became an order's.
+    /// </summary>
+    public void Clear(VisitorBasket basket, bool releasePlaces = false)
     {
         lock (basket)
         {
+            if (releasePlaces)
+                HoldPlaces(basket.Lines, -1);
             basket.Lines.Clear();
             basket.Guests.Clear();
             basket.Extras.Clear();
@@ -328,6 +382,17 @@ public partial class ShopStore
             basket.Lines[index] = basket.Lines[index] with { PaymentPlanId = null };
             return new();
         }
+    }
+
+    /// <summary>
+    /// Takes (1) or gives back (-1) the places the lines hold on their sessions.
+    /// </summary>
+    private void HoldPlaces(IEnumerable<BasketLine> lines, int direction)
+    {
+        lock (_ordersLock)
+            foreach (var line in lines.ToList())
+                foreach (var e in line.EventIds.Select(FindEvent).Where(e => e != null))
+                    e.Sold = Math.Max(0, e.Sold + direction * line.Quantity);
     }
 
     private static bool IsForAGuest(EProductType type) =>
@@ -417,11 +482,12 @@ public partial class ShopStore
     {
         var product = FindProduct(line.ProductId);
         var variant = product?.Variants.FirstOrDefault(v => v.Id == line.VariantId);
-        var total = (variant?.Price ?? 0) * line.Quantity;
+        var sub = variant?.SubVariants.FirstOrDefault(s => s.Id == line.SubVariantId);
+        var total = UnitPrice(variant, line.SubVariantId, line.EventIds) * line.Quantity;
         var plan = line.PaymentPlanId is { } planId ? _data.PaymentPlans.FirstOrDefault(p => p.Id == planId) : null;
         target.LineId = line.LineId;
         target.EProductType = product?.Type ?? default;
-        target.CoreProductId = variant?.CoreProductId;
+        target.CoreProductId = sub?.CoreProductId ?? variant?.CoreProductId;
         target.ProductName = product?.Name;
         target.VariantName = variant?.Name;
         target.Quantity = line.Quantity;
@@ -440,7 +506,7 @@ public partial class ShopStore
             return new ReservationInfo
             {
                 EventId = e.Id, EventName = e.Description, ComponentProductId = e.CoreProductId,
-                ComponentProductName = variant?.Name, StartTime = shown.StartTime ?? default, EndTime = shown.EndTime ?? default
+                ComponentProductName = sub?.Name ?? variant?.Name, StartTime = shown.StartTime ?? default, EndTime = shown.EndTime ?? default
             };
         }).ToList();
         return target;
@@ -495,6 +561,7 @@ public partial class VisitorBasket
 public record BasketLine(string LineId, int ProductId, int VariantId, int Quantity)
 {
     public List<int> EventIds { get; init; } = new();
+    public int? SubVariantId { get; init; }
     public DateTime? FixedStartDate { get; init; }
     public int? RentalPackageId { get; init; }
     public Guid? GuestReference { get; init; }

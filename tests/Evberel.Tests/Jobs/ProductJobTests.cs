@@ -5,8 +5,9 @@ using Xunit;
 namespace Evberel.Tests.Jobs;
 
 /// <summary>
-/// The product page for a visitor who is not signed in: choose a ticket, add it to the cart and
-/// find it, with its price and start date, in the basket slide-out, also after a fresh load.
+/// The product page for a visitor who is not signed in: choose a ticket (or a lesson's session), add
+/// it to the cart and find it, with its price and start date, in the basket slide-out, also after a
+/// fresh load.
 /// </summary>
 [Collection(ShopCollection.Name)]
 public class ProductJobTests
@@ -54,6 +55,35 @@ public class ProductJobTests
         var cart = page.Locator(".cart-summary");
         await Assertions.Expect(cart).ToContainTextAsync(line);
         await Assertions.Expect(cart).ToContainTextAsync("Start Date: " + date.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture));
+        await ShopFixture.ExpectNoErrorAsync(page);
+    }
+
+    [Fact]
+    public async Task A_lesson_place_on_a_session_with_places_is_added_at_its_tier_price()
+    {
+        var product = _shop.ShopData.GetProperty("products").EnumerateArray().First(p => p.GetProperty("type").GetString() == "Event");
+        var place = product.GetProperty("variants")[0].GetProperty("subVariants")[0];
+        var sessions = product.GetProperty("events").EnumerateArray().ToList();
+        // A session with room for the two places and for the one the reschedule test may move onto it.
+        var tier = place.GetProperty("tierPrices").EnumerateArray().Last(t => sessions.Any(e => e.GetProperty("id").GetInt32() == t.GetProperty("eventId").GetInt32()
+            && e.GetProperty("capacity").GetInt32() - e.GetProperty("sold").GetInt32() >= 3));
+        var session = sessions.First(e => e.GetProperty("id").GetInt32() == tier.GetProperty("eventId").GetInt32());
+        var day = DateTime.Today.AddDays(session.GetProperty("dayOffset").GetInt32());
+
+        var page = await _shop.OpenAsync($"/shop/product/{product.GetProperty("id").GetInt32()}");
+        await page.Locator(".event-selection-summary-header button").ClickAsync();
+        await page.GetByRole(AriaRole.Button, new() { NameRegex = new System.Text.RegularExpressions.Regex($@"{day:ddd}\s*{day.Day}\b", System.Text.RegularExpressions.RegexOptions.IgnoreCase) }).ClickAsync();
+        await page.GetByRole(AriaRole.Button, new() { NameRegex = new System.Text.RegularExpressions.Regex(place.GetProperty("name").GetString()!) }).ClickAsync();
+        var quantity = page.Locator(".product-selector .quantity-editor__input");
+        await quantity.FillAsync("2");
+        await quantity.PressAsync("Tab");
+        await page.GetByRole(AriaRole.Button, new() { Name = "Add To Cart" }).ClickAsync();
+
+        var cart = page.Locator(".cart-summary");
+        await Assertions.Expect(cart).ToContainTextAsync($"{product.GetProperty("name").GetString()} - {product.GetProperty("variants")[0].GetProperty("name").GetString()}");
+        await Assertions.Expect(cart).ToContainTextAsync($"{place.GetProperty("name").GetString()}: {session.GetProperty("description").GetString()}");
+        await Assertions.Expect(cart).ToContainTextAsync(day.ToString("d/MM/yyyy", CultureInfo.InvariantCulture));
+        await Assertions.Expect(cart).ToContainTextAsync("$" + (2 * tier.GetProperty("price").GetDecimal()).ToString("N2", CultureInfo.InvariantCulture));
         await ShopFixture.ExpectNoErrorAsync(page);
     }
 }
