@@ -23,17 +23,27 @@ public class OrderData
     public Status Status { get; set; }
     public List<OrderLineData> Lines { get; set; } = new();
     public List<PaymentData> Payments { get; set; } = new();
+    /// <summary>
+    /// The promo code's discount taken off the order's total.
+    /// </summary>
+    public decimal Discount { get; set; }
 }
 
 /// <summary>
-/// One line of an order: a quantity of a catalogue variant, priced from the catalogue.
+/// One line of an order: a quantity of a catalogue variant (or of a checkout extra), priced from
+/// the catalogue unless it keeps what it cost.
 /// </summary>
 public class OrderLineData
 {
     public string LineId { get; set; }
     public int ProductId { get; set; }
     public int VariantId { get; set; }
+    public int? ExtraId { get; set; }
     public int Quantity { get; set; }
+    /// <summary>
+    /// What the line cost when it was placed here (a session's tier price, an extra's amount).
+    /// </summary>
+    public decimal? LineTotal { get; set; }
     /// <summary>
     /// The guest the line was bought for; a line without one is a plain ticket or extra.
     /// </summary>

@@ -91,6 +91,7 @@ public partial class ShopStore
                 ExtraLines = lines.Where(l => l.Data.Guest == null && IsExtra(l.Data)).Select(l => l.Info).ToList(),
                 Payments = order.Payments.Select(p => new OrderPaymentInfo { PaymentType = p.Type, Amount = p.Amount, Created = AtDay(p.DayOffset) }).ToList(),
                 Subtotal = subtotal,
+                TotalSavings = order.Discount,
                 TotalAmount = total,
                 TotalPaid = paid,
                 TotalDue = total - paid
@@ -126,7 +127,8 @@ public partial class ShopStore
     {
         lock (_ordersLock)
         {
-            var line = FindOrder(user, request.OrderReference)?.Lines.FirstOrDefault(l => l.LineId == request.OrderLineId);
+            var order = FindOrder(user, request.OrderReference);
+            var line = order?.Lines.FirstOrDefault(l => l.LineId == request.OrderLineId);
             var reservation = line?.Reservations.FirstOrDefault(r => r.Id == request.ReservationIdToReschedule);
             var current = reservation == null ? null : FindEvent(reservation.EventId);
             if (current == null)
@@ -141,6 +143,14 @@ public partial class ShopStore
             current.Sold = Math.Max(0, current.Sold - line.Quantity);
             next.Sold += line.Quantity;
             reservation.EventId = next.Id;
+            // The confirmation page that follows shows the order's rescheduled view.
+            _placedOrders[order.Reference] = new PlacedOrder(null, user, new OrderConfirmationInfo
+            {
+                Id = order.Reference, OrderReference = order.Reference, Placed = AtDay(order.PlacedDayOffset), IsReservationUpdate = true,
+                OrderReservationUpdateInfo = new OrderConfirmationReservationUpdateInfo { OriginalOrderLocator = order.Reference },
+                TicketLines = order.Lines.Select(l => ConfirmationLine(order, l)).ToList(),
+                Guests = new(), ExtraLines = new(), Payments = new(), AddedTaxInfos = new(), IncludedTaxInfos = new()
+            });
             return new();
         }
     }
@@ -255,7 +265,7 @@ public partial class ShopStore
 
     private DateTime? AtDayOrNull(int? offset) => offset is { } days ? _today.AddDays(days) : null;
 
-    private bool IsExtra(OrderLineData line) => FindProduct(line.ProductId)?.Type == EProductType.AddOn;
+    private bool IsExtra(OrderLineData line) => line.ExtraId != null || FindProduct(line.ProductId)?.Type == EProductType.AddOn;
 
     /// <summary>
     /// A reservation can be made or moved until its event starts.
@@ -275,12 +285,12 @@ public partial class ShopStore
     private PaymentPlanData PlanOf(OrderLineData line) =>
         line.PaymentPlanId is { } id ? _data.PaymentPlans.FirstOrDefault(p => p.Id == id) : null;
 
-    private decimal LineAmount(OrderLineData line) => Price(line.ProductId, line.VariantId, line.Quantity) ?? 0;
+    private decimal LineAmount(OrderLineData line) => line.LineTotal ?? Price(line.ProductId, line.VariantId, line.Quantity) ?? 0;
 
     /// <summary>
-    /// The lines at their catalogue prices, with the admin fee of each payment plan.
+    /// The lines at what they cost, with the admin fee of each payment plan, less the promo code's discount.
     /// </summary>
-    private decimal OrderTotal(OrderData order) => order.Lines.Sum(l => LineAmount(l) + (PlanOf(l)?.AdminFee ?? 0));
+    private decimal OrderTotal(OrderData order) => order.Lines.Sum(l => LineAmount(l) + (PlanOf(l)?.AdminFee ?? 0)) - order.Discount;
 
     private OrderLineInfo OrderLine(OrderData order, OrderLineData line)
     {
@@ -310,7 +320,7 @@ public partial class ShopStore
         return new OrderLineInfo
         {
             LineId = line.LineId,
-            ProductDescription = $"{product?.Name} - {variant?.Name}",
+            ProductDescription = line.ExtraId is { } extraId ? _data.Checkout.Extras.FirstOrDefault(e => e.Id == extraId)?.Name : $"{product?.Name} - {variant?.Name}",
             Quantity = line.Quantity,
             LineTotal = LineAmount(line),
             FixedStartDate = AtDayOrNull(line.FixedStartDayOffset),
@@ -322,13 +332,28 @@ public partial class ShopStore
         };
     }
 
+    private OrderConfirmationLineInfo ConfirmationLine(OrderData order, OrderLineData line)
+    {
+        var info = OrderLine(order, line);
+        return new()
+        {
+            LineId = line.LineId, OrderId = order.Reference, Name = info.ProductDescription, ProductDescription = info.ProductDescription,
+            Quantity = line.Quantity, LineTotal = info.LineTotal, AddonLineInfo = new(), ProductComponents = new(), DisplayText = new(),
+            Reservations = info.Reservations.Select(r => new ReservationInfo
+            {
+                EventId = r.EventId, EventName = r.EventName, ComponentProductId = r.CoreProductId,
+                StartTime = r.EventStartTime ?? default, EndTime = r.EventEndTime ?? default
+            }).ToList()
+        };
+    }
+
     /// <summary>
     /// The instalments of the order's payment plans, monthly from the day it was placed. The
     /// payments cover the lines paid in full first, then the instalments in date order.
     /// </summary>
     private List<(OrderLineData Line, OrderInstallmentInfo Info)> Installments(OrderData order)
     {
-        var covered = order.Payments.Sum(p => p.Amount) - order.Lines.Where(l => PlanOf(l) == null).Sum(LineAmount);
+        var covered = order.Payments.Sum(p => p.Amount) + order.Discount - order.Lines.Where(l => PlanOf(l) == null).Sum(LineAmount);
         var placed = _today.AddDays(order.PlacedDayOffset);
         var description = (OrderLineData line) => OrderLine(order, line).ProductDescription;
         return order.Lines

@@ -5,6 +5,7 @@ using Evberel.Core.Constants;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Payment;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Order;
+using Evberel.Ecommerce.ViewModel.Shared.Models.Waivers;
 
 namespace Evberel.Ecommerce.Server;
 
@@ -181,6 +182,10 @@ public partial class ShopStore
             var paid = basket.Payments.Sum(p => p.Amount);
             if (paid < info.BaseAndInclusiveTaxTotalDueNow)
                 return new OrderConfirmationResponse { Errors = new() { "The order is not paid in full yet." } };
+            // The buyer's unsigned waivers that they may sign go to their account, where the confirmation's button leads.
+            var unsigned = user == null ? new() : basket.Waivers.Where(w => w.Waiver.Signed == null && w.Permission != WaiverSigningPermission.CannotSign).Select(w => w.Waiver).ToList();
+            lock (_waiverLock)
+                unsigned.ForEach(w => w.Holder = user.LoginEmail);
             var confirmation = new OrderConfirmationInfo
             {
                 Id = info.OrderReference,
@@ -199,7 +204,8 @@ public partial class ShopStore
                 }).ToList(),
                 TicketLines = info.TicketInfo.Lines.Select(l => ConfirmationLine(info.OrderReference, l)).ToList(),
                 ExtraLines = info.ExtrasInfo.Lines.Select(l => ConfirmationLine(info.OrderReference, l)).ToList(),
-                Payments = basket.Payments.ToList()
+                Payments = basket.Payments.ToList(),
+                ShouldShowManageWaiver = unsigned.Count > 0
             };
             if (user != null)
                 AddOrder(user, new OrderData
@@ -212,8 +218,14 @@ public partial class ShopStore
                         LineId = l.LineId, ProductId = l.ProductId, VariantId = l.VariantId, Quantity = l.Quantity,
                         Guest = l.GuestReference is { } g ? Name(basket.Guests.GetValueOrDefault(g)) : null,
                         FixedStartDayOffset = l.FixedStartDate is { } start ? (int)(start.Date - _today).TotalDays : null,
-                        PaymentPlanId = l.PaymentPlanId
-                    }).ToList(),
+                        PaymentPlanId = l.PaymentPlanId,
+                        LineTotal = TicketLine(l).LineTotalWithoutAdminFee,
+                        Reservations = l.EventIds.Select(id => new ReservationData { Id = id, EventId = id }).ToList()
+                    }).Concat(basket.Extras.Select(e => new OrderLineData
+                    {
+                        LineId = e.LineId, ExtraId = e.ExtraId, Quantity = e.Quantity, LineTotal = ExtraLineInfo(e).LineTotalWithoutAdminFee
+                    })).ToList(),
+                    Discount = info.Savings,
                     Payments = basket.Payments.Select(p => new PaymentData { Type = p.Description, Amount = p.Amount }).ToList()
                 });
             _placedOrders[info.OrderReference] = new PlacedOrder(visitorId, user, confirmation);

@@ -218,7 +218,7 @@ public partial class ShopStore
 /// </summary>
 public class GuestWaiver
 {
-    public string Holder { get; init; }
+    public string Holder { get; set; }
     public int Id { get; init; }
     public WaiverTemplateData Template { get; init; }
     public SimpleGuestProfile Subject { get; init; }

@@ -59,6 +59,7 @@ public class OrdersJobTests
         await page.GetByRole(AriaRole.Button, new() { Name = "Reschedule", Exact = true }).Last.ClickAsync();
         await page.GetByRole(AriaRole.Button, new() { Name = "Confirm" }).ClickAsync();
         await Assertions.Expect(page).ToHaveURLAsync(new Regex("/checkout/confirmation/EV-100101$", RegexOptions.IgnoreCase));
+        await Assertions.Expect(page.GetByText("Your Reservation has successfully been rescheduled")).ToBeVisibleAsync();
 
         await page.GotoAsync("/account/overview/orders/EV-100101");
         var time = day.Add(TimeSpan.Parse(target.GetProperty("time").GetString()!, CultureInfo.InvariantCulture));

@@ -22,16 +22,24 @@ public class PaymentJobTests
     public PaymentJobTests(ShopFixture shop) => _shop = shop;
 
     [Fact]
-    public async Task A_signed_in_user_pays_in_full_with_stored_value_and_sees_the_confirmation()
+    public async Task A_signed_in_user_pays_in_full_with_stored_value_and_sees_the_confirmation_and_the_order()
     {
-        var page = await ToPaymentAsync();
+        // A shuttle trip and an extra, with a promo code.
+        var extra = _shop.ShopData.GetProperty("checkout").GetProperty("extras")[0];
+        var promo = _shop.ShopData.GetProperty("promoCodes")[0];
+        var page = await ToPaymentAsync(extra.GetProperty("name").GetString());
         var payer = _shop.ShopData.GetProperty("users").EnumerateArray().First(u => u.GetProperty("loginEmail").GetString() == PayerEmail);
         var balance = payer.GetProperty("storedValueBalance").GetDecimal();
+        await page.GetByPlaceholder("Promo code").FillAsync(promo.GetProperty("code").GetString()!);
+        await page.GetByRole(AriaRole.Button, new() { Name = "APPLY" }).ClickAsync();
+        var subtotal = 35 + extra.GetProperty("defaultPrice").GetDecimal();
+        var total = subtotal - Math.Round(subtotal * promo.GetProperty("percentOff").GetDecimal() / 100, 2);
+        await Assertions.Expect(page.GetByText("TOTAL " + Money(total))).ToBeVisibleAsync();
 
         await page.GetByText("Mountain Money", new() { Exact = true }).First.ClickAsync();
-        await page.Locator(".stored-value-input__container input").FillAsync("35.00");
+        await page.Locator(".stored-value-input__container input").FillAsync(total.ToString("0.00", CultureInfo.InvariantCulture));
         await page.GetByRole(AriaRole.Button, new() { Name = "PAY WITH Mountain Money" }).ClickAsync();
-        await Assertions.Expect(page.GetByText("Balance " + Money(balance - 35))).ToBeVisibleAsync();
+        await Assertions.Expect(page.GetByText("Balance " + Money(balance - total))).ToBeVisibleAsync();
         await page.GetByText("I accept the terms and conditions.").ClickAsync();
         await page.GetByRole(AriaRole.Button, new() { Name = "PLACE ORDER" }).ClickAsync();
 
@@ -39,7 +47,13 @@ public class PaymentJobTests
         await Assertions.Expect(page).ToHaveURLAsync(new Regex("/checkout/confirmation/EV-[0-9A-F]{8}$", RegexOptions.IgnoreCase));
         await Assertions.Expect(page.GetByText("Your order is confirmed.")).ToBeVisibleAsync();
         await Assertions.Expect(page.GetByText("Mountain Shuttle - Return trip")).ToBeVisibleAsync();
-        await Assertions.Expect(page.Locator("body")).ToContainTextAsync(new Regex(@"Payments\s*Mountain Money\s*\$35\.00\s*Total Paid"));
+        await Assertions.Expect(page.Locator("body")).ToContainTextAsync(new Regex(@"Payments\s*Mountain Money\s*" + Regex.Escape(Money(total)) + @"\s*Total Paid"));
+
+        // The account's order holds every line at what was paid, and nothing is due.
+        await page.GotoAsync("/account/overview/orders/" + page.Url.Split('/').Last());
+        await Assertions.Expect(page.GetByText(extra.GetProperty("name").GetString()!).First).ToBeVisibleAsync();
+        await Assertions.Expect(page.Locator("body")).ToContainTextAsync(new Regex(@"Order Total\s*" + Regex.Escape(Money(total))));
+        await Assertions.Expect(page.GetByText("Total Due")).ToHaveCountAsync(0);
         await ShopFixture.ExpectNoErrorAsync(page);
     }
 
@@ -112,17 +126,24 @@ public class PaymentJobTests
     }
 
     /// <summary>
-    /// Signs in as the payer, buys them a return shuttle trip ($35) and goes through the guest
-    /// details to the payment page.
+    /// Signs in as the payer, buys them a return shuttle trip ($35), takes one of the extras offered
+    /// (or none) and goes through the guest details to the payment page.
     /// </summary>
-    private async Task<IPage> ToPaymentAsync()
+    private async Task<IPage> ToPaymentAsync(string extra = null)
     {
         var page = await _shop.SignInAsync(PayerEmail, "/shop/product/5");
         await page.GetByText("Return trip", new() { Exact = true }).First.ClickAsync();
         await page.Locator("select").First.SelectOptionAsync(new SelectOptionValue { Label = "Olive Order (me)" });
         await page.GetByRole(AriaRole.Button, new() { Name = "Add To Cart" }).ClickAsync();
         await page.GetByRole(AriaRole.Button, new() { Name = "Checkout", Exact = true }).ClickAsync();
-        await page.GetByRole(AriaRole.Button, new() { Name = "No Thanks" }).ClickAsync();
+        if (extra == null)
+            await page.GetByRole(AriaRole.Button, new() { Name = "No Thanks" }).ClickAsync();
+        else
+        {
+            var modal = page.Locator(".evberel-modal");
+            await modal.Locator(".addon__container", new() { HasText = extra }).Locator(".quantity-editor__button--increment").ClickAsync();
+            await modal.GetByRole(AriaRole.Button, new() { Name = "Confirm" }).ClickAsync();
+        }
         await page.GetByRole(AriaRole.Button, new() { Name = "Next" }).ClickAsync();
         await Assertions.Expect(page).ToHaveURLAsync(new Regex("/checkout/payment$"));
         return page;
