@@ -19,8 +19,9 @@ public static class GuestServicesApi
 
         api.MapPost("/SearchOrders", (SearchReaderRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
             Staff(http, authority, Orders.Read, _ => Results.Ok(store.SearchAllOrders(request))));
+        // No order with that reference is an empty answer, which the page reads as none.
         api.MapGet("/Order", (string request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-            Staff(http, authority, Orders.View, _ => store.AnyOrder(request) is { } order ? Results.Ok(order) : Results.NotFound()));
+            Staff(http, authority, Orders.View, _ => store.AnyOrder(request) is { } order ? Results.Ok(order) : Results.NoContent()));
         api.MapGet("/OrderActivities", (string orderRef, HttpContext http, SignInAuthority authority, ShopStore store) =>
             Staff(http, authority, Orders.View, _ => Results.Ok(store.OrderActivities(orderRef))));
         api.MapGet("/GetOrderActions", (int orderId, HttpContext http, SignInAuthority authority, ShopStore store) =>
@@ -39,9 +40,9 @@ public static class GuestServicesApi
             Staff(http, authority, Baskets.Read, _ => Results.Ok(store.SearchGuests(request))));
         api.MapPost("/SetBasketLeadGuest", (int leadGuestId, HttpContext http, SignInAuthority authority, ShopStore store) =>
             Staff(http, authority, Baskets.Finalize, staff => store.SetLeadGuest(staff, leadGuestId) is { } basket ? Results.Ok(basket) : Results.BadRequest()));
-        // Payments are taken at checkout, which the basket has not reached: it has none.
-        api.MapPost("/ListCurrentGuestBasketPayments", (HttpContext http, SignInAuthority authority) =>
-            Staff(http, authority, Baskets.Read, _ => Results.Ok(new List<PaymentInfo>())));
+        // The payments applied at checkout to the basket being edited (the staff browser holds the guest's visitor cookie).
+        api.MapPost("/ListCurrentGuestBasketPayments", (HttpContext http, SignInAuthority authority, ShopStore store) =>
+            Staff(http, authority, Baskets.Read, _ => Results.Ok(store.CheckoutInfo(store.Basket(ShopApi.VisitorId(http))).AppliedPayments)));
 
         // Mail is not sent: the order emails staff resent are read here, newest first.
         app.MapGet("/mail/orders", (ShopStore store) =>

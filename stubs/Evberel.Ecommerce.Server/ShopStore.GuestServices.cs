@@ -260,22 +260,20 @@ public partial class ShopStore
     {
         if (!CanSetLeadGuest(staff) || FindGuest(leadGuestId) is not { } guest)
             return null;
+        EditSession session;
         lock (_editSessions)
-        {
-            var session = _editSessions[staff.LoginEmail] = EditedBy(staff) with { LeadGuestId = leadGuestId };
-            return BasketWithLeadGuest(session);
-        }
+            session = _editSessions[staff.LoginEmail] = EditedBy(staff) with { LeadGuestId = leadGuestId };
+        return BasketInfo(Basket(session.GuestVisitorId));
     }
 
     /// <summary>
-    /// The basket's view, named for the lead guest staff chose, if any.
+    /// The name of the lead guest staff chose for a basket they edit; none for any other basket.
     /// </summary>
-    public BasketInfo BasketWithLeadGuest(EditSession session)
+    private string LeadGuestNameOf(VisitorBasket basket)
     {
-        var info = BasketInfo(Basket(session.GuestVisitorId));
-        if (session.LeadGuestId is { } id && FindGuest(id) is { } lead)
-            info.LeadGuestName = $"{lead.FirstName} {lead.LastName}".Trim();
-        return info;
+        lock (_editSessions)
+            return _editSessions.Values.FirstOrDefault(s => s.LeadGuestId != null && Basket(s.GuestVisitorId) == basket) is { LeadGuestId: { } id }
+                && FindGuest(id) is { } lead ? $"{lead.FirstName} {lead.LastName}".Trim() : null;
     }
 
     /// <summary>

@@ -400,6 +400,7 @@ public partial class ShopStore
 
     public BasketInfo BasketInfo(VisitorBasket basket)
     {
+        var leadGuest = LeadGuestNameOf(basket);
         lock (basket)
         {
             var lines = basket.Lines.Select(TicketLine).Cast<BasketLineInfo>().Concat(basket.Extras.Select(ExtraLineInfo)).ToList();
@@ -412,6 +413,7 @@ public partial class ShopStore
             return new BasketInfo
             {
                 OrderReference = lines.Count == 0 ? null : basket.OrderReference,
+                LeadGuestName = leadGuest,
                 PromoCode = basket.PromoCode,
                 TotalItems = lines.Sum(l => l.Quantity),
                 HasWaivers = NeedsWaivers(basket),

@@ -5,8 +5,8 @@ using Xunit;
 namespace Evberel.Tests.Jobs;
 
 /// <summary>
-/// Guest services for the staff user of the data file: finding any user's order and resending its
-/// confirmation, and finding a visitor's cart and opening it for editing.
+/// Guest services for the staff user of the data file: finding any user's order (or none) and
+/// resending its confirmation, and finding a visitor's cart and opening it for editing.
 /// </summary>
 [Collection(ShopCollection.Name)]
 public class GuestServicesJobTests
@@ -34,6 +34,10 @@ public class GuestServicesJobTests
 
         await Assertions.Expect(page.GetByText("Order Confirmation Email Sent").First).ToBeVisibleAsync();
         await Assertions.Expect(page.GetByText("Sam Staff").First).ToBeVisibleAsync();
+
+        // A reference no order has gets the page's own message.
+        await page.GotoAsync("/guestservices/orders/EV-NOPE1");
+        await Assertions.Expect(page.GetByText("No order has the reference EV-NOPE1.")).ToBeVisibleAsync();
         await ShopFixture.ExpectNoErrorAsync(page);
     }
 
