@@ -174,7 +174,8 @@ public partial class ShopStore
         var ids = (coreProductIds ?? Enumerable.Empty<int>()).ToHashSet();
         lock (_ordersLock)
             return _data.Products.SelectMany(p => p.Variants).SelectMany(v => v.SubVariants).Where(s => ids.Contains(s.CoreProductId))
-                .SelectMany(s => s.TierPrices.Where(t => FindEvent(t.EventId) != null).Select(t => (Sub: s, Tier: t, Event: FindEvent(t.EventId))))
+                .SelectMany(s => s.TierPrices.Select(t => (Sub: s, Tier: t, Event: FindEvent(t.EventId))))
+                .Where(x => x.Event != null)
                 .Select(x => new TieredPriceSummaryInfo
                 {
                     CoreProductId = x.Sub.CoreProductId, EventId = x.Event.Id, PriceDate = Event(x.Event).StartTime!.Value,
