@@ -23,16 +23,15 @@ public static class OrdersApi
 
         // Moves a reservation to another session; the confirmation that follows is for the same order.
         api.MapPut("/Account/Reservations/EventReservation", (EventRescheduleRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>
-        {
-            if (authority.SignedInUser(http) is not { } user)
-                return Results.Unauthorized();
-            var errors = store.MoveReservation(user, request);
-            return Results.Ok(new UpdateEventReservationResponse
+            authority.ForUser(http, user =>
             {
-                Result = errors.Count == 0 ? new UpdateEventReservationInfo { OrderId = request.OrderReference } : null,
-                Errors = errors
-            });
-        });
+                var errors = store.MoveReservation(user, request);
+                return new UpdateEventReservationResponse
+                {
+                    Result = errors.Count == 0 ? new UpdateEventReservationInfo { OrderId = request.OrderReference } : null,
+                    Errors = errors
+                };
+            }));
 
         // One page of the products the user's orders hold, by the status filter the page applies.
         api.MapPost("/Account/Overview/Products", (SearchReaderRequest request, HttpContext http, SignInAuthority authority, ShopStore store) =>

@@ -30,13 +30,12 @@ public static class ProfileApi
         api.MapGet("/Profile/ProfileOptions", (ShopStore store) => store.ProfileOptions());
         // The marketing sign-up on Review & Pay.
         api.MapPut("/Profile/ContactPreferences", ([FromBody] bool allowMarketing, HttpContext http, SignInAuthority authority, ShopStore store) =>
-        {
-            if (authority.SignedInUser(http) is not { } user)
-                return Results.Unauthorized();
-            lock (user)
-                user.Profile.ContactPreferences = allowMarketing;
-            return Results.Ok(store.Profile(user));
-        });
+            authority.ForUser(http, user =>
+            {
+                lock (user)
+                    user.Profile.ContactPreferences = allowMarketing;
+                return store.Profile(user);
+            }));
 
         // A user who has not given a billing address yet gets an empty answer, which the client reads as none;
         // a visitor who is not signed in gets the one given at payment, if any.

@@ -195,8 +195,8 @@ public partial class ShopStore
     /// <summary>
     /// What one item of a line costs: for a sub-variant its session's tier price, else the variant's price.
     /// </summary>
-    private static decimal UnitPrice(VariantData variant, int? subVariantId, IEnumerable<int> eventIds) =>
-        variant?.SubVariants.FirstOrDefault(s => s.Id == subVariantId) is { } sub
+    private static decimal UnitPrice(VariantData variant, SubVariantData sub, IEnumerable<int> eventIds) =>
+        sub != null
             ? sub.TierPrices.Where(t => eventIds.Contains(t.EventId)).Select(t => t.Price).DefaultIfEmpty(sub.BasePrice).First()
             : variant?.Price ?? 0;
 
@@ -486,7 +486,7 @@ public partial class ShopStore
         var product = FindProduct(line.ProductId);
         var variant = product?.Variants.FirstOrDefault(v => v.Id == line.VariantId);
         var sub = variant?.SubVariants.FirstOrDefault(s => s.Id == line.SubVariantId);
-        var total = UnitPrice(variant, line.SubVariantId, line.EventIds) * line.Quantity;
+        var total = UnitPrice(variant, sub, line.EventIds) * line.Quantity;
         var plan = line.PaymentPlanId is { } planId ? _data.PaymentPlans.FirstOrDefault(p => p.Id == planId) : null;
         target.LineId = line.LineId;
         target.EProductType = product?.Type ?? default;
