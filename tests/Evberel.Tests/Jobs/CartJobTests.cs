@@ -51,8 +51,7 @@ public class CartJobTests
 
         // Checkout offers the extras once; one is taken.
         await page.GetByRole(AriaRole.Button, new() { Name = "Checkout", Exact = true }).ClickAsync();
-        await modal.Locator(".addon__container", new() { HasText = extra }).Locator(".quantity-editor__button--increment").ClickAsync();
-        await modal.GetByRole(AriaRole.Button, new() { Name = "Confirm" }).ClickAsync();
+        await CheckoutSteps.TakeExtraAsync(page, extra);
         await Assertions.Expect(page).ToHaveURLAsync(new Regex("/signin$"));
 
         await page.GotoAsync("/?cart=true");

@@ -60,6 +60,16 @@ public static class CheckoutSteps
     }
 
     /// <summary>
+    /// In the extras offered at Checkout: takes one of the extra and confirms.
+    /// </summary>
+    public static async Task TakeExtraAsync(IPage page, string extra)
+    {
+        var modal = page.Locator(".evberel-modal");
+        await modal.Locator(".addon__container", new() { HasText = extra }).Locator(".quantity-editor__button--increment").ClickAsync();
+        await modal.GetByRole(AriaRole.Button, new() { Name = "Confirm" }).ClickAsync();
+    }
+
+    /// <summary>
     /// On a guest details card: chooses who the guest is from the buyer's friends and family.
     /// </summary>
     public static Task ChooseGuestAsync(ILocator card, string name) =>

@@ -78,10 +78,8 @@ public class PaymentJobTests
         var extra = _shop.ShopData.GetProperty("checkout").GetProperty("extras")[0].GetProperty("name").GetString()!;
         var pass = CheckoutSteps.DayPass(_shop).Product.GetProperty("name").GetString()!;
         var page = await CheckoutSteps.AddDayPassesAsync(_shop, 1);
-        var modal = page.Locator(".evberel-modal");
         await page.GetByRole(AriaRole.Button, new() { Name = "Checkout", Exact = true }).ClickAsync();
-        await modal.Locator(".addon__container", new() { HasText = extra }).Locator(".quantity-editor__button--increment").ClickAsync();
-        await modal.GetByRole(AriaRole.Button, new() { Name = "Confirm" }).ClickAsync();
+        await CheckoutSteps.TakeExtraAsync(page, extra);
         await Assertions.Expect(page).ToHaveURLAsync(new Regex("/signin$"));
         await page.GotoAsync("/?cart=true");
         var cart = page.Locator(".cart-summary");
@@ -139,11 +137,7 @@ public class PaymentJobTests
         if (extra == null)
             await page.GetByRole(AriaRole.Button, new() { Name = "No Thanks" }).ClickAsync();
         else
-        {
-            var modal = page.Locator(".evberel-modal");
-            await modal.Locator(".addon__container", new() { HasText = extra }).Locator(".quantity-editor__button--increment").ClickAsync();
-            await modal.GetByRole(AriaRole.Button, new() { Name = "Confirm" }).ClickAsync();
-        }
+            await CheckoutSteps.TakeExtraAsync(page, extra);
         await page.GetByRole(AriaRole.Button, new() { Name = "Next" }).ClickAsync();
         await Assertions.Expect(page).ToHaveURLAsync(new Regex("/checkout/payment$"));
         return page;
