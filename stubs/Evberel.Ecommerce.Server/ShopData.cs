@@ -102,6 +102,11 @@ public class SubVariantData
     public int CoreProductId { get; set; }
     public string Name { get; set; }
     public decimal BasePrice { get; set; }
+
+    /// <summary>
+    /// The number of places left at or below which the product page says how many are left.
+    /// </summary>
+    public int HighlightLevel { get; set; }
     public List<TierPriceData> TierPrices { get; set; } = new();
 }
 

@@ -1,5 +1,6 @@
 // Stand-in for the shop's guest-services back office: every user's orders with their activity log, resent emails (kept), and staff editing a visitor's basket.
 using Evberel.ApplicationModule.Shared.Security.GuestServices;
+using Evberel.Core.Constants;
 using Evberel.Ecommerce.ViewModel.Shared.Models;
 using Evberel.Ecommerce.ViewModel.Shared.Models.GuestServices;
 using Evberel.Ecommerce.ViewModel.Shared.Models.Order;
@@ -254,16 +255,32 @@ public partial class ShopStore
     public bool CanSetLeadGuest(UserData staff) => HasPermission(staff, Baskets.Finalize) && EditedBy(staff) != null;
 
     /// <summary>
-    /// Makes a guest of the store the lead guest of the basket the staff member edits; the basket as it now stands.
+    /// Makes a guest of the store the lead guest of the basket the staff member edits; changing one
+    /// already set gives the basket's stored-value payments back to whoever paid them, as the page
+    /// warns. The basket as it now stands.
     /// </summary>
     public BasketInfo SetLeadGuest(UserData staff, int leadGuestId)
     {
         if (!CanSetLeadGuest(staff) || FindGuest(leadGuestId) is not { } guest)
             return null;
-        EditSession session;
+        EditSession held;
         lock (_editSessions)
-            session = _editSessions[staff.LoginEmail] = EditedBy(staff) with { LeadGuestId = leadGuestId };
-        return BasketInfo(Basket(session.GuestVisitorId));
+        {
+            held = EditedBy(staff);
+            _editSessions[staff.LoginEmail] = held with { LeadGuestId = leadGuestId };
+        }
+        var basket = Basket(held.GuestVisitorId);
+        if (held.LeadGuestId != null)
+        {
+            List<string> storedValue;
+            lock (basket)
+                storedValue = basket.Payments.Where(p => p.PaymentType == PaymentType.StoredValue).Select(p => p.Id).ToList();
+            UserData payer;
+            lock (_ordersLock)
+                payer = _data.Users.FirstOrDefault(u => u.StoredValueHistory.Any(e => e.OrderReference == basket.OrderReference));
+            storedValue.ForEach(id => ReverseStoredValuePayment(basket, payer, id));
+        }
+        return BasketInfo(basket);
     }
 
     /// <summary>

@@ -35,7 +35,8 @@ public partial class ShopStore
     {
         lock (_ordersLock)
         {
-            var orders = user.Orders.OrderByDescending(o => o.PlacedDayOffset).ToList();
+            // Orders are only ever added at the end, so within a day the later one is listed first.
+            var orders = user.Orders.AsEnumerable().Reverse().OrderByDescending(o => o.PlacedDayOffset).ToList();
             return PageOf(orders, request, order => new OrderListInfo
             {
                 OrderReference = order.Reference,

@@ -179,7 +179,8 @@ public partial class ShopStore
                 .Select(x => new TieredPriceSummaryInfo
                 {
                     CoreProductId = x.Sub.CoreProductId, EventId = x.Event.Id, PriceDate = Event(x.Event).StartTime!.Value,
-                    Price = x.Tier.Price, BasePrice = x.Sub.BasePrice, Remaining = Math.Max(0, x.Event.Capacity - x.Event.Sold)
+                    Price = x.Tier.Price, BasePrice = x.Sub.BasePrice, Remaining = Math.Max(0, x.Event.Capacity - x.Event.Sold),
+                    HighlightLevel = x.Sub.HighlightLevel
                 })
                 .Where(p => p.PriceDate.Date >= (from ?? _today).Date && (to == null || p.PriceDate.Date <= to.Value.Date))
                 .OrderBy(p => p.PriceDate)
