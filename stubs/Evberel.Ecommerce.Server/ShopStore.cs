@@ -285,7 +285,7 @@ public partial class ShopStore
                 .Where(id => id != null).Select(id => id!.Value).Distinct().ToList();
             // A variant with sub-variants is bought as one of them, for a session it has a tier price on.
             var sub = variant.SubVariants.FirstOrDefault(s => s.Id == request.SubVariantId);
-            if ((variant.RequiresReservation || variant.SubVariants.Count > 0) && eventIds.Count == 0 || (variant.SubVariants.Count > 0 && sub == null))
+            if (variant.RequiresReservation && eventIds.Count == 0 || variant.SubVariants.Count > 0 && (sub == null || eventIds.Count == 0))
             {
                 errors.Add($"{product.Name}: choose a session.");
                 continue;
