@@ -411,6 +411,8 @@ namespace Evberel.Ecommerce.Client.Pages.Account.Components
             // Clicking the same reservation's button again closes its panel. Clicking another one
             // moves the single open panel there.
             _expandedReservationId = _expandedReservationId == reservationId ? null : reservationId;
+            _selectedEvent = null;
+            _attributeSelections = null;
         }
 
 
