@@ -415,8 +415,8 @@ public class MandatoryDetailsRequired : ComponentBase
         var bootstrap = _bootstrapState.Bootstrap.GetItem();
         // Without registration settings, SetMandatoryFields is skipped and the *Mandatory flags on
         // _contactInfo keep their defaults.
-        _userFormSettings = bootstrap?.UserRegistrationSettings;
-        if (_userFormSettings != null)
+        _userFormSettings = bootstrap?.UserRegistrationSettings ?? new UserRegistrationSettings();
+        if (bootstrap?.UserRegistrationSettings != null)
             SetMandatoryFields(_userFormSettings);
 
         var guest = await _userService.UserProfile.LazyGet();
