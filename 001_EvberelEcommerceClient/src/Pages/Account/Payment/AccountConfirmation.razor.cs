@@ -338,7 +338,7 @@ namespace Evberel.Ecommerce.Client.Pages.Account.Payment
             // The cascaded task may be absent, so the result is null-propagated. An anonymous user
             // keeps the empty SimpleGuestProfile, and the receipt line then shows an empty
             // address.
-            var user = (await ExistingCascadedAuthenticationState)?.User;
+            var user = ExistingCascadedAuthenticationState == null ? null : (await ExistingCascadedAuthenticationState)?.User;
             if (user?.Identity?.IsAuthenticated == true)
             {
                 _guestProfile = await _userService.UserProfile.LazyGet();
