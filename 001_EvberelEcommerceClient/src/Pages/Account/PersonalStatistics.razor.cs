@@ -37,6 +37,7 @@ public partial class PersonalStatistics
     const string _chartId = "personalStatisticsChart";
     StatisticsInfo? _statisticsForPeriod;
     ActivityMonitor _activityMonitor = new();
+    bool _chartsPending;
     
     /// <summary>
     /// True only when some resort has at least one entry. This switches between the canvas and the
@@ -57,6 +58,16 @@ public partial class PersonalStatistics
         await _activityMonitor.RunTask(InitialisePage());
         await RenderCharts();
         await base.OnInitializedAsync();
+    }
+
+    protected override async Task OnAfterRenderAsync(bool firstRender)
+    {
+        if (_chartsPending)
+        {
+            _chartsPending = false;
+            await RenderCharts();
+        }
+        await base.OnAfterRenderAsync(firstRender);
     }
 
     private async Task InitialisePage()
@@ -133,7 +144,7 @@ public partial class PersonalStatistics
         {
             Locations = _statisticsForPeriod?.Locations?.Where(l => !_locationsToExclude.Contains(l.Id)).ToList() ?? new()
         };
-        await RenderCharts();
+        _chartsPending = true;
     }
     
     private async Task RenderCharts()
