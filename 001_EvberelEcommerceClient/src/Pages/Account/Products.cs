@@ -247,11 +247,13 @@ public class Products : ComponentBase, IDisposable
     {
         var uri = new Uri(_navigationManager.Uri);
         var queryParameters = QueryHelpers.ParseQuery(uri.Query);
-        if (queryParameters.ContainsKey("page"))
+        // The first search can run before GuestProducts is loaded; it then starts from a new state.
+        _productsState ??= new GuestProductsState();
+        if (queryParameters.TryGetValue("page", out var page) && int.TryParse(page, out var pageNumber))
         {
             // The query string counts pages from 1 and the state counts from 0, so page=3 becomes
             // CurrentPage 2. Values of 1 or below all map to page 0.
-            _productsState.CurrentPage = Math.Max(0, int.Parse((string)queryParameters["page"]) - 1);
+            _productsState.CurrentPage = Math.Max(0, pageNumber - 1);
         }
 
         if (queryParameters.TryGetValue("filter", out var filterValue) &&
