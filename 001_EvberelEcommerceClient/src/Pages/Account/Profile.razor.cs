@@ -743,7 +743,7 @@ namespace Evberel.Ecommerce.Client.Pages.Account
                 {
                     if (_guestProfileOptions != null)
                     {
-                        AddOptions(optionsBuilder, "Ability", _guestProfileOptions.ProfileOptions["Abilities"],
+                        AddOptions(optionsBuilder, "Ability", GetProfileOptionsByKey("Abilities"),
                             abilityOption => abilityOption.Id, abilityOption => abilityOption.Description);
                     }
                 },
