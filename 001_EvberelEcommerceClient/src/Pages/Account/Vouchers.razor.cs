@@ -52,6 +52,8 @@ public class Vouchers : ComponentBase, IDisposable
 
 	protected override async Task OnInitializedAsync()
 	{
+		// Apply the query string the page was opened with before the first render.
+		HandleLocationChanged(this, new LocationChangedEventArgs(_navigationManager.Uri, false));
 		// The monitor drives ActivityStatusView, which shows the loader until this task completes.
 		await _activityMonitor.RunTask(InitialisePage());
 		// Registered only after loading finishes, so the value persisted is the loaded one and not
@@ -105,8 +107,8 @@ public class Vouchers : ComponentBase, IDisposable
 
 		// Converts a one-based page number into an offset. For example, page 3 gives (3 - 1) * 10
 		// = 20 items skipped.
-		if (queryParams.TryGetValue("page", out var strPage))
-			_skip = (int.Parse(strPage!) - 1) * _pageSize;
+		if (queryParams.TryGetValue("page", out var strPage) && int.TryParse(strPage, out var page))
+			_skip = (page - 1) * _pageSize;
 		
 		// An unknown voucherType value is ignored and the current view is kept.
 		if (queryParams.TryGetValue("voucherType", out var strVoucher) && Enum.TryParse(strVoucher, out VouchersView vouchersView))
