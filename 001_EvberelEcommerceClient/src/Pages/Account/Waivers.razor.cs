@@ -111,7 +111,10 @@ public partial class Waivers : IDisposable
             // The query page is 1-based and the field is 0-based: page=3 gives 2, then Skip 20.
             // Zero or negative clamps to the first page. Without a page value, the previous page
             // is kept.
-            _currentSignedWaiversPage = Math.Max(0, int.Parse(currentPageValue) - 1);
+            if (int.TryParse(currentPageValue.ToString(), out var currentPage))
+            {
+                _currentSignedWaiversPage = Math.Max(0, currentPage - 1);
+            }
         }
 
         // Take and the Skip multiplier must match the Pagination PageSize of 10 in the markup, or
