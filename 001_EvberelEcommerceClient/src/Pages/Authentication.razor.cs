@@ -162,6 +162,8 @@ public partial class Authentication : ComponentBase
         // LoginTask is never reset in this class. Once the first login has finished, later calls
         // in the same app instance return straight away.
         LoginTask = new TaskCompletionSource();
+        try
+        {
         
         //if we are here we need to switch to browser mode since we have logged in
         _bootstrapState.CameFromLogin = true;
@@ -179,9 +181,13 @@ public partial class Authentication : ComponentBase
 
         await _googleAnalyticService.CreateEvent(new GAEventLogin("AzureB2C"));
 
-        // If any earlier await throws, SetResult is never reached, and callers waiting on
-        // LoginTask stay blocked.
-        LoginTask.SetResult();
+        }
+        finally
+        {
+            // SetResult runs even if an earlier await throws, so callers waiting on LoginTask are
+            // released.
+            LoginTask.SetResult();
+        }
     }
 
     /// <summary>
