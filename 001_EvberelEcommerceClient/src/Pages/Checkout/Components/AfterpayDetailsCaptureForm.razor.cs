@@ -18,6 +18,11 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout.Components
 
         private BootstrapEditForm _afterpayGuestForm;
 
+        private AfterpayGuestProfile _lockSource;
+        private bool _firstNameLocked;
+        private bool _lastNameLocked;
+        private bool _emailLocked;
+
         [Parameter] public AfterpayGuestProfile Guest { get; set; }
         [Parameter] public IList<Country> Countries { get; set; }
 
@@ -36,11 +41,11 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout.Components
 
         private void BuildFields(RenderTreeBuilder builder)
         {
-            // The lock state is worked out from the current value on each render. Once one of
-            // these three fields holds text, the next render disables it.
-            AddTextField(builder, 0, "First Name", Guest.FirstName, () => Guest.FirstName, value => Guest.FirstName = value, !string.IsNullOrEmpty(Guest.FirstName));
-            AddTextField(builder, 20, "Last Name", Guest.LastName, () => Guest.LastName, value => Guest.LastName = value, !string.IsNullOrEmpty(Guest.LastName));
-            AddTextField(builder, 40, "Contact Email", Guest.ContactEmail, () => Guest.ContactEmail, value => Guest.ContactEmail = value, !string.IsNullOrEmpty(Guest.ContactEmail));
+            // The lock state is worked out from the values the Guest arrived with. A field that
+            // was empty then stays editable while the shopper fills it in.
+            AddTextField(builder, 0, "First Name", Guest.FirstName, () => Guest.FirstName, value => Guest.FirstName = value, _firstNameLocked);
+            AddTextField(builder, 20, "Last Name", Guest.LastName, () => Guest.LastName, value => Guest.LastName = value, _lastNameLocked);
+            AddTextField(builder, 40, "Contact Email", Guest.ContactEmail, () => Guest.ContactEmail, value => Guest.ContactEmail = value, _emailLocked);
             // Address fields pass no disabled flag, so they stay editable.
             AddTextField(builder, 60, "Street", Guest.AddressStreet, () => Guest.AddressStreet, value => Guest.AddressStreet = value);
             AddTextField(builder, 80, "City", Guest.AddressCity, () => Guest.AddressCity, value => Guest.AddressCity = value);
@@ -98,8 +103,8 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout.Components
 
         private void BuildCountryOptions(RenderTreeBuilder builder)
         {
-            builder.OpenComponent<SelectInputOption<int>>(0);
-            builder.AddAttribute(1, "Value", 0);
+            builder.OpenComponent<SelectInputOption<int?>>(0);
+            builder.AddAttribute(1, "Value", (int?)null);
             builder.AddAttribute(2, "ChildContent", (RenderFragment)(content => content.AddContent(0, (string)_localizer["None"])));
             builder.CloseComponent();
 
@@ -125,6 +130,13 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout.Components
         /// </summary>
         protected override async Task OnParametersSetAsync()
         {
+            if (!ReferenceEquals(_lockSource, Guest))
+            {
+                _lockSource = Guest;
+                _firstNameLocked = !string.IsNullOrEmpty(Guest?.FirstName);
+                _lastNameLocked = !string.IsNullOrEmpty(Guest?.LastName);
+                _emailLocked = !string.IsNullOrEmpty(Guest?.ContactEmail);
+            }
             Validate();
             await base.OnParametersSetAsync();
         }
