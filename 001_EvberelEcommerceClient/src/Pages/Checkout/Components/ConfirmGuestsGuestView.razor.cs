@@ -189,7 +189,7 @@ public class ConfirmGuestsGuestView : ComponentBase
                 builder.OpenComponent<Text>(15);
                 builder.AddAttribute(16, "Class", "fw-bold");
                 builder.AddAttribute(17, "ChildContent", (RenderFragment)(content =>
-                    content.AddContent(0, _localizer["Select a {0}", _settingsInfo.AssociatedGuestName].Value)));
+                    content.AddContent(0, _localizer["Select a {0}", _settingsInfo?.AssociatedGuestName].Value)));
                 builder.CloseComponent();
                 builder.CloseElement();
 
@@ -201,7 +201,7 @@ public class ConfirmGuestsGuestView : ComponentBase
                     // The authenticated user comes first, then everyone else ordered by first
                     // name.
                     builder.AddAttribute(19, "Items", FriendsAndFamily.OrderByDescending(f => f.IsAuthenticatedUser).ThenBy(f => f.FirstName).ToList());
-                    builder.AddAttribute(20, "PlaceholderText", _localizer["Your {0}", _settingsInfo.AssociatedGuestName].Value);
+                    builder.AddAttribute(20, "PlaceholderText", _localizer["Your {0}", _settingsInfo?.AssociatedGuestName].Value);
                     builder.AddAttribute(21, "ItemSelected", EventCallback.Factory.Create<SimpleGuestProfile>(this, FriendsAndFamilySelected));
                     builder.AddAttribute(22, "IsSelected", (Func<SimpleGuestProfile, bool>)IsSelected);
                     builder.AddAttribute(23, "ItemTemplate", (RenderFragment<SimpleGuestProfile>)BuildDropdownItem);
@@ -262,7 +262,7 @@ public class ConfirmGuestsGuestView : ComponentBase
                 builder.OpenElement(52, "span");
                 builder.OpenComponent<Text>(53);
                 builder.AddAttribute(54, "Class", "fw-bold");
-                builder.AddAttribute(55, "ChildContent", (RenderFragment)(content => content.AddContent(0, _settingsInfo.NewGuestLabel)));
+                builder.AddAttribute(55, "ChildContent", (RenderFragment)(content => content.AddContent(0, _settingsInfo?.NewGuestLabel)));
                 builder.CloseComponent();
                 builder.CloseElement();
 
@@ -272,7 +272,7 @@ public class ConfirmGuestsGuestView : ComponentBase
                 // Toggles the form open. This branch renders only while the form is closed, so in
                 // practice it only opens it.
                 builder.AddAttribute(59, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => _newGuestOpen = !_newGuestOpen));
-                builder.AddAttribute(60, "ChildContent", (RenderFragment)(content => content.AddContent(0, _settingsInfo.NewGuestButtonText)));
+                builder.AddAttribute(60, "ChildContent", (RenderFragment)(content => content.AddContent(0, _settingsInfo?.NewGuestButtonText)));
                 builder.CloseComponent();
                 builder.CloseElement();
             }
@@ -548,7 +548,7 @@ public class ConfirmGuestsGuestView : ComponentBase
         // Moves the authenticated user's profile to index 0 and keeps the order of the others. If
         // that profile is not in the list, FriendsAndFamily is left unchanged. Example: [Ann, Me,
         // Bob] becomes [Me, Ann, Bob].
-        if (AuthenticatedGuestProfile is not null)
+        if (AuthenticatedGuestProfile is not null && FriendsAndFamily is not null)
         {
             var authenticatedGuestProfile = FriendsAndFamily.FirstOrDefault(p => p.CoreGuestId == AuthenticatedGuestProfile?.CoreGuestId);
 
