@@ -200,6 +200,8 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout.Components
             });
 
             await OnRequestClose.InvokeAsync();
+
+            _displayNewGuestForm = true;
         }
 
         /// <summary>
