@@ -31,10 +31,10 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout.Components
         /// </summary>
         public bool DisclosureRequired => DisplayDisclosureStatement && !_model.DisclosureStatement!.Value;
         /// <summary>
-        /// Agree is never set before the shopper clicks, so with terms enabled this throws until
-        /// TermsChanged has stored a value.
+        /// Agree is never set before the shopper clicks, so with terms enabled this reads as true
+        /// until TermsChanged has stored a value of true.
         /// </summary>
-        public bool TermsRequired => EnableTermsAndConditions && !_model.Agree!.Value;
+        public bool TermsRequired => EnableTermsAndConditions && _model.Agree != true;
 
         private EditContext _editContext;
         private readonly TermsModel _model = new();
@@ -149,11 +149,12 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout.Components
         public bool Validate() => _editContext?.Validate() ?? false;
 
         /// <summary>
-        /// Only the model is updated; TermsAgreementChanged is not raised here.
+        /// The model is updated and TermsAgreementChanged is raised with the new answer.
         /// </summary>
         private async Task TermsChanged(bool? agree)
         {
             _model.Agree = agree;
+            await TermsAgreementChanged.InvokeAsync(agree.GetValueOrDefault());
         }
 
         private async Task MarketingChanged(bool? agree)
@@ -164,11 +165,12 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout.Components
         }
 
         /// <summary>
-        /// Only the model is updated; DisclosureStatementChanged is not raised here.
+        /// The model is updated and DisclosureStatementChanged is raised with the new answer.
         /// </summary>
         private async Task DisclosureChanged(bool? agree)
         {
             _model.DisclosureStatement = agree;
+            await DisclosureStatementChanged.InvokeAsync(agree.GetValueOrDefault());
         }
 
         private string GetTermsText()
