@@ -137,11 +137,11 @@ public class UpsellExtrasModal : ComponentBase
 
 		extra.Type= type;
 
-		// A zero quantity or amount for an extra already in the basket leaves no pending entry for
+		// A change to an extra already in the basket is always kept, including a zero that removes
 		// it.
-		if ((extra.Quantity == 0 || extra.Amount == 0) && CurrentExtras.Lines.Exists(e => e.ExtraId == extra.ExtraId))
+		if (CurrentExtras.Lines.Exists(e => e.ExtraId == extra.ExtraId))
 		{
-			_extrasToAdd.Remove(extra);
+			_extrasToAdd.Add(extra);
 			return;
 		}
 
