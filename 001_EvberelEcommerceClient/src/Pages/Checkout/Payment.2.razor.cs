@@ -516,6 +516,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
                     {
                         _bannerService.Open(_localizer["Please complete the highlighted fields."],
                             Evberel.Components.Client.BannerVariant.Warning);
+                        return;
                     }
                 }
 
