@@ -241,6 +241,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
                 catch (BadRequestException ex)
                 {
                     _bannerService.Open(new BannerRequest() { BannerVariant = BannerVariant.Secondary, Message = ex.ErrorResponse.Errors.FirstOrDefault()?.Message ?? "" });
+                    return;
                 }
             }
 
