@@ -487,7 +487,9 @@ public class CreditCardDetailsModal : ComponentBase, IAsyncDisposable
         {
             //China UnionPay
             _paymentInfo.CardType = "UP";
+            return;
         }
+        _paymentInfo.CardType = "";
     }
     private static string RemoveWhitespace(string input)
     {
