@@ -183,6 +183,9 @@ namespace Evberel.Ecommerce.Client.Pages.GuestServices.Components {
         /// </summary>
         async void GSModeChanged() {
             _guestServicesMode = await _monitor.RunTask(_gsService.GetGuestServiceModeState());
+            if (_guestServicesMode != null && _guestServicesMode.Enabled) {
+                _canSetLeadGuest = await _monitor.RunTask(_gsService.CanSetLeadGuest());
+            }
             StateHasChanged();
         }
 
