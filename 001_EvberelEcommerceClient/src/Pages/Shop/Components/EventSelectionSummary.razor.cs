@@ -38,7 +38,7 @@ namespace Evberel.Ecommerce.Client.Pages.Shop.Components
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // A null dictionary renders nothing at all, header included. An empty one still
-            // renders the header and edit button.
+            // renders the header and, when ShowEditButton is set, the edit button.
             if (EventSelections == null)
                 return;
 
@@ -55,11 +55,14 @@ namespace Evberel.Ecommerce.Client.Pages.Shop.Components
                 content.AddContent(9, (string)_localizer["Reservations"])));
             builder.CloseComponent();
             builder.AddMarkupContent(10, "\r\n");
-            // The edit button always renders; ShowEditButton is not read.
-            builder.OpenComponent<IconButton>(11);
-            builder.AddAttribute(12, "Markup", EditIconMarkup);
-            builder.AddAttribute(13, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnEditButtonClicked.InvokeAsync()));
-            builder.CloseComponent();
+            // The edit button renders only when ShowEditButton is set.
+            if (ShowEditButton)
+            {
+                builder.OpenComponent<IconButton>(11);
+                builder.AddAttribute(12, "Markup", EditIconMarkup);
+                builder.AddAttribute(13, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnEditButtonClicked.InvokeAsync()));
+                builder.CloseComponent();
+            }
             builder.CloseElement();
 
             foreach (var (_, selection) in EventSelections)
