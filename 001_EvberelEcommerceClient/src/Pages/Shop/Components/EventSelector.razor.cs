@@ -780,11 +780,12 @@ namespace Evberel.Ecommerce.Client.Pages.Shop.Components
         }
 
         /// <summary>
-        /// The asynchronous disposal path releases only the JS module. Dispose also detaches the
-        /// cart handler.
+        /// The asynchronous disposal path detaches the cart handler and releases the JS module.
+        /// Dispose also detaches the cart handler.
         /// </summary>
         public async ValueTask DisposeAsync()
         {
+            _basketService.AddedToCart -= OnAddedToCart;
             if (_script != null)
             {
                 await _script.DisposeAsync();
