@@ -151,7 +151,7 @@ public class ProductSelectionControl : ComponentBase
             builder.AddAttribute(16, "Class", successClass);
             builder.AddAttribute(17, "DisableMargin", true);
             builder.AddAttribute(18, "ChildContent", (RenderFragment)(content =>
-                content.AddContent(0, _cultureProvider.FormatCurrency(Quantity > 1 ? LineTotal : ProductVariant!.Price))));
+                content.AddContent(0, _cultureProvider.FormatCurrency(Quantity > 1 || _isDiscountApplied ? LineTotal : ProductVariant!.Price))));
             builder.CloseComponent();
 
             if (Quantity > 1)
@@ -212,9 +212,9 @@ public class ProductSelectionControl : ComponentBase
         }
 
         builder.OpenComponent<PaymentPlanSelector>(6);
-        // This passes the literal text "SelectedPaymentPlan", not the SelectedPaymentPlan
-        // parameter.
-        builder.AddAttribute(7, "SelectedPaymentPlan", "SelectedPaymentPlan");
+        // The selector takes the chosen plan wrapped in a PaymentPlanSelection; none chosen passes null.
+        builder.AddAttribute(7, "PaymentPlanSelection", SelectedPaymentPlan == null ? null
+            : new ProductSelection.PaymentPlanSelection { PaymentPlan = SelectedPaymentPlan });
         builder.AddAttribute(8, "Quantity", Quantity);
         builder.AddAttribute(9, "OnPaymentPlanSelectionChange", EventCallback.Factory.Create<bool>(this, HandlePaymentPlanSelectionChanged));
         builder.AddAttribute(10, "AvailableOnPaymentPlan", ProductVariant.AvailableOnPaymentPlan);
