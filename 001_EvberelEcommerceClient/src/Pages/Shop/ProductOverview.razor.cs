@@ -83,6 +83,7 @@ namespace Evberel.Ecommerce.Client.Pages.Shop
 
         private EProductResponse _product;
         private string _heading = "";
+        private string _configuredHeading = "";
         private string _helpMarkdown = "";
         private string _productOverviewText { get; set; } = "";
         private ActivityMonitor _productOverviewMonitor = new();
@@ -411,6 +412,7 @@ namespace Evberel.Ecommerce.Client.Pages.Shop
             if (bootstrapInfo?.ProductOverviewSettings != null)
             {
                 _heading = bootstrapInfo.ProductOverviewSettings.Heading;
+                _configuredHeading = _heading;
                 _helpMarkdown = bootstrapInfo.ProductOverviewSettings.HelpMarkdown;
             }
 
@@ -471,10 +473,7 @@ namespace Evberel.Ecommerce.Client.Pages.Shop
             {
                 // API request to fetch product details if not found in persistence
                 var productRequest = await _eProductApi.GetEProductById(Id);
-                if (productRequest.Success)
-                {
-                    _product = productRequest.Result;
-                }
+                _product = productRequest.Success ? productRequest.Result : null;
             }
 
             // Update previous product ID to avoid redundant calls
@@ -498,6 +497,10 @@ namespace Evberel.Ecommerce.Client.Pages.Shop
                 if (_product.Type == EProductType.Event)
                 {
                     _heading = _localizer["Add Tickets"].Value;
+                }
+                else
+                {
+                    _heading = _configuredHeading;
                 }
             }
         }
