@@ -425,9 +425,7 @@ public class GuestManager : ComponentBase
                         .Count();
 
                 //Based off products in cart for that date
-                remainingCapacity = DefaultProductSelection.EventSelections.FirstOrDefault().Value.Event.RemainingCapacity > existingProductCountMatchingEvent 
-                    ? DefaultProductSelection.EventSelections.FirstOrDefault().Value.Event.RemainingCapacity - (existingProductCountMatchingEvent + existingGuestSelectionCount)
-                    : DefaultProductSelection.EventSelections.FirstOrDefault().Value.Event.RemainingCapacity - existingGuestSelectionCount;
+                remainingCapacity = DefaultProductSelection.EventSelections.FirstOrDefault().Value.Event.RemainingCapacity - (existingProductCountMatchingEvent + existingGuestSelectionCount);
 
                 // Zero or below blocks adding. The message names the product and variant, and adds
                 // the basket count when there is one.
