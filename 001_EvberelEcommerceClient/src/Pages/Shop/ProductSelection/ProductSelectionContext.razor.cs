@@ -146,7 +146,7 @@ public class ProductSelectionContext : ComponentBase
             {
                 // Must match using the core product id, which will be the first tier on the tiered package. If the variant is tiered
                 // the product is probably like a hotel product or the variant is tiered from Pmp
-                if (ProductSelection.TieredPriceSelections.TryGetValue(variant.CoreProductId, out var itemTierSelection))
+                if (ProductSelection.TieredPriceSelections.TryGetValue(variant.CoreProductId == 0 ? variant.Id : variant.CoreProductId, out var itemTierSelection))
                 {
                     finalUnitPriceForSingleUnit = itemTierSelection!.Price.Price;
                     // A tier price of 25 with qty 3 gives a unit price of 25 and a total of 75.
@@ -235,7 +235,7 @@ public class ProductSelectionContext : ComponentBase
             decimal? totalPrice = null;
             if (ProductSelection.Variant.IsTieredPriceProduct)
             {
-                if (ProductSelection.TieredPriceSelections.TryGetValue(ProductSelection.Variant.CoreProductId, out var itemTierSelection))
+                if (ProductSelection.TieredPriceSelections.TryGetValue(ProductSelection.Variant.CoreProductId == 0 ? ProductSelection.Variant.Id : ProductSelection.Variant.CoreProductId, out var itemTierSelection))
                 {
                     finalUnitPriceForSingleUnit = itemTierSelection!.Price.Price;
                     totalPrice = itemTierSelection!.Price.Price * quantity;
