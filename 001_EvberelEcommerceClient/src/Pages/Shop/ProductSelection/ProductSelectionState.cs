@@ -212,10 +212,10 @@ public record ProductSelectionState
         if (EventSelections.ContainsKey(Variant.CoreProductId))
             eventId = EventSelections[Variant.CoreProductId].Event.Id;
 
-        // Sub-variants are keyed by the variant's own Id when it has no core product, matching the
-        // key checked during validation. For example, CoreProductId 0 and Id 42 give key 42, while
-        // CoreProductId 7 gives key 7.
-        var tieredPriceKey = Variant.CoreProductId == 0 ? Variant.Id: Variant.CoreProductId;
+        // Tiered sub-variants, and variants with no core product, are keyed by the variant's own Id,
+        // matching the key checked during validation. For example, CoreProductId 0 and Id 42 give
+        // key 42, while CoreProductId 7 gives key 7 unless the variant is a tiered sub-variant.
+        var tieredPriceKey = IsTieredSubVariant || Variant.CoreProductId == 0 ? Variant.Id : Variant.CoreProductId;
         // This runs after the event lookup, so a tiered price selection under the same key
         // overrides the event id taken from EventSelections.
         if (this.TieredPriceSelections.ContainsKey(tieredPriceKey))
