@@ -66,8 +66,8 @@ public class SingleVariantWithGuestsFlow : ComponentBase
                 {
                     stepContent.OpenComponent<FlowStepHeading>(9);
                     stepContent.AddAttribute(10, "StepNumber", 1);
-                    stepContent.AddAttribute(11, "Title", (string)_localizer[_settings.SelectProductTypeStepTitle]);
-                    stepContent.AddAttribute(12, "Subtext", (string)_localizer[_settings.SelectProductTypeStepSubtext]);
+                    stepContent.AddAttribute(11, "Title", (string)_localizer[_settings?.SelectProductTypeStepTitle ?? string.Empty]);
+                    stepContent.AddAttribute(12, "Subtext", (string)_localizer[_settings?.SelectProductTypeStepSubtext ?? string.Empty]);
                     stepContent.CloseComponent();
                     stepContent.OpenComponent<ProductVariantSelector>(14);
                     stepContent.CloseComponent();
@@ -83,8 +83,8 @@ public class SingleVariantWithGuestsFlow : ComponentBase
                     {
                         stepContent.OpenComponent<FlowStepHeading>(17);
                         stepContent.AddAttribute(18, "StepNumber", 2);
-                        stepContent.AddAttribute(19, "Title", (string)_localizer[_settings.SelectOptionsAndAddonsStepTitle]);
-                        stepContent.AddAttribute(20, "Subtext", (string)_localizer[_settings.SelectOptionsAndAddonsStepSubtext]);
+                        stepContent.AddAttribute(19, "Title", (string)_localizer[_settings?.SelectOptionsAndAddonsStepTitle ?? string.Empty]);
+                        stepContent.AddAttribute(20, "Subtext", (string)_localizer[_settings?.SelectOptionsAndAddonsStepSubtext ?? string.Empty]);
                         stepContent.CloseComponent();
                         stepContent.OpenComponent<ProductSelector>(22);
                         stepContent.AddAttribute(23, "ShowPerPerson", true);
@@ -106,8 +106,8 @@ public class SingleVariantWithGuestsFlow : ComponentBase
                 {
                     stepContent.OpenComponent<FlowStepHeading>(28);
                     stepContent.AddAttribute(29, "StepNumber", 3);
-                    stepContent.AddAttribute(30, "Title", (string)_localizer[_settings.SelectGuestsStepTitle]);
-                    stepContent.AddAttribute(31, "Subtext", (string)_localizer[_settings.SelectGuestsStepSubtext]);
+                    stepContent.AddAttribute(30, "Title", (string)_localizer[_settings?.SelectGuestsStepTitle ?? string.Empty]);
+                    stepContent.AddAttribute(31, "Subtext", (string)_localizer[_settings?.SelectGuestsStepSubtext ?? string.Empty]);
                     stepContent.AddAttribute(32, "HelpText", _helpText);
                     stepContent.CloseComponent();
                     stepContent.OpenComponent<GuestManager>(34);
@@ -123,8 +123,8 @@ public class SingleVariantWithGuestsFlow : ComponentBase
                 {
                     stepContent.OpenComponent<FlowStepHeading>(41);
                     stepContent.AddAttribute(42, "StepNumber", 4);
-                    stepContent.AddAttribute(43, "Title", (string)_localizer[_settings.AddToCartStepTitle]);
-                    stepContent.AddAttribute(44, "Subtext", (string)_localizer[_settings.AddToCartStepSubtext]);
+                    stepContent.AddAttribute(43, "Title", (string)_localizer[_settings?.AddToCartStepTitle ?? string.Empty]);
+                    stepContent.AddAttribute(44, "Subtext", (string)_localizer[_settings?.AddToCartStepSubtext ?? string.Empty]);
                     stepContent.CloseComponent();
 
                     // The button is disabled when there are no guests, when any guest selection
