@@ -179,11 +179,11 @@ namespace Evberel.Ecommerce.Client.Services
 
             var response = await _gsEditBasketApi.InitiateEditGuestBasket(basketId);
 
-            // A failed response with no errors falls through and carries on as if the edit had
-            // started.
-            if (!response.Success && response.Errors.Any())
+            // A failed response stops here; its first error, if any, is shown in a banner.
+            if (!response.Success)
             {
-                _bannerService.Open(new Evberel.Components.Client.BannerRequest(response.Errors.FirstOrDefault()));
+                if (response.Errors.Any())
+                    _bannerService.Open(new Evberel.Components.Client.BannerRequest(response.Errors.FirstOrDefault()));
                 return;
             }
 
