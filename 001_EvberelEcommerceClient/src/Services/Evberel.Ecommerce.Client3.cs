@@ -59,7 +59,7 @@ namespace Evberel.Ecommerce.Client.Services
             Green = green,
             Blue = blue,
             Hex = $"#{red:X2}{green:X2}{blue:X2}",
-            Constrast = CalculateContrast(color)
+            Constrast = CalculateContrast(Color.FromArgb(red, green, blue))
           });
         }
 
