@@ -194,7 +194,7 @@ public static class GAHelper
       { "affiliation", settings.StoreName },
       { "coupon", "" },
       { "item_variant",  line.VariantName },
-      { "price", line.LineTotalWithoutAdminFee },
+      { "price", line.Quantity > 0 ? line.LineTotalWithoutAdminFee / line.Quantity : line.LineTotalWithoutAdminFee },
       { "quantity", line.Quantity },
     };
   }
@@ -208,7 +208,7 @@ public static class GAHelper
       { "affiliation", settings.StoreName },
       { "coupon", "" },
       { "item_variant",  line.VariantName },
-      { "price", line.LineTotal },
+      { "price", line.Quantity > 0 ? line.LineTotal / line.Quantity : line.LineTotal },
       { "quantity", line.Quantity },
      };
    }
