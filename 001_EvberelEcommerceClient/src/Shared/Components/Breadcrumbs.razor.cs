@@ -143,7 +143,7 @@ namespace Evberel.Ecommerce.Client.Shared.Components
                 uri = _navigationManager.Uri.Replace(_navigationManager.BaseUri, "");
                 // Empty segments from leading, trailing or doubled slashes are dropped, as are
                 // lone "#" segments; a root address gives no crumbs at all.
-                var urlParts = uri.Split("/").Where(x => !string.IsNullOrWhiteSpace(x) && x != "#").ToArray();
+                var urlParts = uri.Split("?").First().Split("/").Where(x => !string.IsNullOrWhiteSpace(x) && x != "#").ToArray();
 
                 if (urlParts.Length == 0)
                 {
