@@ -34,11 +34,11 @@ public class ChipMultiSelect : ComponentBase, IAsyncDisposable
     private DotNetObjectReference<ChipMultiSelect>? _dotnetReference;
 
 
-    protected override async Task OnInitializedAsync()
+    protected override async Task OnAfterRenderAsync(bool firstRender)
     {
         // Only the in-process runtime (WebAssembly) imports the script. During prerender, interop
         // throws and the catch leaves _handler null, so DisposeAsync skips the removal call.
-        if (_jsRuntime is IJSInProcessRuntime)
+        if (firstRender && _jsRuntime is IJSInProcessRuntime)
         {
             try
             {
@@ -53,7 +53,7 @@ public class ChipMultiSelect : ComponentBase, IAsyncDisposable
             }
         }
 
-        await base.OnInitializedAsync();
+        await base.OnAfterRenderAsync(firstRender);
     }
 
     /// <summary>
