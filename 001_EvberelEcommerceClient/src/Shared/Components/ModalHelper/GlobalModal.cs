@@ -169,7 +169,10 @@ namespace Evberel.Ecommerce.Client.Shared.Components.ModalHelper
             // The dialog is removed and re-rendered before the callbacks run, and the opener's
             // task completes last, so awaiting code resumes with the dialog already gone. Each
             // dialog should be closed only once, because its task source is completed here.
-            _modals.Remove(options);
+            if (!_modals.Remove(options))
+            {
+                return;
+            }
             StateHasChanged();
             options.OnCancel?.Invoke();
             options._taskSource.SetResult();
@@ -187,6 +190,12 @@ namespace Evberel.Ecommerce.Client.Shared.Components.ModalHelper
                     _isConfirming = false;
                     return;
                 }
+            }
+
+            if (!_modals.Contains(options))
+            {
+                _isConfirming = false;
+                return;
             }
 
             // CanSubmit sees the latest Value written through ValueChanged. Returning false keeps
