@@ -205,13 +205,13 @@ public class GuestProductCard : ComponentBase
         // minimum of 0 gives quantity 0 and price 0, and a minimum of 2 gives quantity 2.
         var baseQuantity = Product.MinPurchaseLimit;
 
-        // The starting total is the list Price, not a fetched price times the quantity. With a
-        // minimum of 2 and a Price of 30, the total shows 30 until the quantity changes and
+        // The starting total is the list Price times the quantity, not a fetched price. With a
+        // minimum of 2 and a Price of 30, the total shows 60 until the quantity changes and
         // GetPrice is called.
         PlaceholderGuest.ProductList.Add(new PassesPlaceholderProduct
         {
             Quantity = baseQuantity,
-            TotalPrice = baseQuantity > 0 ? Product.Price : 0,
+            TotalPrice = baseQuantity > 0 ? Product.Price * baseQuantity : 0,
             VariantId = Product.Id,
             Name = Product.Name
         });
@@ -223,7 +223,7 @@ public class GuestProductCard : ComponentBase
             PlaceholderGuest.ProductList.Add(new PassesPlaceholderProduct
             {
                 Quantity = addonQuantity,
-                TotalPrice = addonQuantity > 0 ? addon.Price : 0,
+                TotalPrice = addonQuantity > 0 ? addon.Price * addonQuantity : 0,
                 AddonId = addon.Id,
                 Name = addon.Name
             });
