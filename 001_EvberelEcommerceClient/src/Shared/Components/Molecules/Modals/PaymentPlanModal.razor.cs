@@ -230,12 +230,12 @@ public class PaymentPlanModal : ComponentBase
     }
 
     /// <summary>
-    /// With no PaymentPlans list, the plan passed in is checked. Otherwise the plan looked up by
+    /// With no plan lookup built, the plan passed in is checked. Otherwise the plan looked up by
     /// the selected id is checked, and the result is false until something is selected.
     /// </summary>
     bool HasAnyAdditiveTax()
     {
-        if (PaymentPlans == null)
+        if (_paymentPlans == null)
             return DoesPlanHaveAdditiveTax(SelectedPaymentPlan);
 
         if (_selectedPaymentPlanId.HasValue
