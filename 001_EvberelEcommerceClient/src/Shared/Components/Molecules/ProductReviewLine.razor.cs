@@ -297,14 +297,14 @@ namespace Evberel.Ecommerce.Client.Shared.Components.Molecules
 
         private async Task QuantityUpdated(QuantityExceededEvent quantityExceededEvent)
         {
-			if(quantityExceededEvent == QuantityExceededEvent.Min)
+			if(quantityExceededEvent == QuantityExceededEvent.Maximum)
             {
 				OpenErrorBanner($"Only {Max.Value} {Title} allowed per person.");
             }
 
 			// Listeners receive the event kind, the product title and Min, whichever limit was
 			// crossed.
-			await QuantityExceeded.InvokeAsync((quantityExceededEvent, Title, Min.Value));
+			await QuantityExceeded.InvokeAsync((quantityExceededEvent, Title, Min.GetValueOrDefault()));
 		}
 
 		private async Task OpenErrorBanner(string errorMessage)
