@@ -176,7 +176,7 @@ public class StylesheetLoader : ComponentBase
                         __builder.AddContent(92, shades[7].Constrast);
                         __builder.AddMarkupContent(93, ";\r\n                        --bs-primary: ");
                         __builder.AddContent(94, (string.IsNullOrEmpty(colorShades["400"])) ? color.Value : colorShades["400"]);
-                        __builder.AddMarkupContent(95, ";\r\n                    }\r\n                ");
+                        __builder.AddMarkupContent(95, " !important;\r\n                    }\r\n                ");
                         __builder.CloseElement();
                     }
 
@@ -199,7 +199,7 @@ public class StylesheetLoader : ComponentBase
                         __builder.AddContent(108, shades[7].Constrast);
                         __builder.AddMarkupContent(109, ";\r\n                        --bs-secondary: ");
                         __builder.AddContent(110, (string.IsNullOrEmpty(colorShades["400"])) ? color.Value : colorShades["400"]);
-                        __builder.AddMarkupContent(111, ";\r\n                    }\r\n                ");
+                        __builder.AddMarkupContent(111, " !important;\r\n                    }\r\n                ");
                         __builder.CloseElement();
                     }
                     // Same layout as the primary block. It needs all five keys in
@@ -221,7 +221,7 @@ public class StylesheetLoader : ComponentBase
                         __builder.AddContent(124, shades[7].Constrast);
                         __builder.AddMarkupContent(125, ";\r\n                        --bs-tertiary: ");
                         __builder.AddContent(126, (string.IsNullOrEmpty(colorShades["400"])) ? color.Value : colorShades["400"]);
-                        __builder.AddMarkupContent(127, ";\r\n                    }\r\n                ");
+                        __builder.AddMarkupContent(127, " !important;\r\n                    }\r\n                ");
                         __builder.CloseElement();
                     }
                 }
