@@ -329,18 +329,17 @@ public class WebCodeSearchEntry : ComponentBase
     {
         // The form reference exists only after the relationship section has rendered, which
         // happens only once a valid, unlinked code was found. Before that, confirming does
-        // nothing.
-        if (_relationshipForm == null)
+        // nothing, and so does confirming after a reset or a failed search.
+        if (_relationshipForm == null || !WebCodeGuestId.HasValue)
         {
             return;
         }
 
-        if (_relationshipForm.Validate(false))
+        if (_relationshipForm.Validate(false) && _relationshipValidationModel.RelationshipId.HasValue)
         {
             // The parent is notified before the confirmed flag is set. If the callback throws, the
-            // component stays unconfirmed and the buttons and picker remain usable. The ! assumes
-            // a passing validation means a relationship was picked; if it is still null, .Value
-            // throws.
+            // component stays unconfirmed and the buttons and picker remain usable. The ! is safe
+            // because a relationship was checked to be picked above.
             await OnWebCodeConfirmed.InvokeAsync((_webCodeValidationModel.WebCode, _relationshipValidationModel.RelationshipId!.Value));
             _webCodeConfirmed = true;
         }
