@@ -373,7 +373,7 @@ public class TabbedProductSets : ComponentBase, IAsyncDisposable, ILayoutCompone
     private void SetActive(CategoryTab categoryTab) {
         // Clicking a different tab activates it. Clicking the active tab again turns it off and
         // returns to the landing category.
-        if(_activeTab == null || _activeTab != categoryTab)
+        if(categoryTab != null && (_activeTab == null || _activeTab != categoryTab))
         {
             _activeTab = categoryTab;
             _filteredProducts = FilterCategoryProducts(categoryTab.CategoryId);
@@ -482,7 +482,7 @@ public class TabbedProductSets : ComponentBase, IAsyncDisposable, ILayoutCompone
     }
 
     private void OnProductClicked(EProductLiteResponse product) {
-        _googleAnalyticService.CreateEvent(new Client.Services.GAEventSelectItem(product, _activeTab?.CategoryId.ToString() ?? _landingPageTab.CategoryId.ToString(), _activeTab?.CategoryName ?? _landingPageTab.CategoryName, _bootstrapState.Bootstrap.GetItem().ToSettings()));
+        _googleAnalyticService.CreateEvent(new Client.Services.GAEventSelectItem(product, _activeTab?.CategoryId.ToString() ?? _landingPageTab?.CategoryId.ToString() ?? _schema?.LandingPageCategory.ToString(), _activeTab?.CategoryName ?? _landingPageTab?.CategoryName, _bootstrapState.Bootstrap.GetItem().ToSettings()));
     }
 
     private void PageChanged(int page = 0, bool ignoreScroll = false)
@@ -499,7 +499,7 @@ public class TabbedProductSets : ComponentBase, IAsyncDisposable, ILayoutCompone
         }
         // A view_item_list event is sent on every page or filter change, containing only the
         // products currently shown.
-        _googleAnalyticService.CreateEvent(new Client.Services.GAEventViewItemList(_displayedProducts, _activeTab?.CategoryId.ToString() ?? _landingPageTab.CategoryId.ToString(), _activeTab?.CategoryName ?? _landingPageTab.CategoryName, _bootstrapState.Bootstrap.GetItem().ToSettings()));
+        _googleAnalyticService.CreateEvent(new Client.Services.GAEventViewItemList(_displayedProducts, _activeTab?.CategoryId.ToString() ?? _landingPageTab?.CategoryId.ToString() ?? _schema?.LandingPageCategory.ToString(), _activeTab?.CategoryName ?? _landingPageTab?.CategoryName, _bootstrapState.Bootstrap.GetItem().ToSettings()));
     }
 
     [JSInvokable]
