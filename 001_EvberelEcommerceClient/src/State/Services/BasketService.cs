@@ -322,8 +322,9 @@ public class BasketService
             return new ModifiedBasketResult(false, BasketStatus.NoError, "");
         }
         
-        // Only the first stored-value payment is reversed; the method returns from inside the loop
-        // on that payment's success or failure. Payments of other types are skipped.
+        // Every stored-value payment is reversed in turn; the method returns from inside the loop
+        // on the first failure. Payments of other types are skipped.
+        var reversed = false;
         foreach (var appliedPayment in appliedPayments)
         {
             if (appliedPayment.PaymentType == PaymentType.StoredValue)
@@ -335,12 +336,18 @@ public class BasketService
 
                 if (response.Success)
                 {
-                    return new ModifiedBasketResult(true, BasketStatus.NoError, _localizer["All Stored Value payments have been reversed."]);
+                    reversed = true;
+                    continue;
                 }
 
                 return new ModifiedBasketResult(true, BasketStatus.Error, _localizer["Unable to reverse Stored Value payments: {0}", string.Join(", ", response.Errors)]);
                 
             }
+        }
+
+        if (reversed)
+        {
+            return new ModifiedBasketResult(true, BasketStatus.NoError, _localizer["All Stored Value payments have been reversed."]);
         }
 
         return new ModifiedBasketResult(false, BasketStatus.NoError, "");
