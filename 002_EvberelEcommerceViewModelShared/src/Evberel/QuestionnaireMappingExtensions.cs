@@ -222,11 +222,11 @@ namespace Evberel
 
             var (valids, invalids) = MapQuestionModelsToAnswers(questions);
 
-            // When no answers were produced, the result is invalid and the invalid list is not
-            // returned, even if it has entries.
+            // When no answers were produced, the result is invalid and only the invalid list is
+            // returned.
             if (!valids.Any())
             {
-                return (false, null, null);
+                return (false, null, invalids);
             }
 
             // Partial success returns the valid answers along with the errors, so callers can keep
