@@ -68,6 +68,6 @@ public partial class BaseInputWrapper<TValue> : ComponentBase
 
         // With OnlyShowValidationMessageIfExists set, the message area appears only when the field
         // has messages, which requires a cascaded EditContext.
-        return !OnlyShowValidationMessageIfExists || EditContext!.GetValidationMessages(FieldIdentifier.Create(Parent!.ValidateFor)).Any();
+        return !OnlyShowValidationMessageIfExists || (Parent!.ValidateFor != null && EditContext!.GetValidationMessages(FieldIdentifier.Create(Parent!.ValidateFor)).Any());
     }
 }
