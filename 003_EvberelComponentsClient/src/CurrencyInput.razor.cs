@@ -39,7 +39,7 @@ public partial class CurrencyInput<TValue> : BaseInput<TValue>
 
         try
         {
-            var converted = (TValue)Convert.ChangeType(value, typeof(TValue));
+            var converted = (TValue)Convert.ChangeType(value, Nullable.GetUnderlyingType(typeof(TValue)) ?? typeof(TValue));
             result = converted;
             validationErrorMessage = null;
             return true;
