@@ -60,7 +60,7 @@ public class DateInput<[DynamicallyAccessedMembers(DynamicallyAccessedMemberType
         {
             childBuilder.OpenElement(5, "input");
             childBuilder.AddAttribute(6, "type", _typeAttributeValue);
-            childBuilder.AddAttribute(7, "value", BindConverter.FormatValue(CurrentValueAsString));
+            childBuilder.AddAttribute(7, "value", FormatDateValue(CurrentValue));
             // This placeholder is fixed and differs from DateInputPlaceholder; the browser shows
             // it only when it falls back to a plain text input.
             childBuilder.AddAttribute(8, "placeholder", "yy/mm/dd");
@@ -75,6 +75,15 @@ public class DateInput<[DynamicallyAccessedMembers(DynamicallyAccessedMemberType
         }));
         builder.CloseComponent();
     }
+
+    private string FormatDateValue(TValue value) => value switch
+    {
+        DateTime dateTimeValue => BindConverter.FormatValue(dateTimeValue, _format, CultureInfo.InvariantCulture),
+        DateTimeOffset dateTimeOffsetValue => BindConverter.FormatValue(dateTimeOffsetValue, _format, CultureInfo.InvariantCulture),
+        DateOnly dateOnlyValue => BindConverter.FormatValue(dateOnlyValue, _format, CultureInfo.InvariantCulture),
+        TimeOnly timeOnlyValue => BindConverter.FormatValue(timeOnlyValue, _format, CultureInfo.InvariantCulture),
+        _ => string.Empty,
+    };
 
     protected override void OnInitialized()
     {
