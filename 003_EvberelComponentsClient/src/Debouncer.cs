@@ -15,6 +15,7 @@ T> {
     private readonly int _debounceTime;
     private Timer? _timer;
     private T? _value;
+    private readonly object _lock = new();
 
     private void UnsetTimer () {
         if (_timer is not null) {
@@ -37,9 +38,16 @@ T> {
     /// is not awaited.
     /// </summary>
     private void TimerTicked (object sender, EventArgs e) {
-        UnsetTimer();
+        T? value;
+        lock (_lock) {
+            if (!ReferenceEquals (sender, _timer)) {
+                return;
+            }
+            UnsetTimer();
+            value = _value;
+        }
 
-        ValueUpdated.InvokeAsync (Value);
+        ValueUpdated.InvokeAsync (value);
     }
 
     public Debouncer (int debounceTime = 250) {
@@ -53,10 +61,12 @@ T> {
         // Every assignment restarts the full wait, so 300 ms of steady typing with a 250 ms delay
         // fires once, 250 ms after the last keystroke.
         set {
-            _value = value;
+            lock (_lock) {
+                _value = value;
 
-            UnsetTimer();
-            SetTimer();
+                UnsetTimer();
+                SetTimer();
+            }
         }
     }
 }
