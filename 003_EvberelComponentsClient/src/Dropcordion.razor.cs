@@ -134,7 +134,8 @@ namespace Evberel.Components.Client
                     expanderBuilder.AddAttribute(52, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(53, option.Label)));
                     expanderBuilder.CloseComponent();
                     expanderBuilder.AddMarkupContent(54, "\r\n                    ");
-                    expanderBuilder.AddContent(55, OptionExtraTemplate(option));
+                    if (OptionExtraTemplate is not null)
+                        expanderBuilder.AddContent(55, OptionExtraTemplate(option));
                     expanderBuilder.CloseElement();
                     // The separator goes between rows, not after the last. For 3 options, 2
                     // separators are drawn.
