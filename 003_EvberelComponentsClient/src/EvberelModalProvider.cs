@@ -63,6 +63,7 @@ namespace Evberel.Components.Client
 
         private void EvberelModalServiceOnModalRequested(object sender, ModalRequestSource request)
         {
+            var replaced = _dismissing ? null : _source;
             _source = request.Source;
             _request = request.Request;
             _dismissing = false;
@@ -72,6 +73,8 @@ namespace Evberel.Components.Client
                 Close = CloseModal
             };
             StateHasChanged();
+            // The replaced caller resumes last, so a modal it opens in turn is not overwritten.
+            replaced?.TrySetResult(new ModalResult(null, true));
         }
 
         /// <summary>
@@ -102,10 +105,13 @@ namespace Evberel.Components.Client
         private async void RemoveModal(object result, bool wasCancelled)
         {
             // The modal stays rendered in the dismissing state for 200 ms. Only then is the
-            // caller's task completed and the request cleared.
+            // caller's task completed and, unless a newer modal replaced it, the request cleared.
+            var source = _source;
             await Task.Delay(200);
             // The awaiting caller resumes here with the result and the cancelled flag.
-            _source?.SetResult(new ModalResult(result, wasCancelled));
+            source?.TrySetResult(new ModalResult(result, wasCancelled));
+            if (_source != source)
+                return;
             _request = null;
             _source = null;
             _instance = null;
