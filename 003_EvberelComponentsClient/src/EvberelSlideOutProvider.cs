@@ -91,6 +91,9 @@ namespace Evberel.Components.Client
 
         private void EvberelSlideOutServiceOnSlideOutRequested(object sender, SlideOutRequestSource request)
         {
+            // A panel being replaced while open reports a cancelled result, once the new one is
+            // set; one already closing is completed by its pending removal.
+            var replaced = _dismissing ? null : _source;
             _source = request.Source;
             _request = request.Request;
             _dismissing = false;
@@ -100,6 +103,7 @@ namespace Evberel.Components.Client
                 Close = CloseSlideout
             };
             StateHasChanged();
+            replaced?.TrySetResult(new SlideOutResult(null, true));
         }
 
         /// <summary>
@@ -131,8 +135,11 @@ namespace Evberel.Components.Client
         {
             // Keeps the panel rendered in the dismissing state for 200 ms before the caller's task
             // completes and the request is cleared.
+            var source = _source;
             await Task.Delay(200);
-            _source?.SetResult(new SlideOutResult(result, wasCancelled));
+            source?.TrySetResult(new SlideOutResult(result, wasCancelled));
+            if (_source != source)
+                return;
             _request = null;
             _source = null;
             _instance = null;
