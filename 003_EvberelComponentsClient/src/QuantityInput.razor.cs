@@ -32,10 +32,25 @@ public partial class QuantityInput<TValue> : BaseInput<TValue>
 
     protected override bool TryParseValueFromString(string? value, out TValue result, out string validationErrorMessage)
     {
-        // Always reports success, so a string that cannot be converted throws here instead of
-        // giving a validation message.
-        result = (TValue)Convert.ChangeType((object)value!, typeof(TValue));
-        validationErrorMessage = null!;
-        return true;
+        // Reports a validation message when the string cannot be converted to TValue.
+        var targetType = Nullable.GetUnderlyingType(typeof(TValue)) ?? typeof(TValue);
+        if (string.IsNullOrWhiteSpace(value) && targetType != typeof(TValue))
+        {
+            result = default!;
+            validationErrorMessage = null!;
+            return true;
+        }
+        try
+        {
+            result = (TValue)Convert.ChangeType((object)value!, targetType);
+            validationErrorMessage = null!;
+            return true;
+        }
+        catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException)
+        {
+            result = default!;
+            validationErrorMessage = "The value must be a number.";
+            return false;
+        }
     }
 }
