@@ -445,11 +445,11 @@ namespace Evberel.Ecommerce.Client.Pages.Account
                 var uri = new Uri(_navigationManager.Uri);
                 var queryStrings = QueryHelpers.ParseQuery(uri.Query);
 
-                if (queryStrings.TryGetValue("page", out var page))
+                if (queryStrings.TryGetValue("page", out var page) && int.TryParse(page, out var pageNumber))
                 {
                     // Values below 1 clamp to the first page, so page=0 and page=-4 both give
                     // index 0.
-                    _currentPage = Math.Max(0, int.Parse(page) - 1);
+                    _currentPage = Math.Max(0, pageNumber - 1);
                 }
 
                 // A status value is present when the payment flow returns here. Unknown values
@@ -512,9 +512,9 @@ namespace Evberel.Ecommerce.Client.Pages.Account
             var uri = new Uri(_navigationManager.Uri);
             var queryStrings = QueryHelpers.ParseQuery(uri.Query);
 
-            if (queryStrings.TryGetValue("page", out var page))
+            if (queryStrings.TryGetValue("page", out var page) && int.TryParse(page, out var pageNumber))
             {
-                _currentPage = Math.Max(0, int.Parse(page) - 1);
+                _currentPage = Math.Max(0, pageNumber - 1);
             }
 
             // Triggered by navigation rather than a component event, so SetVisiblePlans asks for
