@@ -362,11 +362,11 @@ public class GlobalGuestSearchModal : ComponentBase, IDisposable
         if (!string.Equals(uri.AbsolutePath, _pageAbsolutePath, StringComparison.InvariantCultureIgnoreCase))
         { return; }
 
-        if (QueryHelpers.ParseQuery(new Uri(_navigationManager.Uri).Query).TryGetValue("page", out var val))
+        if (QueryHelpers.ParseQuery(new Uri(_navigationManager.Uri).Query).TryGetValue("page", out var val) && int.TryParse(val, out var page))
         {
             // The "page" query value counts from 1 and _currentPage counts from 0, so ?page=3
             // gives index 2. Zero or negative values clamp to index 0.
-            _currentPage = Math.Max(0, int.Parse(val) - 1);
+            _currentPage = Math.Max(0, page - 1);
         }
 
         _searchResult = await SearchGuests();
