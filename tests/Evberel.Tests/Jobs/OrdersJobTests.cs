@@ -80,6 +80,11 @@ public class OrdersJobTests
         await page.GetByRole(AriaRole.Combobox, new() { Name = "Show" }).SelectOptionAsync("Unavailable products");
         await Assertions.Expect(page.Locator("table tr", new() { HasText = "Day Lift Pass - Adult" })).ToContainTextAsync("Expired");
         await Assertions.Expect(season).ToHaveCountAsync(0);
+
+        // Opened afresh, the address's filter still decides the list.
+        await page.ReloadAsync();
+        await Assertions.Expect(page.Locator("table tr", new() { HasText = "Day Lift Pass - Adult" })).ToContainTextAsync("Expired");
+        await Assertions.Expect(season).ToHaveCountAsync(0);
         await ShopFixture.ExpectNoErrorAsync(page);
     }
 
@@ -94,6 +99,10 @@ public class OrdersJobTests
         await Assertions.Expect(page.Locator("table tr", new() { HasText = "WELCOME-5" })).ToContainTextAsync("Redeemed");
         await Assertions.Expect(page.Locator("table tr", new() { HasText = "SPRING-241" })).ToContainTextAsync("Expired");
         await Assertions.Expect(page.GetByText("HOTCHOC-4821")).ToHaveCountAsync(0);
+
+        // Opened afresh, the address's list is shown.
+        await page.ReloadAsync();
+        await Assertions.Expect(page.Locator("table tr", new() { HasText = "WELCOME-5" })).ToContainTextAsync("Redeemed");
 
         await page.GetByRole(AriaRole.Radio, new() { Name = "Active Vouchers" }).CheckAsync();
         await Assertions.Expect(page.GetByText("HOTCHOC-4821").First).ToBeVisibleAsync();
