@@ -84,6 +84,15 @@ public class ProductJobTests
         await Assertions.Expect(cart).ToContainTextAsync($"{place.GetProperty("name").GetString()}: {session.GetProperty("description").GetString()}");
         await Assertions.Expect(cart).ToContainTextAsync(day.ToString("d/MM/yyyy", CultureInfo.InvariantCulture));
         await Assertions.Expect(cart).ToContainTextAsync("$" + (2 * tier.GetProperty("price").GetDecimal()).ToString("N2", CultureInfo.InvariantCulture));
+
+        // The same page moves on to a ticket product, with the shop's heading, then to a product that is not there.
+        var ticket = _shop.ShopData.GetProperty("products").EnumerateArray().First(p => p.GetProperty("type").GetString() == "Standard");
+        await page.EvaluateAsync($"Blazor.navigateTo('/shop/product/{ticket.GetProperty("id").GetInt32()}')");
+        await Assertions.Expect(page.GetByText(_shop.ShopData.GetProperty("settings").GetProperty("productOverviewSettings").GetProperty("heading").GetString()!)).ToBeVisibleAsync();
+        await Assertions.Expect(page.GetByText("Add Tickets")).ToHaveCountAsync(0);
+        await page.EvaluateAsync("Blazor.navigateTo('/shop/product/999')");
+        await Assertions.Expect(page.GetByText("Oops! We can’t find that page")).ToBeVisibleAsync();
+        await Assertions.Expect(page.GetByText(ticket.GetProperty("name").GetString()!, new() { Exact = true })).ToHaveCountAsync(0);
         await ShopFixture.ExpectNoErrorAsync(page);
     }
 }
