@@ -66,6 +66,25 @@ public class ComponentServiceTests : BunitContext
     }
 
     [Fact]
+    public async Task A_modal_opened_over_another_or_while_it_closes_leaves_no_caller_waiting()
+    {
+        var service = Services.GetRequiredService<IEvberelModalService>();
+        var provider = Render<EvberelModalProvider>();
+        var request = new ModalRequest(typeof(Content), hideClose: false, showHeader: false, parameters: null);
+        var first = await Open(provider, () => service.Open(request));
+        var second = await Open(provider, () => service.Open(request));
+        Assert.True((await first.WaitAsync(TimeSpan.FromSeconds(5))).Cancelled);
+
+        // The next modal opens while the second is closing: each caller gets its own answer.
+        await provider.InvokeAsync(() => provider.FindComponent<Content>().Instance.Modal.Close("second"));
+        var third = await Open(provider, () => service.Open(request));
+        Assert.Equal("second", (await second.WaitAsync(TimeSpan.FromSeconds(5))).Result);
+        await Task.Delay(400);
+        Assert.False(third.IsCompleted);
+        Assert.Single(provider.FindComponents<Content>());
+    }
+
+    [Fact]
     public async Task A_slide_out_closes_on_a_matching_force_close_request_only()
     {
         var service = Services.GetRequiredService<IEvberelSlideOutService>();
