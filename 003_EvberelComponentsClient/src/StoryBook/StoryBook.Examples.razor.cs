@@ -177,7 +177,7 @@ namespace Evberel.Components.Client.StoryBook
         private byte _currentTheme = 0;
 
         /// <summary>
-        /// Demo state read by the page built in Index.razor.cs: the promo code field, the chosen
+        /// Demo state read by the page built in StoryBook.Markup.razor.cs: the promo code field, the chosen
         /// radio card option and the selected item id.
         /// </summary>
         private string _promoCode;
