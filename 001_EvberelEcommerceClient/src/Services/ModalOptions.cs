@@ -51,7 +51,7 @@ public class ModalOptions
     /// Handed to the body as its Options parameter, so that the body can register itself for
     /// validation before the dialog submits.
     /// </summary>
-    public InternalModal InternalInternalModal { get; } = new();
+    public InternalModal InternalModal { get; } = new();
 }
 
 /// <summary>

@@ -546,12 +546,12 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
                     var error = validationInfo?.Errors?.FirstOrDefault();
                     if (error != null)
                     {
-                        var guilfGuestInfo =
+                        var erroredGuestInfo =
                             basketInfo.GuestInfos.FirstOrDefault(g => g.Reference == error?.GuestReference);
-                        if (guilfGuestInfo != null)
+                        if (erroredGuestInfo != null)
                         {
-                            AddOrRemoveCollapsed(false, guilfGuestInfo.Reference);
-                            _evberelBannerService.Open(string.Concat(guilfGuestInfo.Label, ": ", error.Error),
+                            AddOrRemoveCollapsed(false, erroredGuestInfo.Reference);
+                            _evberelBannerService.Open(string.Concat(erroredGuestInfo.Label, ": ", error.Error),
                                 BannerVariant.Alert);
                         }
                         else

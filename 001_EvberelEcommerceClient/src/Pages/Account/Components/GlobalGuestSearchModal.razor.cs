@@ -176,7 +176,7 @@ public class GlobalGuestSearchModal : ComponentBase, IDisposable
         builder.OpenComponent<EvberelTable<SimpleGuestProfile>>(6);
         builder.AddAttribute(7, "Items", (IEnumerable<SimpleGuestProfile>)_guestProfileSearchResults);
         builder.AddAttribute(8, "RowClass", "table-row-sizing");
-        builder.AddAttribute(9, "OnRowClicked", EventCallback.Factory.Create<SimpleGuestProfile>(this, new Action<SimpleGuestProfile>(Check)));
+        builder.AddAttribute(9, "OnRowClicked", EventCallback.Factory.Create<SimpleGuestProfile>(this, new Action<SimpleGuestProfile>(SelectGuestProfile)));
         builder.AddAttribute(10, "RowClassFunc", new Func<SimpleGuestProfile, string>(GetRowClass));
         builder.AddAttribute(11, "DesktopContent", new RenderFragment(RenderColumns));
         builder.AddAttribute(12, "MobileTemplate", (RenderFragment<SimpleGuestProfile>)(context => _ => { }));
@@ -407,9 +407,9 @@ public class GlobalGuestSearchModal : ComponentBase, IDisposable
         _guestProfileSearchResults = _searchResult.Content.ToList();
     }
 
-    private void Check(SimpleGuestProfile x)
+    private void SelectGuestProfile(SimpleGuestProfile profile)
     {
-        _selectedGuestProfile = x;
+        _selectedGuestProfile = profile;
     }
 
     private async Task<SearchResult<SimpleGuestProfile>> SearchGuests()

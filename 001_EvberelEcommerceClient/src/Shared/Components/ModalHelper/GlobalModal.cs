@@ -151,7 +151,7 @@ namespace Evberel.Ecommerce.Client.Shared.Components.ModalHelper
                         // value the dialog opened with.
                         eventArgs.Options.Value = cV;
                     }));
-                eventArgs.Options.Parameters.Add("Options", eventArgs.Options.InternalInternalModal);
+                eventArgs.Options.Parameters.Add("Options", eventArgs.Options.InternalModal);
 
                 _modals.Add(eventArgs.Options);
                 // Assigned before the render below, so the body can call Cancel or Submit as soon
@@ -182,10 +182,10 @@ namespace Evberel.Ecommerce.Client.Shared.Components.ModalHelper
         {
             _isConfirming = true;
 
-            if (options.InternalInternalModal.Reference != null)
+            if (options.InternalModal.Reference != null)
             {
                 // A failed validation leaves the dialog open and resets the spinner flag.
-                if (!await options.InternalInternalModal.Reference.Validate())
+                if (!await options.InternalModal.Reference.Validate())
                 {
                     _isConfirming = false;
                     return;
