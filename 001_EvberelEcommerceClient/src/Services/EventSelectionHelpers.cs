@@ -12,7 +12,6 @@ public class EventSelectionHelpers
     public static (bool, EventSelectorStates) EventWithDatesExistsInLastSelectedEvents(  Dictionary<int, EventSelection> eventSelections,
             DateTime startDate, DateTime endDate, int coreProductId, int eventResponseId)
     {
-        var either = (false, EventSelectorStates.UnSelected);
         // The product being chosen is left out so that it never clashes with its own current
         // selection.
         var lastSelectedEvents = eventSelections.Where(kvp => kvp.Key != coreProductId);
@@ -36,7 +35,7 @@ public class EventSelectionHelpers
                 }
             }
         }
-        return either;
+        return (false, EventSelectorStates.UnSelected);
     }
 
     /// <summary>

@@ -533,9 +533,9 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout
                         UpdateCheckoutResponse(paymentProviderResult.CheckoutResponse);
                         await _googleAnalyticService.CreateEvent(new GAEventAddPaymentInfo(_basketInfo, GAHelper.ToSettings(_bootstrapState.Bootstrap.GetItem()), _paymentProviderClient.PaymentType));
                         var GAEventPurchase = new GAEventPurchase(_basketInfo, GAHelper.ToSettings(_bootstrapState.Bootstrap.GetItem()));
-                        var b4 = await _googleAnalyticService.CreateEvent(GAEventPurchase);
+                        await _googleAnalyticService.CreateEvent(GAEventPurchase);
                         var GAEventBeginCheckout = new GAEventBeginCheckout(_basketInfo, GAHelper.ToSettings(_bootstrapState.Bootstrap.GetItem()));
-                        var b1 = await _googleAnalyticService.CreateEvent(GAEventBeginCheckout);
+                        await _googleAnalyticService.CreateEvent(GAEventBeginCheckout);
 
                         if (!string.IsNullOrEmpty(_bootstrapState.Bootstrap.GetItem().AfterPaymentClientRoute))
                         {

@@ -51,12 +51,10 @@ namespace Evberel.Ecommerce.Client.Shared.Layouts
             // The banner needs two things: guest services mode is enabled, and the signed-in
             // user's id equals the mode's UUID. The string comparison is ordinal, so a null user
             // id matches only a null UUID.
-            GuestServicesMode? guestServicesMode1 = _guestServicesMode;
-            if (guestServicesMode1 != null && guestServicesMode1.Enabled)
+            if (_guestServicesMode != null && _guestServicesMode.Enabled)
             {
                 string? userId = _authState?.Auth?.GetItem()?.UserId;
-                GuestServicesMode? guestServicesMode2 = _guestServicesMode;
-                string? uuid = guestServicesMode2 != null ? guestServicesMode2.UUID : null;
+                string? uuid = _guestServicesMode.UUID;
 
                 if (userId == uuid)
                 {
@@ -90,12 +88,10 @@ namespace Evberel.Ecommerce.Client.Shared.Layouts
 
                         // Repeats the outer banner condition inside the actions fragment, so the
                         // link keeps the same rule when this fragment is rendered.
-                        GuestServicesMode? guestServicesMode3 = _guestServicesMode;
-                        if (guestServicesMode3 != null && guestServicesMode3.Enabled)
+                        if (_guestServicesMode != null && _guestServicesMode.Enabled)
                         {
                             string? userId = _authState?.Auth?.GetItem()?.UserId;
-                            GuestServicesMode? guestServicesMode4 = _guestServicesMode;
-                            string? uuid = guestServicesMode4 != null ? guestServicesMode4.UUID : null;
+                            string? uuid = _guestServicesMode.UUID;
 
                             if (userId == uuid) {
                                 if (string.IsNullOrEmpty(_gsService?.EditingBasketId))

@@ -135,9 +135,7 @@ public class SecondaryHeroBanner : ComponentBase, ILayoutComponent
     /// </summary>
     public async Task<List<ComponentProperty>> GetProperties()
     {
-        var response = new List<ComponentProperty>();
-
-        return response;
+        return new List<ComponentProperty>();
     }
 
     public string Name => "Secondary Hero Banner";

@@ -225,7 +225,7 @@ namespace Evberel.Ecommerce.Client.Pages.GuestServices.Components {
             }
 
             // The warning keys stay null when there is nothing to warn about.
-            var r = await _evberelModalService.Open(new ModalRequest(typeof(GlobalGuestSearchModal), false, true, new () {
+            var modalResult = await _evberelModalService.Open(new ModalRequest(typeof(GlobalGuestSearchModal), false, true, new () {
                 {"WarningTitle", warningTitleMessage },
                 {"WarningContent", removePaymentMessage },
                 { "Title", _localizer["Guest Search"].Value}
@@ -233,15 +233,13 @@ namespace Evberel.Ecommerce.Client.Pages.GuestServices.Components {
 
             // Only a completed modal whose result is a (profile, int?) tuple is acted on; the int
             // is ignored.
-            if (r.Cancelled == false && r.Result is ValueTuple<SimpleGuestProfile, int?> response) {
-                var result = new {
-                    Profile = response.Item1
-                };
+            if (modalResult.Cancelled == false && modalResult.Result is ValueTuple<SimpleGuestProfile, int?> response) {
+                var profile = response.Item1;
                 
                 // The basket buyer can only be set from a Core guest id. Profiles without one
                 // produce an error banner and the basket is left unchanged.
-                if (result.Profile.CoreGuestId != null) {
-                    await _gsService.SetBasketLeadGuest(result.Profile.CoreGuestId.Value);
+                if (profile.CoreGuestId != null) {
+                    await _gsService.SetBasketLeadGuest(profile.CoreGuestId.Value);
                 }
                 else {
                     _bannerService.Open(_localizer["Selected profile does not have a Core Id."], BannerVariant.Error);

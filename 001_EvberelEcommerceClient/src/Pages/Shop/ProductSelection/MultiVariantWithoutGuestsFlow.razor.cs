@@ -120,8 +120,7 @@ namespace Evberel.Ecommerce.Client.Pages.Shop.ProductSelection
                         v.ClearPostAddToBasketErrors();
 
                         // Convert to Generic Request
-                        var genericRequest = v.ToGenericRequest();
-                        return genericRequest;
+                        return v.ToGenericRequest();
                     });
 
                 // Send to API
