@@ -50,7 +50,7 @@ T> {
         ValueUpdated.InvokeAsync (value);
     }
 
-    public Debouncer (int debounceTime = 250) {
+    public Debouncer (int debounceTime = DebouncerExtensions.DefaultDebouncerTimer) {
         _debounceTime = debounceTime;
     }
 
@@ -76,7 +76,7 @@ T> {
 public class DebouncerCallback<T> {
     private readonly Debouncer<T> _debouncer;
 
-    public DebouncerCallback (Func<T, Task> callback, int debouncerTimer = 250) {
+    public DebouncerCallback (Func<T, Task> callback, int debouncerTimer = DebouncerExtensions.DefaultDebouncerTimer) {
         _debouncer =
             new Debouncer<T> (debounceTime: debouncerTimer) { ValueUpdated = new EventCallbackFactory().Create<T> (this, value => callback (value)) };
     }

@@ -184,7 +184,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout.Components
             // rule; 12.34 passes it.
             if (StoredValueBalance <= 0m)
                 errorMsg = _localizer["You do not have any {0}. Please top up to continue.", StoredValueName];
-            else if (_storedValueModel.StoredValueAmount != decimal.Round(_storedValueModel.StoredValueAmount, 2))
+            else if (_storedValueModel.StoredValueAmount != decimal.Round(_storedValueModel.StoredValueAmount, _roundingConstant))
                 errorMsg = _localizer["The amount entered {0} has more than {1} numbers after the decimal point.",
                     _storedValueModel.StoredValueAmount, _roundingConstant];
             else if (_storedValueModel.StoredValueAmount <= 0m)

@@ -92,7 +92,7 @@ public class AddOnStepperCard : ComponentBase
     protected override async Task OnInitializedAsync()
     {
         // The debouncer must exist before any setter call can run.
-        _debouncer = new DebouncerCallback<decimal>(UpdateQuantity, 250);
+        _debouncer = new DebouncerCallback<decimal>(UpdateQuantity, DebouncerExtensions.DefaultDebouncerTimer);
         // Writing the backing field bypasses the debouncer, so the initial value is not echoed
         // back to the parent. Quantity is read only here, so later parent changes do not reach the
         // stepper.
