@@ -60,7 +60,7 @@ public class DateInput<[DynamicallyAccessedMembers(DynamicallyAccessedMemberType
         {
             childBuilder.OpenElement(5, "input");
             childBuilder.AddAttribute(6, "type", _typeAttributeValue);
-            childBuilder.AddAttribute(7, "value", FormatDateValue(CurrentValue));
+            childBuilder.AddAttribute(7, "value", BindConverter.FormatValue(CurrentValueAsString));
             // This placeholder is fixed and differs from DateInputPlaceholder; the browser shows
             // it only when it falls back to a plain text input.
             childBuilder.AddAttribute(8, "placeholder", "yy/mm/dd");
@@ -76,7 +76,10 @@ public class DateInput<[DynamicallyAccessedMembers(DynamicallyAccessedMemberType
         builder.CloseComponent();
     }
 
-    private string FormatDateValue(TValue value) => value switch
+    /// <summary>
+    /// The value in the input type's own format, which the native control reads.
+    /// </summary>
+    protected override string FormatValueAsString(TValue? value) => value switch
     {
         DateTime dateTimeValue => BindConverter.FormatValue(dateTimeValue, _format, CultureInfo.InvariantCulture),
         DateTimeOffset dateTimeOffsetValue => BindConverter.FormatValue(dateTimeOffsetValue, _format, CultureInfo.InvariantCulture),
