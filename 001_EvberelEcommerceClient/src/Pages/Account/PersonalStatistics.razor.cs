@@ -56,7 +56,6 @@ public partial class PersonalStatistics
     protected override async Task OnInitializedAsync()
     {
         await _activityMonitor.RunTask(InitialisePage());
-        await RenderCharts();
         await base.OnInitializedAsync();
     }
 
