@@ -88,6 +88,8 @@ public class CheckoutJobTests
 
         await page.GetByRole(AriaRole.Button, new() { Name = "Review and Pay" }).ClickAsync();
         await Assertions.Expect(page).ToHaveURLAsync(new Regex("/checkout/payment$"));
+        // The basket summary lists the answers given, the typed one among them.
+        await Assertions.Expect(page.GetByText("021 555 0199").First).ToBeVisibleAsync();
         await ShopFixture.ExpectNoErrorAsync(page);
     }
 }

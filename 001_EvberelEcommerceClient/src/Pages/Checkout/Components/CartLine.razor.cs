@@ -99,9 +99,9 @@ public partial class CartLine
         {
             foreach (var textQuestionInfo in questionInput.TextQuestionInfos)
             {
-                if (!string.IsNullOrWhiteSpace(textQuestionInfo.QuestionText))
+                if (!string.IsNullOrWhiteSpace(textQuestionInfo.DefaultValue))
                 {
-                    ret.Add(textQuestionInfo.QuestionText);
+                    ret.Add(textQuestionInfo.DefaultValue);
                 }
             }
         }

@@ -139,7 +139,7 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout.Components
         }
         /// <summary>
         /// Only the first present question kind is used, in the order text, select, date,
-        /// multi-select. Text answers list QuestionText entries that are not blank.
+        /// multi-select. Text answers list the DefaultValue entries that are not blank.
         /// </summary>
         private List<string> GetQuestionAnswer(QuestionInputInfo questionInput)
         {
@@ -148,9 +148,9 @@ namespace Evberel.Ecommerce.Client.Pages.Checkout.Components
             {
                 foreach (var textQuestion in questionInput.TextQuestionInfos)
                 {
-                    if (!string.IsNullOrWhiteSpace(textQuestion.QuestionText))
+                    if (!string.IsNullOrWhiteSpace(textQuestion.DefaultValue))
                     {
-                        answers.Add(textQuestion.QuestionText);
+                        answers.Add(textQuestion.DefaultValue);
                     }
                 }
             }
