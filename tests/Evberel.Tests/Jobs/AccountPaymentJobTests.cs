@@ -104,6 +104,15 @@ public class AccountPaymentJobTests
         await page.Locator("#lastName").FillAsync("Payments");
         await page.Locator("input:visible").Nth(2).FillAsync("4111111111111111");
         await page.Locator("input[maxlength='4']").FillAsync("123");
+        // A month already past is refused; the offered years start at this one.
+        var lastMonth = DateTime.Today.AddMonths(-1);
+        if (lastMonth.Year == DateTime.Today.Year)
+        {
+            await page.Locator("select:visible").Nth(0).SelectOptionAsync(lastMonth.Month.ToString());
+            await page.Locator("select:visible").Nth(1).SelectOptionAsync(lastMonth.Year.ToString());
+            await page.GetByRole(AriaRole.Button, new() { Name = "Next" }).ClickAsync();
+            await Assertions.Expect(page.GetByText("Expiry date must be in the future.")).ToBeVisibleAsync();
+        }
         await page.Locator("select:visible").Nth(0).SelectOptionAsync("12");
         await page.Locator("select:visible").Nth(1).SelectOptionAsync("2030");
         await page.GetByRole(AriaRole.Button, new() { Name = "Next" }).ClickAsync();

@@ -307,6 +307,11 @@ public class CreditCardDetailsModal : ComponentBase, IAsyncDisposable
     {
         if (firstRender)
         {
+            // The expiry rule joins the form's validation: on submit, and again as a field
+            // changes, so that a corrected date clears its message.
+            var expiryMessages = new ValidationMessageStore(_editForm.EditContext);
+            _editForm.EditContext.OnValidationRequested += (_, _) => ValidationRequested(new BootstrapValidationArgs(expiryMessages));
+            _editForm.EditContext.OnFieldChanged += (_, _) => ValidationRequested(new BootstrapValidationArgs(expiryMessages));
             // The JS module is only imported after the first render, so jsModule is null before
             // that. Encrypt and scrollToField both depend on it.
             jsModule = await JS.InvokeAsync<IJSObjectReference>("import", "./Pages/CreditCardDetails/CreditCardDetailsModal.razor.js");
@@ -371,6 +376,7 @@ public class CreditCardDetailsModal : ComponentBase, IAsyncDisposable
 
     private void ValidationRequested(BootstrapValidationArgs args)
     {
+        args.ValidationMessageStore.Clear();
         if (_paymentInfo.CardExpiryDateYear != string.Empty && _paymentInfo.CardExpiryDateMonth != string.Empty)
         {
             // Both sides are pinned to day 1, so only year and month are compared. A card expiring
