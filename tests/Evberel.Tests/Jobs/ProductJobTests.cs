@@ -73,10 +73,14 @@ public class ProductJobTests
         var page = await _shop.OpenAsync($"/shop/product/{product.GetProperty("id").GetInt32()}");
         await page.Locator(".event-selection-summary-header button").ClickAsync();
         await page.GetByRole(AriaRole.Button, new() { NameRegex = new System.Text.RegularExpressions.Regex($@"{day:ddd}\s*{day.Day}\b", System.Text.RegularExpressions.RegexOptions.IgnoreCase) }).ClickAsync();
-        await page.GetByRole(AriaRole.Button, new() { NameRegex = new System.Text.RegularExpressions.Regex(place.GetProperty("name").GetString()!) }).ClickAsync();
+        // The other place first; the place chosen once two are wanted is priced for both.
+        var otherPlace = product.GetProperty("variants")[0].GetProperty("subVariants")[1];
+        await page.GetByRole(AriaRole.Button, new() { NameRegex = new System.Text.RegularExpressions.Regex(otherPlace.GetProperty("name").GetString()!) }).ClickAsync();
         var quantity = page.Locator(".product-selector .quantity-editor__input");
         await quantity.FillAsync("2");
         await quantity.PressAsync("Tab");
+        await page.GetByRole(AriaRole.Button, new() { NameRegex = new System.Text.RegularExpressions.Regex(place.GetProperty("name").GetString()!) }).ClickAsync();
+        await Assertions.Expect(page.Locator(".product-selector")).ToContainTextAsync("$" + (2 * tier.GetProperty("price").GetDecimal()).ToString("N2", CultureInfo.InvariantCulture));
         await page.GetByRole(AriaRole.Button, new() { Name = "Add To Cart" }).ClickAsync();
 
         var cart = page.Locator(".cart-summary");

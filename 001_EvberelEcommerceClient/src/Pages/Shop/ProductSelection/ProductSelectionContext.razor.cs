@@ -557,7 +557,9 @@ public class ProductSelectionContext : ComponentBase
                 ProductSelection with
                 {
                     TieredPriceSelections = tieredPriceSelections,
-                    TotalPrice = tieredPriceSelection.Price.Price,
+                    // Priced for the quantity already chosen, as HandleUpdateProductQuantity does.
+                    TotalPrice = tieredPriceSelection.Price.Price * ProductSelection.Quantity,
+                    UnitPrice = tieredPriceSelection.Price.Price,
                     TieredPriceSearchRequest = tieredPriceSelection.TieredPriceSearchRequest
                 }
             );
