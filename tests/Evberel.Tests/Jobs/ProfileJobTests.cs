@@ -40,6 +40,11 @@ public class ProfileJobTests
         await page.ReloadAsync();
         await Assertions.Expect(page.Locator("input[name='First Name']")).ToHaveValueAsync("Petra");
         await Assertions.Expect(phone).ToHaveValueAsync("021 555 0299");
+
+        // A photo in a format the image library does not know is refused with the format message.
+        await page.GetByRole(AriaRole.Button, new() { Name = "Upload Photo" }).ClickAsync();
+        await page.Locator("#fileInput").SetInputFilesAsync(new FilePayload { Name = "photo.heic", MimeType = "image/heic", Buffer = "not a picture"u8.ToArray() });
+        await Assertions.Expect(page.GetByText("Current file type: image/heic")).ToBeVisibleAsync();
         await ShopFixture.ExpectNoErrorAsync(page);
     }
 

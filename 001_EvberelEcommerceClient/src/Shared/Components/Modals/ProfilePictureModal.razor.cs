@@ -320,15 +320,15 @@ namespace Evberel.Ecommerce.Client.Shared.Components.Modals
 
             // Either dimension below the configured minimum rejects the photo, so a 1000x200 image
             // fails when PhotoHeight is 300.
-            if (imageInfo.Height < _photoHeight || imageInfo.Width < _photoWidth)
+            if (imageInfo != null && (imageInfo.Height < _photoHeight || imageInfo.Width < _photoWidth))
             {
                 _errorMessage = _localizer!["Photo with a height less than {0} pixels or width less than {1} pixels will be rejected. Any photo with a height/width greater than that will be shrunk and cropped.", _photoHeight, _photoWidth];
                 return;
             }
 
-            // The content type is checked after dimensions, so a non-image or unsupported format
-            // can make IdentifyAsync fail before this message is reached.
-            if (!IsValidImageContentType(imageFile.ContentType))
+            // The content type is checked after dimensions. A format the image library does not
+            // know identifies as null and gets this message too.
+            if (imageInfo == null || !IsValidImageContentType(imageFile.ContentType))
             {
                 _errorMessage = _localizer!["Images need to be a jpeg (jpg) or bitmap (bmp). Current file type: {0}", imageFile.ContentType];
                 return;
