@@ -1,9 +1,12 @@
 using Bunit;
 using Evberel.Components.Client;
 using Evberel.Components.Shared;
+using Evberel.Ecommerce.Client.Shared;
+using Evberel.Ecommerce.Client.Shared.Helpers;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.DependencyInjection;
+using TraderX.Core.Shared.Client.StateManagement;
 using Xunit;
 
 namespace Evberel.Tests;
@@ -125,5 +128,45 @@ public class ComponentServiceTests : BunitContext
         await Task.Delay(400);
 
         Assert.Equal(new[] { "evb" }, reported);
+    }
+
+    [Fact]
+    public void A_column_taken_out_of_an_order_table_is_drawn_no_more_and_once_when_put_back()
+    {
+        RenderFragment Columns(bool withActions) => builder =>
+        {
+            builder.OpenComponent<OrderTableColumn<string>>(0);
+            builder.AddAttribute(1, "HeaderContent", (RenderFragment)(header => header.AddContent(0, "Name")));
+            builder.CloseComponent();
+            if (withActions)
+            {
+                builder.OpenComponent<OrderTableColumn<string>>(2);
+                builder.AddAttribute(3, "HeaderContent", (RenderFragment)(header => header.AddContent(0, "Actions")));
+                builder.CloseComponent();
+            }
+        };
+        var table = Render<OrderTable<string>>(p => p.Add(t => t.Items, new[] { "row" }).Add(t => t.DesktopContent, Columns(true)));
+        table.WaitForAssertion(() => Assert.Equal(2, table.FindAll("th").Count));
+
+        table.Render(p => p.Add(t => t.DesktopContent, Columns(false)));
+        Assert.Equal(new[] { "Name" }, table.FindAll("th").Select(th => th.TextContent));
+        table.Render(p => p.Add(t => t.DesktopContent, Columns(true)));
+        Assert.Equal(new[] { "Name", "Actions" }, table.FindAll("th").Select(th => th.TextContent));
+    }
+
+    [Fact]
+    public void A_refreshing_state_component_set_the_same_state_twice_lets_it_go_when_disposed()
+    {
+#pragma warning disable CS0618
+        var component = new RefreshingStateComponent<int>();
+#pragma warning restore CS0618
+        var state = new State<int>();
+        // A parent's re-render sets the parameter again.
+        component.State = state;
+        component.State = state;
+        component.Dispose();
+
+        // A handler left behind would ask the component, never attached to a renderer, to render.
+        state.SetItem(1);
     }
 }

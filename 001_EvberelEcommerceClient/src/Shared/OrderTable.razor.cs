@@ -228,6 +228,16 @@ public class OrderTable<TItem> : ComponentBase
     }
 
     /// <summary>
+    /// Called by a column that leaves the markup, so that it is no longer drawn and a column
+    /// rendered again registers afresh.
+    /// </summary>
+    internal void RemoveColumn(OrderTableColumn<TItem> column)
+    {
+        _columns.Remove(column);
+        StateHasChanged();
+    }
+
+    /// <summary>
     /// Derives a title-cased header from the member in For. A body that is not a member access gets
     /// unwrapped once as a conversion, which covers value-type members boxed to object.
     /// </summary>

@@ -7,9 +7,9 @@ namespace Evberel.Ecommerce.Client.Shared;
 
 /// <summary>
 /// Declares a column of the enclosing OrderTable. It renders nothing itself and only registers its
-/// settings with the parent.
+/// settings with the parent, until it is disposed.
 /// </summary>
-public class OrderTableColumn<TItem> : ComponentBase
+public class OrderTableColumn<TItem> : ComponentBase, IDisposable
 {
     /// <summary>
     /// An auto-generated child shouldn't have any visual representation.
@@ -71,5 +71,10 @@ public class OrderTableColumn<TItem> : ComponentBase
     {
         Parent.AddColumn(this);
         base.OnInitialized();
+    }
+
+    public void Dispose()
+    {
+        Parent.RemoveColumn(this);
     }
 }

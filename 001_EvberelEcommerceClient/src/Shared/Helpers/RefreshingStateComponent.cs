@@ -19,9 +19,14 @@ namespace Evberel.Ecommerce.Client.Shared.Helpers
 
         /// <summary>
         /// Loads the new state's current item into the context at once, so the first render has
-        /// data before any Changed event.
+        /// data before any Changed event. The state set before is let go, so only the current one
+        /// calls back, once.
         /// </summary>
         [Parameter] public TraderX.Core.Shared.Client.StateManagement.State<T> State { get => _state; set {
+            if (_state != null)
+            {
+                _state.Changed -= OnChange;
+            }
             _state = value;
             _context.Context = _state.GetItem();
 

@@ -164,6 +164,16 @@ public class EvberelTable<TItem> : ComponentBase
     }
 
     /// <summary>
+    /// Called by a column that leaves the markup, so that it is no longer drawn and a column
+    /// rendered again registers afresh.
+    /// </summary>
+    internal void RemoveColumn(EvberelTableColumn<TItem> column)
+    {
+        _columns.Remove(column);
+        StateHasChanged();
+    }
+
+    /// <summary>
     /// Header text comes from the member name in For, for example x =&gt; x.StartDate gives "Start
     /// Date". A value-type member is wrapped in a Convert node, which is why the UnaryExpression
     /// branch unwraps Operand; any other body shape fails the cast.

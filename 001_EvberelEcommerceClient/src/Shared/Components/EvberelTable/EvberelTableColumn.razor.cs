@@ -5,9 +5,9 @@ namespace Evberel.Ecommerce.Client.Shared.Components.EvberelTable;
 
 /// <summary>
 /// Column definition for EvberelTable; it renders nothing itself and must sit inside a table so
-/// that Parent is set.
+/// that Parent is set. It is registered with the table until it is disposed.
 /// </summary>
-public class EvberelTableColumn<TItem> : ComponentBase
+public class EvberelTableColumn<TItem> : ComponentBase, IDisposable
 {
     [CascadingParameter]
     private EvberelTable<TItem> Parent { get; set; }
@@ -35,5 +35,10 @@ public class EvberelTableColumn<TItem> : ComponentBase
         // Parent is null outside an EvberelTable, and this call then throws.
         Parent.AddColumn(this);
         base.OnInitialized();
+    }
+
+    public void Dispose()
+    {
+        Parent.RemoveColumn(this);
     }
 }
